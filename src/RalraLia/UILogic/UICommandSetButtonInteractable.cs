@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace RalraLia.UILogic
+{
+    public class UICommandSetButtonInteractable : UICommand
+    {
+        public string ParamaterKey;
+        public bool ReverseParamaterValue;
+        public bool ForceValue;
+
+        override public void Execute(UINode target, List<UICommand> debugStack = null)
+        {
+            // Without a key ForceValue is used; with a key the value must be a bool, or the cast
+            // throws.
+            if (string.IsNullOrEmpty(ParamaterKey))
+            {
+                target.GetComponent<Button>().interactable = ForceValue;
+            }
+            else
+            {
+                bool paramaterValue = (bool)GetDataByKeys(target.GetData(), ParamaterKey.Split(new char[] { '.' }));
+                if (ReverseParamaterValue)
+                {
+                    paramaterValue = !paramaterValue;
+                }
+
+                target.GetComponent<Button>().interactable = paramaterValue;
+            }
+        }
+    }
+}

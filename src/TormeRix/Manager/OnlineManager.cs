@@ -1,0 +1,125 @@
+namespace TormeRix.Manager {
+    using UnityEngine;
+    using System;
+    using System.IO;
+    using RalraLia;
+    [Serializable]
+    public class CloudSaveData {
+        public string GameData;
+        public string HeroData;
+        public string Slot1Data;
+        public string Slot2Data;
+        public string Slot3Data;
+    }
+    public class OnlineManager : SingletonMono<OnlineManager> {
+        private const string HOST = "https://cloud-save.example/";
+        private const float RETRY_TIME = 10.0f;
+        private const string CLOUD_HASH_FILE = "cloud.hash";
+
+        private string mProfileId;
+        private string mPwd;
+        private string mCloudHash;
+        private bool mBusy = false;
+
+        private CloudSaveData mCloudProfile = new CloudSaveData();
+
+        enum OnlineState {
+            Idle = 0,
+            Auth,
+            CheckCloud,
+            CloudConflict,
+            SaveToCloud,
+            NUM
+        }
+
+        private OnlineState mState = OnlineState.Auth;
+        private float mRetryTimer = -1.0f;
+        private string mToken = string.Empty;
+        private void Awake() {
+            mProfileId = "and:";
+            mProfileId +=  System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Utility.GetUDID()));
+            int val = 0;
+            for (int i = 0, cnt=mProfileId.Length; i < cnt; i ++) {
+                val += mProfileId[i];
+            }
+            mPwd = val.ToString();
+            if(File.Exists(Utility.GetSavePath()+CLOUD_HASH_FILE)) {
+                try {
+                    mCloudHash = File.ReadAllText(Utility.GetSavePath()+CLOUD_HASH_FILE);
+                }
+                catch(Exception) {}
+            }
+        }
+        private void Update() {
+            if (mRetryTimer > 0.0f) {
+                mRetryTimer -= Time.deltaTime;
+                return;
+            }
+            switch(mState) {
+                case OnlineState.Idle: break;
+                case OnlineState.Auth:
+                    if(!mBusy && Utility.HasInternet()) {
+                        var req = new WebRequest();
+                        req.SetUrl(HOST+"api/user/auth?userId="+mProfileId+"&pwd="+mPwd);
+                        req.SetCallback(RequestCallback);
+                        StartCoroutine(req.StartRequest());
+                        mBusy = true;
+                    }
+                    break;
+                case OnlineState.CheckCloud:
+                    if(!mBusy && Utility.HasInternet()) {
+                        var req = new WebRequest();
+                        req.SetUrl(HOST+"api/profile/get");
+                        req.Addheader("x-access-token", mToken);
+                        req.SetCallback(RequestCallback);
+                        StartCoroutine(req.StartRequest());
+                        mBusy = true;
+                    }
+                    break;
+                case OnlineState.CloudConflict: /* Do nothing. Waiting for Player to decide */ break;
+                case OnlineState.SaveToCloud:
+                    if(!mBusy && Utility.HasInternet()) {
+                        mBusy = true;
+                    }
+                    break;
+            }
+        }
+        private void RequestCallback(string result) {
+        }
+
+        public CloudSaveData GetCloudData() {
+            return mCloudProfile;
+        }
+        public void ResolveConflict(bool useCloud) {
+            if (useCloud) {
+                // Use Cloud Data and restart the app
+                SingletonMono<GameDataManager>.instance.ForceUseCloudData(mCloudProfile.GameData);
+                Singleton<HeroesManager>.instance.ForceUseCloudData(mCloudProfile.HeroData);
+                SaveHash();
+                mState = OnlineState.Idle;
+                SingletonMono<GameDataManager>.instance.TriggerSave();
+                Application.Quit();
+            }
+            else {
+                //Use the local, then send it to the cloud
+                mState = OnlineState.SaveToCloud;
+            }
+        }
+
+        private void SaveHash() {
+            try {
+                File.WriteAllText(Utility.GetSavePath()+CLOUD_HASH_FILE, mCloudHash);
+            }
+            catch(Exception) {}
+        }
+
+        public bool RequestSaveToCloud() {
+            if (mState == OnlineState.Idle) {
+                // Request to Save to Cloud
+                mState = OnlineState.SaveToCloud;
+                return true;
+            }
+            return false;
+        }
+    }
+}

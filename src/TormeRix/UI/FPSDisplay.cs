@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace TormeRix.UI
+{
+    public class FPSDisplay : MonoBehaviour
+    {
+        float deltaTime = 0.0f;
+
+        void Update()
+        {
+            deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+        }
+
+        void OnGUI()
+        {
+            int w = Screen.width, h = Screen.height;
+
+            GUIStyle style = new GUIStyle();
+
+            //attach the FPS Counter to the UI by having it start at 1/25th of the screen size
+            int fpsDisplayRes = 50;
+            Rect rect = new Rect(0, 0, w, h * 2 / fpsDisplayRes);
+            style.alignment = TextAnchor.UpperLeft;
+            style.fontSize = h * 2 / fpsDisplayRes;
+            style.normal.textColor = new Color(1.0f, 0.0f, 1.0f, 1.0f);
+            float msec = deltaTime * 1000.0f;
+            float fps = 1.0f / deltaTime;
+            string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+            GUI.Label(rect, text, style);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TormeRix.UI
+{
+    public class UIDailyQuestElement : MonoBehaviour 
+    {
+        public Text Description;
+        public Text Progress;
+        public Text Reward;
+        public Image Icon;
+        public Image RewardIcon;
+        public Image BtnImage;
+        public Button BtnClaim;
+    }
+}
