@@ -11,6 +11,7 @@ namespace RalraLia
         public enum SOUND_MUSIC {
             NORMAL = 0,
             BOSS,
+            SOUND_GAMEPLAY = NORMAL, SOUND_FIGHTBOSS = BOSS,
             NUM
         };
 

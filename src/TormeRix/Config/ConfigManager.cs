@@ -4,6 +4,7 @@ using System.IO;
 using TormeRix.Gameplay;
 namespace TormeRix.Config
 {
+    using Utility = RalraLia.Utility;
     /// <summary>
     /// Holds every data table loaded from Resources, plus optional override tables read from the
     /// save folder. Init fills it once.

@@ -54,21 +54,21 @@ namespace TormeRix.Gameplay
         public BigInteger CurrentDamage { get { return mCurrentDamage; } }
 
         // Buff action ================
-        public Action<Damage> OnApplyDamageEvent { get; set; }
-        public Action<Damage> OnBuffAttackEvent { get; set; }
-        public static Action<Damage> OnBuffAllAttackEvent { get; set; }
+        public CustomDelegate.void_Ref<Damage> OnApplyDamageEvent { get; set; }
+        public CustomDelegate.void_Ref<Damage> OnBuffAttackEvent { get; set; }
+        public static CustomDelegate.void_Ref<Damage> OnBuffAllAttackEvent { get; set; }
 
-        public Action<float> OnBuffCritRateEvent { get; set; }
-        public static Action<float> OnBuffAllCritRateEvent { get; set; }
+        public CustomDelegate.void_Ref<float> OnBuffCritRateEvent { get; set; }
+        public static CustomDelegate.void_Ref<float> OnBuffAllCritRateEvent { get; set; }
 
-        public Action<float> OnBuffCritDamEvent { get; set; }
-        public static Action<float> OnBuffAllCritDamEvent { get; set; }
+        public CustomDelegate.void_Ref<float> OnBuffCritDamEvent { get; set; }
+        public static CustomDelegate.void_Ref<float> OnBuffAllCritDamEvent { get; set; }
 
-        public Action<Skill> OnBuffSkillTimeEvent { get; set; }
-        public Action<float> OnBuffSpeedEvent { get; set; }
-        public static Action<float> OnBuffAllSpeedEvent { get; set; }
-        public Action<float> OnBuffHPEvent { get; set; }
-        public static Action<float> OnBuffBossGoldEvent { get; set; }
+        public CustomDelegate.void_Ref<Skill> OnBuffSkillTimeEvent { get; set; }
+        public CustomDelegate.void_Ref<float> OnBuffSpeedEvent { get; set; }
+        public static CustomDelegate.void_Ref<float> OnBuffAllSpeedEvent { get; set; }
+        public CustomDelegate.void_Ref<float> OnBuffHPEvent { get; set; }
+        public static CustomDelegate.void_Ref<float> OnBuffBossGoldEvent { get; set; }
         // =================================
 
         void Start()

@@ -10,6 +10,8 @@ using TormeRix.Config;
 
 namespace TormeRix.Gameplay
 {
+    using UILogic = RalraLia.UILogic;
+    using Utility = RalraLia.Utility;
     /// <summary>
     /// Player hero: publishes its stats and action callbacks to the UI under two slot-keyed event
     /// names, handles tap attacks, dying and reviving, and tracks per-hero upgrade notices.
@@ -132,7 +134,7 @@ namespace TormeRix.Gameplay
             // Damage is compared as BigInteger; the bonus text appears only when GetNormalDamage
             // goes above the stored damage.
             var lastDamage = mCurrentDamage;
-            var currDamage = GetNormalDamage(mCurrentDamage).GetValue();
+            var currDamage = GetNormalDamage(mCurrentDamage, false).GetValue();
             var damageDiff = currDamage - lastDamage;
             if(damageDiff > (BigInteger)0)
                 temp["DamageInfoText"] = string.Format("{0} <color=#00FF00>+ {1}</color>",

@@ -4,7 +4,7 @@ namespace TormeRix.Manager {
     using System.IO;
     using RalraLia;
     [Serializable]
-    public class CloudSaveData {
+    public class CloudProfileData {
         public string GameData;
         public string HeroData;
         public string Slot1Data;

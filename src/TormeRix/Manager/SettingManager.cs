@@ -126,9 +126,9 @@ namespace TormeRix.Manager {
                 case "SettingChange":
                     data["SFXStatus"] = mData.SFX ? "On" : "Off";
                     data["MusicStatus"] = mData.Music ? "On" : "Off";
-                    RalraLia.UILogic.UICallbackDelegate sfxDelegate = this.ChangeSFXStatus;
+                    RalraLia.UILogic.void_UICallbackDelegate sfxDelegate = this.ChangeSFXStatus;
                     data["SFXDelegate"] = sfxDelegate;
-                    RalraLia.UILogic.UICallbackDelegate musicDelegate = this.ChangeMusicStatus;
+                    RalraLia.UILogic.void_UICallbackDelegate musicDelegate = this.ChangeMusicStatus;
                     data["MusicDelegate"] = musicDelegate;
                     RalraLia.UILogic.UIDataGlobal.SetGlobalData("GameSettings", data);
                     break;

@@ -16,6 +16,7 @@ using System.Runtime;
 
 namespace TormeRix.UI
 {
+    using Utility = RalraLia.Utility;
     public class PopupCheat : PopupBase
     {
         public GameObject mScrollObj;

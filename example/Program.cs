@@ -1,0 +1,27 @@
+// Starts the game headless: builds the scene, then plays the commands read from a script file or standard input.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            GameScene.Build();
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                Console.WriteLine("> " + line);
+                if (!GameScene.Command(line, Console.WriteLine))
+                    break;
+            }
+            if (!Host.QuitRequested)
+                Application.Quit();
+            Host.Frame(GameScene.FrameTime);
+            return 0;
+        }
+    }
+}

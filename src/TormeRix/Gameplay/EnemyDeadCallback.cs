@@ -1,0 +1,4 @@
+namespace TormeRix.Gameplay
+{
+    public delegate void EnemyDeadCallback(EnemyLogic enemy, bool isBoss);
+}

@@ -1,0 +1,10 @@
+// Namespaces the first commit imports with "using" but takes nothing from. They are declared
+// empty so those using lines compile.
+
+namespace TormeRix.Utility { }
+namespace TormeRix.Util { }
+namespace TormeRix.Models { }
+namespace TormeRix.Extensions { }
+namespace TormeRix.Sound { }
+namespace TormeRix.UILogic { }
+namespace RalraLia.ResourceLoader { }

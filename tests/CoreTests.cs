@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using RalraLia;
+using RalraLia.UILogic;
+using TELVOZO.ExpressionParserBigInteger;
+using TormeRix.Config;
+using TormeRix.Manager;
+using Xunit;
+
+namespace TormeRix.Tests
+{
+    public class CoreTests
+    {
+        [Fact]
+        public void FormulaParserEvaluatesWithLiveConstantsAndFunctions()
+        {
+            var parser = new ExpressionParser();
+            int level = 10;
+            parser.AddConst("Base_DMG", () => 100);
+            parser.AddConst("Current_Level", () => level);
+            Assert.Equal(196, (int)parser.EvaluateExpression("Base_DMG*1.07^Current_Level").Value.ToFloat());
+            Assert.Equal(-3, (int)parser.EvaluateExpression("-(1+2)*3/3").Value.ToFloat());
+
+            // constants are read at evaluation time, and re-adding a name replaces it
+            level = 0;
+            Assert.Equal(100, (int)parser.EvaluateExpression("Base_DMG*1.07^Current_Level").Value.ToFloat());
+            parser.AddConst("Current_Level", () => 2);
+            float[] data = { 5, 7, 9 };
+            parser.AddFunc("FormularArrayGold", p => data[(int)p[0].ToFloat()]);
+            Assert.Equal(18, (int)parser.EvaluateExpression("FormularArrayGold(Current_Level)*2").Value.ToFloat());
+            Assert.ThrowsAny<Exception>(() => parser.EvaluateExpression("Base_DMG*(2").Value.ToFloat());
+        }
+
+        [Fact]
+        public void BigIntegerTruncatesDivisionButKeepsFloatFactors()
+        {
+            BigInteger hundred = 100;
+            Assert.Equal(1, (hundred * 3 / 200).ToFloat());
+            Assert.Equal(150, (hundred * 1.5f).ToFloat());
+            Assert.Equal(1, ((BigInteger)1.9f).ToFloat());
+            BigInteger parsed = "2500";
+            Assert.True(parsed > hundred && hundred < 101 && BigInteger.Abs(hundred - parsed) == 2400);
+            Assert.Equal("100", hundred.ToDisplayString());
+            Assert.Equal("2.5K", parsed.ToDisplayString());
+        }
+
+        [Fact]
+        public void ConfigTableIndexesRowsByField()
+        {
+            ConfigQuest table = null;
+            ConfigLoader.LoadDataConfigFromString(ref table,
+                "[{\"id\":0,\"type\":\"ACHIEVEMENT\",\"difficulty\":0,\"text\":\"a\"}," +
+                "{\"id\":3,\"type\":\"DAILY_QUEST_KILL_TYPE\",\"difficulty\":1,\"text\":\"b\"}," +
+                "{\"id\":4,\"type\":\"DAILY_QUEST_KILL_TYPE\",\"difficulty\":2,\"text\":\"c\"}]");
+            Assert.Equal("b", table.GetConfig(3).text);
+            Assert.Null(table.GetConfig(9));
+            Assert.Equal(2, table.GetConfig(QuestType.DAILY_QUEST_KILL_TYPE).Count);
+            Assert.Empty(table.GetConfig(QuestType.DAILY_QUEST_SKILL_TYPE));
+        }
+
+        [Fact]
+        public void GlobalDataBuildsNestedDictionariesFromDottedKeys()
+        {
+            UIDataGlobal.SetGlobalData("HeroInfo_7.CurrentHPPercent", 0.5f);
+            UIDataGlobal.SetGlobalData("HeroInfo_7.UnlockDelegate", "x");
+            var hero = (Dictionary<string, object>)UIDataGlobal.GlobalData["HeroInfo_7"];
+            Assert.Equal(0.5f, hero["CurrentHPPercent"]);
+            Assert.Equal("x", hero["UnlockDelegate"]);
+        }
+
+        [Fact]
+        public void SaveGameManagerRoundTripsRegisteredData()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tormerix-save-" + Guid.NewGuid().ToString("N"));
+            UnityEngine.Host.PersistentDataPath = dir;
+            var saved = new UnityEngine.GameObject().AddComponent<GameDataManager>();
+            saved.SetData(string.Empty);
+            saved.RegisterSaveData();
+            ((GameData)saved.GetData()).Gem = 42;
+            SaveGameManager.instance.Save(true, false);
+
+            var loaded = new UnityEngine.GameObject().AddComponent<GameDataManager>();
+            SaveGameManager.instance.RegisterMandatoryData("gamedata", loaded);
+            SaveGameManager.instance.Load(true, false);
+            Assert.Equal(42, loaded.GetCurrentGem().ToFloat());
+
+            SaveGameManager.instance.DeleteAll();
+            SaveGameManager.instance.Load(true, false);
+            Assert.Equal(0, loaded.GetCurrentGem().ToFloat());
+            Directory.Delete(dir, true);
+        }
+    }
+}
