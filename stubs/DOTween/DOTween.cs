@@ -112,7 +112,6 @@ namespace DG.Tweening
         internal static void Nest(Tween t)
         {
             sTweens.Remove(t);
-            t.isSequenced = true;
         }
 
         internal static float Evaluate(Ease ease, float f)
@@ -146,7 +145,7 @@ namespace DG.Tweening
             }
             catch (Exception e)
             {
-                Debug.LogError("DOTween callback error: " + e);
+                Debug.LogException(e);
             }
         }
     }
@@ -163,7 +162,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.Unset;
         internal TweenCallback onComplete, onUpdate;
-        internal bool active = true, started, done, isSequenced;
+        internal bool active = true, started, done;
 
         public bool IsActive()
         {
@@ -232,7 +231,7 @@ namespace DG.Tweening
             }
             bool infinite = loops < 0 && !float.IsPositiveInfinity(dt);
             int count = Math.Max(loops, 1);
-            if (!infinite && (duration <= 0 || t >= (double)duration * count))
+            if (duration <= 0 || !infinite && t >= (double)duration * count)
             {
                 if (Guard(() => RenderLoop(count - 1, duration, true)))
                 {

@@ -33,7 +33,7 @@ namespace Spine.Unity
     /// <summary>Keeps the registered constraints and runs their DoUpdate every frame.</summary>
     public class SkeletonUtility : MonoBehaviour
     {
-        readonly List<SkeletonUtilityConstraint> constraints = new List<SkeletonUtilityConstraint>();
+        [System.NonSerialized] List<SkeletonUtilityConstraint> constraints = new List<SkeletonUtilityConstraint>();
 
         public void RegisterConstraint(SkeletonUtilityConstraint constraint)
         {

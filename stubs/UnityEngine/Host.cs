@@ -167,7 +167,7 @@ namespace UnityEngine
             if (mi == null) return;
             try
             {
-                var r = mi.Invoke(b, mi.GetParameters().Length == 1 ? new object[] { arg } : null);
+                var r = mi.Invoke(b, m == Msg.OnApplicationFocus || m == Msg.OnApplicationPause ? new object[] { arg } : null);
                 if (m == Msg.Start && r is System.Collections.IEnumerator e) b.StartCoroutine(e);
             }
             catch (TargetInvocationException e)
@@ -250,8 +250,7 @@ namespace UnityEngine
                 else if (c is MonoBehaviour mb) mb.StopAllCoroutines();
                 Refresh(c);
             }
-            foreach (var ch in go.mTransform.mChildren.ToArray())
-                if (ch.mGameObject.mActiveSelf || !go.activeInHierarchy) SyncTree(ch.mGameObject);
+            foreach (var ch in go.mTransform.mChildren.ToArray()) SyncTree(ch.mGameObject);
         }
 
         // ---- destruction ----

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (object model: Object, GameObject, Component, Behaviour): headless replacement written for this project, not Unity's code.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
