@@ -135,11 +135,11 @@ namespace RalraLia
             // SkeletonGraphic below it.
             mTutorialFade = Instantiate(mFadePrefab);
             mTutorialFade.transform.SetParent(UIManager.instance.TutorialGroup, false);
-            mTutorialFade.SetActive(false);
 
             mMask = mTutorialFade.transform.GetChild(0); 
             mTutorialText = mTutorialFade.GetComponentInChildren<Text>();
             mTapAnimation = mTutorialFade.GetComponentInChildren<SkeletonGraphic>();
+            mTutorialFade.SetActive(false);
 		}
 
         public void TriggerTutorialDelay(int id, float delay, OnDoneTutorialCallback callback = null)

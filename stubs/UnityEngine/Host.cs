@@ -137,6 +137,7 @@ namespace UnityEngine
             Time.ResetClock();
             Input.ResetAll();
             Resources.ClearCache();
+            DG.Tweening.DOTween.KillAll();
             QuitRequested = false;
         }
 

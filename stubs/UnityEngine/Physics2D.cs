@@ -50,6 +50,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
         /// <summary>
         /// Nearest enabled collider on an active object hit by the ray, tested against its bounds in x/y.
         /// A zero direction (e.g. a camera's forward axis) tests the origin point only. Among equal distances
@@ -95,6 +96,19 @@ namespace UnityEngine
             t0 = Math.Min(a, b);
             t1 = Math.Max(a, b);
             return true;
+        }
+    }
+
+    /// <summary>Falls under gravity (Physics2D.gravity × gravityScale) from its velocity; no collisions.</summary>
+    public class Rigidbody2D : MonoBehaviour
+    {
+        public float gravityScale = 1f;
+        public Vector2 velocity;
+
+        void Update()
+        {
+            velocity += Physics2D.gravity * gravityScale * Time.deltaTime;
+            transform.position += new Vector3(velocity.x, velocity.y, 0) * Time.deltaTime;
         }
     }
 }

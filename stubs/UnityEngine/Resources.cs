@@ -28,7 +28,7 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             path = (path ?? "").Replace('\\', '/').Trim('/');
-            if (type == typeof(Object)) return (Object)LoadPrefab(path) ?? LoadText(path);
+            if (type == typeof(Object)) return (Object)LoadPrefab(path) ?? (Object)LoadText(path) ?? Placeholder(path, typeof(Texture2D)); // art is missing
             if (type == typeof(GameObject)) return LoadPrefab(path);
             if (typeof(Component).IsAssignableFrom(type))
             {

@@ -475,7 +475,7 @@ namespace TormeRix.Gameplay
             if (mHPBar != null)
             {
                 // The BigInteger division result is turned into a float fill fraction for the bar.
-                mHPBar.SetHPPercen((mCurrentHP / GetMaxHp(mCharacterStat.Hp)).ToFloat());
+                mHPBar.SetHPPercen(mCurrentHP.ToFloat() / GetMaxHp(mCharacterStat.Hp).ToFloat());
             }
         }
 

@@ -131,7 +131,7 @@ namespace TormeRix.Gameplay
 
                 // Example: half health at 15 seconds reports 0.5 health and 1 - 15/30 = 0.5 time
                 // left.
-                WavesManager.instance.UpdateBossInfo((mCurrentHP/mCharacterStat.Hp).ToFloat(), 1f - mFightBossTimer/BossDefaultTime);
+                WavesManager.instance.UpdateBossInfo(mCurrentHP.ToFloat() / mCharacterStat.Hp.ToFloat(), 1f - mFightBossTimer/BossDefaultTime);
             }
 
             base.CharacterUpdate(dt);
@@ -184,7 +184,7 @@ namespace TormeRix.Gameplay
         {
             if (mCharacterInfo.Boss)
             {
-                WavesManager.instance.UpdateBossInfo((mCurrentHP / mCharacterStat.Hp).ToFloat(), 1f - mFightBossTimer / BossDefaultTime);
+                WavesManager.instance.UpdateBossInfo(mCurrentHP.ToFloat() / mCharacterStat.Hp.ToFloat(), 1f - mFightBossTimer / BossDefaultTime);
             }
 
             base.UpdateHPBar();

@@ -152,7 +152,7 @@ namespace TormeRix.Manager
             MirrorHeroLogic enemy = GameFactory.CreateObject(UnityEngine.Resources.Load<GameObject>(randomhero.CharacterInfo.EvolutionLevelInfos[randomhero.CharacterStat.EvolutionLevel].MirrorHeroPrefabPath)).GetComponent<MirrorHeroLogic>();
             enemy.transform.position = StagesManager.instance.mPosList[5];
 
-            TormeRix.Gameplay.CharacterInfo enemyInfo = ConfigManager.instance.mConfigEnemies.GetConfig(0);
+            TormeRix.Gameplay.CharacterInfo enemyInfo = JsonUtility.FromJson<TormeRix.Gameplay.CharacterInfo>(JsonUtility.ToJson(ConfigManager.instance.mConfigEnemies.GetConfig(0)));
             enemyInfo.AttackSpeed = StagesManager.instance.EnemySpeed / 2;
             enemyInfo.Hp = StagesManager.instance.EnemyHp * 3;
             enemyInfo.Damage = StagesManager.instance.EnemyDamage * 2;
@@ -217,10 +217,7 @@ namespace TormeRix.Manager
                     CharacterLogic.OnBuffBossGoldEvent(ref bossgoldrate);
                 }
 
-                // The float rate is cast to BigInteger and the fraction is dropped, so a buffed
-                // rate of 1.5 still pays 1x. The multiplier at the next step is truncated the same
-                // way.
-                coin = StagesManager.instance.BossGold * (BigInteger)bossgoldrate;
+                coin = StagesManager.instance.BossGold * bossgoldrate;
 
                 if(UnityEngine.Random.Range(0,100) < 15)
                 {
@@ -234,7 +231,7 @@ namespace TormeRix.Manager
                 num = Random.Range(1, 4);
                 coin = StagesManager.instance.EnemyGold;
             }
-            coin *= (BigInteger)multiplier;
+            coin *= multiplier;
             SoundManager.instance.PlaySFX(isBoss ? "Sound/SFX/Boss_Death" : "Sound/SFX/MonsterDeath");
             // Splits coin evenly over the remaining drops, so 10 gold over 3 drops gives 3, 3, 4.
             // Each drop is at least 1, and the loop stops early when gold runs out, so 2 gold over

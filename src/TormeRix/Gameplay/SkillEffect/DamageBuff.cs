@@ -41,9 +41,7 @@ namespace TormeRix.Gameplay.SkillEffect
 
         void BuffDamege(ref Damage _dmg)
         {
-            // The factor is cast to BigInteger before multiplying, which drops the fraction:
-            // Damage 50 gives 1.5, truncated to 1, so there is no boost; Damage 100 gives 2.
-            _dmg.DamageValue *= (BigInteger)(1f + mStats.Damage / 100f);
+            _dmg.DamageValue *= 1f + mStats.Damage / 100f;
         }
 
         public void Remove(){
