@@ -200,6 +200,10 @@ namespace Example
                 case "show":
                     print(w[1] + " = " + Format(Lookup(w[1])));
                     break;
+                case "menu":
+                    new GameObject(w[1]).AddComponent(Type.GetType("Facebook.Unity.Example." + w[1] + ", TormeRix"));
+                    Host.Frame(FrameTime);
+                    break;
                 case "quit":
                     Application.Quit();
                     break;
