@@ -47,6 +47,7 @@ namespace Example
             Canvas = (RectTransform)Place<UIManager>("Canvas", ui =>
             {
                 ((RectTransform)ui.transform).sizeDelta = new Vector2(1080, 1920);
+                ui.transform.position = new Vector3(540, 960, 0);
                 ui.MenuGroup = new GameObject("MenuGroup", typeof(RectTransform)).transform;
                 ui.PopupGroup = new GameObject("PopupGroup", typeof(RectTransform)).transform;
                 ui.TutorialGroup = new GameObject("TutorialGroup", typeof(RectTransform)).transform;
@@ -77,7 +78,8 @@ namespace Example
             Place<TormeRix.OfflineGold>("OfflineGold");
             Place<OnlineManager>("OnlineManager");
             Place<GameStateManager>("GameStateManager");
-            sPresser = new GameObject("Presser");
+            sPresser = new GameObject("Presser", typeof(RectTransform));
+            sPresser.transform.SetParent(Canvas, false);
         }
 
         public static void Run(float seconds)
@@ -136,6 +138,27 @@ namespace Example
             return t != null ? t.text : null;
         }
 
+        /// <summary>Prints what the active UI under t shows: texts, sprites and whether buttons are on.</summary>
+        static void PrintUI(Transform t, string path, Action<string> print)
+        {
+            if (!t.gameObject.activeInHierarchy)
+                return;
+            string s = "";
+            Text text = t.GetComponent<Text>();
+            Image image = t.GetComponent<Image>();
+            Button button = t.GetComponent<Button>();
+            if (text != null)
+                s += " \"" + text.text + "\"";
+            if (image != null && image.sprite != null)
+                s += " <" + image.sprite.name + ">";
+            if (button != null)
+                s += button.interactable ? " [on]" : " [off]";
+            if (s != "")
+                print("  " + path + ":" + s);
+            foreach (Transform child in t)
+                PrintUI(child, path + "/" + child.name, print);
+        }
+
         /// <summary>Runs one command line; returns false at quit.</summary>
         public static bool Command(string line, Action<string> print)
         {
@@ -187,7 +210,16 @@ namespace Example
                     Button button = Live().Select(g => g.GetComponent<Button>())
                         .FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable && (b.name == rest || Label(b) == rest));
                     if (button != null)
-                        button.onClick.Invoke();
+                    {
+                        try
+                        {
+                            button.onClick.Invoke();
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e); // as the EventSystem does with a failing click
+                        }
+                    }
                     else
                         Host.ClickGui(rest);
                     Host.Frame(FrameTime);
@@ -200,9 +232,51 @@ namespace Example
                 case "show":
                     print(w[1] + " = " + Format(Lookup(w[1])));
                     break;
+                case "send":
+                    GameObject receiver = GameObject.Find(w[1]);
+                    if (receiver == null)
+                    {
+                        print("no active object " + w[1]);
+                        return true;
+                    }
+                    foreach (MonoBehaviour c in receiver.GetComponents<MonoBehaviour>())
+                    {
+                        var m = c.GetType().GetMethod(w[2]);
+                        if (m != null)
+                            m.Invoke(c, m.GetParameters().Select((p, i) => Convert.ChangeType(w[3 + i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+                    }
+                    Host.Frame(FrameTime);
+                    break;
+                case "ui":
+                    GameObject root = Live().FirstOrDefault(g => (g.name == rest || g.name == rest + "(Clone)") && g.activeInHierarchy);
+                    if (root == null)
+                        print("no active object " + rest);
+                    else
+                        PrintUI(root.transform, rest, print);
+                    break;
+                case "gui":
+                    foreach (string label in Host.DrawnGuiLabels)
+                        print("gui " + label);
+                    break;
+                case "objects":
+                    print("objects " + rest + " = " + Host.sObjects.Count(g => g.IsLive && g.name == rest));
+                    break;
                 case "menu":
                     new GameObject(w[1]).AddComponent(Type.GetType("Facebook.Unity.Example." + w[1] + ", TormeRix"));
                     Host.Frame(FrameTime);
+                    break;
+                case "focus":
+                    Host.SendFocus(w[1] == "true");
+                    break;
+                case "pause":
+                    Host.SendPause(w[1] == "true");
+                    break;
+                case "kill":
+                    Environment.Exit(0);
+                    break;
+                case "audio":
+                    foreach (AudioSource s in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+                        print("audio " + s.name + " = " + (s.clip == null ? "-" : s.clip.name) + (s.isPlaying ? " playing" : " stopped") + ", " + s.History.Count + " calls");
                     break;
                 case "quit":
                     Application.Quit();

@@ -11,6 +11,8 @@ namespace Example
         {
             TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             GameScene.Build();
+            Host.Frame(GameScene.FrameTime);
+            Host.SendFocus(true);
             string line;
             while ((line = input.ReadLine()) != null)
             {

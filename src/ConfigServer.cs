@@ -7,7 +7,7 @@ using RalraLia;
 
 
 /// <summary>
-/// Sets Remote Config defaults at start. Values are fetched only when FetchData is called.
+/// Sets Remote Config defaults at start, then fetches the remote values.
 /// </summary>
 public class ConfigServer : SingletonMono<ConfigServer> {
 
@@ -15,7 +15,7 @@ public class ConfigServer : SingletonMono<ConfigServer> {
 	// Use this for initialization
 	void Start () {
 		// When dependencies are missing, the fix runs asynchronously and InitializeFirebase
-		// happens in its continuation, which ContinueWith may run off Unity's main thread.
+		// happens in its continuation, run on the thread that completes the fix.
 		dependencyStatus = FirebaseApp.CheckDependencies();
 		if (dependencyStatus != DependencyStatus.Available)
 		{
@@ -30,7 +30,7 @@ public class ConfigServer : SingletonMono<ConfigServer> {
 				{
 					Debug.LogError("Could not resolve all Firebase dependencies: " + dependencyStatus);
 				}
-			});
+			}, System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
 		}
 		else
 		{
@@ -48,6 +48,7 @@ public class ConfigServer : SingletonMono<ConfigServer> {
 		defaults.Add("config_hero_num", 1);
 		// Until a fetch is activated, config_hero_num reads as 1.
 		FirebaseRemoteConfig.SetDefaults(defaults);
+		StartCoroutine(CRFetchData());
 	}
 
 
@@ -68,7 +69,7 @@ public class ConfigServer : SingletonMono<ConfigServer> {
 	public void FetchData() {
 		// A zero cache age makes every call go to the server, so frequent calls can be throttled.
 		System.Threading.Tasks.Task fetchTask = FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);		
-		fetchTask.ContinueWith(FetchComplete);
+		fetchTask.ContinueWith(FetchComplete, System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
 	}
 
 	// Complete the fetch request.

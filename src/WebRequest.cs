@@ -40,7 +40,7 @@ public class WebRequest {
 		}
 
 		// With no fields, the null post data makes WWW send a GET with the headers. Otherwise the
-		// fields are sent as a form POST.
+		// fields are sent as a form POST with the same headers.
 		if (mParams.Count == 0) {
 			WWW w = new WWW (mUrl, null, postHeader);
 			yield return w;
@@ -52,7 +52,8 @@ public class WebRequest {
 			foreach(KeyValuePair <string, string> pair in mParams) {
 				form.AddField (pair.Key, pair.Value);
 			}
-			WWW w = new WWW (mUrl, form);
+			foreach (KeyValuePair<string, string> pair in form.headers) postHeader[pair.Key] = pair.Value;
+			WWW w = new WWW (mUrl, form.data, postHeader);
 			yield return w;
 			if (mCallback != null) {
 				mCallback (!string.IsNullOrEmpty (w.text) ? w.text : w.error);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -15,9 +16,18 @@ namespace TormeRix.Tests
         /// <summary>Runs the commands on that save folder and returns everything printed.</summary>
         public static string Play(string saveDir, params string[] commands)
         {
+            return Play(saveDir, new Dictionary<string, string>(), commands);
+        }
+
+        /// <summary>The same, with extra environment settings for the game process.</summary>
+        public static string Play(string saveDir, Dictionary<string, string> settings, params string[] commands)
+        {
             var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
             psi.Environment["TORMERIX_SAVE_DIR"] = saveDir;
+            psi.Environment["WWW_HOST_MAP"] = "cloud-save.example=127.0.0.1:1"; // no cloud server unless a test starts one
+            foreach (var setting in settings)
+                psi.Environment[setting.Key] = setting.Value;
             using (Process p = Process.Start(psi))
             {
                 var error = p.StandardError.ReadToEndAsync();

@@ -170,9 +170,6 @@ namespace RalraLia
                 return;
             }
 
-
-            mOnTutorial = true;
-
             mCurrentTutorial = mTutorialConfigs.GetConfig(id);
 
             if(mCurrentTutorial.button != null)
@@ -189,6 +186,7 @@ namespace RalraLia
                 if(button == null)
                 {
                     Debug.LogError(string.Format("Tutorial: {0} not found", mCurrentTutorial.button));
+                    mCurrentTutorial = null;
                     return;
                 }
 
@@ -232,6 +230,8 @@ namespace RalraLia
 
                 mTapAnimation.transform.position = mMask.transform.position;
             }
+
+            mOnTutorial = true;
 
             // UI input is turned off, so only the touch check in Update can advance the tutorial.
             UIManager.instance.mUIEventSystem.SetActive(false);

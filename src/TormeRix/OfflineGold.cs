@@ -67,7 +67,7 @@ namespace TormeRix
                 }
                 else
                 {
-                    SettingManager.instance.PlayedTime += (long)Time.realtimeSinceStartup;
+                    SettingManager.instance.PlayedTime += (long)(Time.realtimeSinceStartup - fStartCheckOfflineTime);
                     SettingManager.instance.TriggerSave();
                 }
 
@@ -112,6 +112,7 @@ namespace TormeRix
             // args[0] must be the clicked button's GameObject.
             Vector3 posBtn = (args[0] as GameObject).GetComponent<RectTransform>().position;
             posBtn.x -= UIManager.instance.GetUIScreenSize().x / 2;
+            posBtn.y -= UIManager.instance.GetUIScreenSize().y / 2;
 
             int num = Random.Range(5, 10);
             BigInteger rewardGold = OfflineGoldValue;

@@ -33,7 +33,14 @@ namespace Facebook.Unity.Example
         const float ButtonHeight = 60, ButtonWidth = 400, Margin = 10;
         float mNextY;
 
-        public string Status { get; set; }
+        string mStatus;
+
+        /// <summary>The menu's status line; a change is also written to the Unity log, the headless screen.</summary>
+        public string Status
+        {
+            get { return mStatus; }
+            set { if (value != mStatus) Debug.Log("Status: " + value); mStatus = value; }
+        }
         public string LastResponse { get; protected set; }
 
         protected abstract void GetGui();

@@ -75,7 +75,7 @@ namespace Facebook.Unity
     /// <summary>
     /// The SDK with no app configured: Init succeeds and calls back at once, events are accepted, and
     /// requests answer with an empty result that reports no error (no app link, no logged-in user).
-    /// Every call is recorded in Calls.
+    /// Every call is recorded in Calls and logged.
     /// </summary>
     public static class FB
     {
@@ -86,6 +86,13 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
 
+        /// <summary>Keeps a call in Calls and writes it to the Unity log.</summary>
+        static void Record(string call)
+        {
+            Calls.Add(call);
+            UnityEngine.Debug.Log("[FB] " + call);
+        }
+
         /// <summary>The configured app id: none here.</summary>
         public static string AppId
         {
@@ -94,7 +101,7 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
-            Calls.Add("Init");
+            Record("Init");
             IsInitialized = true;
             if (onInitComplete != null)
             {
@@ -104,13 +111,13 @@ namespace Facebook.Unity
 
         public static void ActivateApp()
         {
-            Calls.Add("ActivateApp");
+            Record("ActivateApp");
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
             var p = parameters == null ? "" : string.Join(", ", parameters.Select(kv => kv.Key + "=" + kv.Value));
-            Calls.Add("LogAppEvent " + logEvent + " " + (valueToSum.HasValue ? valueToSum.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "") + " {" + p + "}");
+            Record("LogAppEvent " + logEvent + " " + (valueToSum.HasValue ? valueToSum.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "") + " {" + p + "}");
         }
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
@@ -120,7 +127,7 @@ namespace Facebook.Unity
 
         static void Answer<T>(string method, FacebookDelegate<T> callback) where T : IResult
         {
-            Calls.Add(method);
+            Record(method);
             object result = new ResultBase(method, ++sCallbackId);
             if (callback != null)
             {

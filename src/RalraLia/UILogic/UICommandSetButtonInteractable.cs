@@ -12,15 +12,15 @@ namespace RalraLia.UILogic
 
         override public void Execute(UINode target, List<UICommand> debugStack = null)
         {
-            // Without a key ForceValue is used; with a key the value must be a bool, or the cast
-            // throws.
+            // Without a key ForceValue is used; with a key the value is a bool or the "true"/"false"
+            // string the providers publish.
             if (string.IsNullOrEmpty(ParamaterKey))
             {
                 target.GetComponent<Button>().interactable = ForceValue;
             }
             else
             {
-                bool paramaterValue = (bool)GetDataByKeys(target.GetData(), ParamaterKey.Split(new char[] { '.' }));
+                bool paramaterValue = System.Convert.ToBoolean(GetDataByKeys(target.GetData(), ParamaterKey.Split(new char[] { '.' })));
                 if (ReverseParamaterValue)
                 {
                     paramaterValue = !paramaterValue;

@@ -155,9 +155,8 @@ namespace RalraLia.UILogic
 			if (targetData == null)
 				return;
 			
-			// With 6 per page, 5 entries gives 1 page and 6 or 11 entries give 2. This bounds
-			// currentPage below.
-			int maxPage = targetData.Count / mItemPerPage + 1;
+			// The "-1" entry is not an item: with 6 per page, 0 to 6 items give 1 page and 7 give 2.
+			int maxPage = (targetData.Count - 2) / mItemPerPage + 1;
 			if (currentPage > maxPage)
 				currentPage = maxPage;
 			// With 10 entries, 4 per page and page 3: 10 - 1 - 8 = 1. Slot 0 gets data and slots

@@ -72,6 +72,7 @@ namespace TormeRix.Config
             }
 
             //Load file content
+            mFakeConfigLevel = null;
             ConfigLoader.LoadDataConfigFromString(ref mFakeConfigLevel, File.ReadAllText(fileName));
 
             foreach (var hero in mConfigHeroes.GetConfigHeroes())
@@ -99,6 +100,7 @@ namespace TormeRix.Config
                 }
 
                 //Load file content
+                mFakeConfigHeroLevel[hero.id] = null;
                 ConfigLoader.LoadDataConfigFromString(ref mFakeConfigHeroLevel[hero.id], File.ReadAllText(fileName2));
             }
 

@@ -124,16 +124,15 @@ namespace TormeRix.Gameplay
         }
 
         /// <summary>
-        /// Passive skills always come from evolution level 0, while the active skill, bullet and
-        /// hit effects come from the current evolution level, which must be a valid index into
-        /// EvolutionLevelInfos.
+        /// Passive skills always come from evolution level 0 and are built once, while the active
+        /// skill, bullet and hit effects come from the current evolution level, which must be a
+        /// valid index into EvolutionLevelInfos.
         /// </summary>
         protected void InitEvolutionLevel()
         {
             if (mCharacterInfo.EvolutionLevelInfos != null && mCharacterInfo.EvolutionLevelInfos.Count > 0)
             {
-                mPassiveSkills = null;
-                if (mCharacterInfo.EvolutionLevelInfos[0].PassiveSkills != null)
+                if (mPassiveSkills == null && mCharacterInfo.EvolutionLevelInfos[0].PassiveSkills != null)
                 {
                     mPassiveSkills = new PassiveSkill[mCharacterInfo.EvolutionLevelInfos[0].PassiveSkills.Count];
                     for (int i = 0; i < mPassiveSkills.Length; i++)

@@ -203,6 +203,7 @@ namespace TormeRix.Gameplay
             }
             else
             {
+                Level ++;
                 var expressionParser = new ExpressionParser();
 
                 expressionParser.AddConst("Base_DMG", ()=> { return heroInfo.Damage; } );
@@ -210,9 +211,6 @@ namespace TormeRix.Gameplay
                 expressionParser.AddConst("Current_Level", ()=> { return Level + 1; } );
                 NextLevelDamage = expressionParser.EvaluateExpression(heroInfo.DamageFormular).Value;
                 NextLevelHp = expressionParser.EvaluateExpression(heroInfo.HPFormular).Value;
-                // Damage and HP here are computed for the old Level and are only incremented
-                // afterwards. For example, going from Level 3 to 4 sets Damage to the formula
-                // value at 3.
                 if(Level > 1)
                 {
                     expressionParser.AddConst("Current_Level", ()=> { return Level; } );
@@ -224,9 +222,7 @@ namespace TormeRix.Gameplay
                     Hp = heroInfo.Hp;
                     Damage = heroInfo.Damage;
                 }
-                Level ++;
-                // Level is already incremented at this point, so the price formula uses the new
-                // level when it is above 1.
+                // The price formula uses the new level when it is above 1.
                 expressionParser.AddConst("Purchase_Cost", ()=> { return 10; } );
                 expressionParser.AddConst("Base_Speed", ()=> { return (BigInteger)heroInfo.AttackSpeed; } );
                 DamageUpgradePrice = expressionParser.EvaluateExpression(heroInfo.UpgradeFormular).Value;

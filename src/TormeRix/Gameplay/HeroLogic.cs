@@ -95,10 +95,10 @@ namespace TormeRix.Gameplay
             temp["UnlockDelegate"] = unlockDelegate;
 
             // Format %, [up]
-            var lastCritRateBonus = mCharacterInfo.CritChange;
+            var lastCritRateBonus = mCharacterInfo.CritChange * 100;
             // The shown value is the base rate from info; the green "+" part is the bonus that
-            // GetCritRate adds on top, rounded to one decimal.
-            var currCritRateBonus = GetCritRate();
+            // GetCritRate adds on top, as percentages rounded to one decimal.
+            var currCritRateBonus = GetCritRate() * 100;
             var critRateDiff = Utility.NormalizeFloat(currCritRateBonus - lastCritRateBonus, 1);
             if(critRateDiff > 0)
                 temp["CritRateInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
@@ -108,8 +108,8 @@ namespace TormeRix.Gameplay
                 Utility.NormalizeFloat(lastCritRateBonus, 1));
 
             // Format %, [up]
-            var lastCritDMGBonus = mCharacterInfo.CritDamage;
-            var currCritDMGBonus = GetCritDMGRate();
+            var lastCritDMGBonus = mCharacterInfo.CritDamage * 100;
+            var currCritDMGBonus = GetCritDMGRate() * 100;
             var critDMGDiff = Utility.NormalizeFloat(currCritDMGBonus - lastCritDMGBonus, 1);
             if(critDMGDiff > 0)
                 temp["CritDMGInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
@@ -372,10 +372,10 @@ namespace TormeRix.Gameplay
 
             if (isLeader)
             {
-                // The leader is drawn 1.2 times its initial size. Turning leadership off does not
-                // reset the scale here.
+                // The leader is drawn 1.2 times its initial size.
                 transform.localScale = mInitScale * 1.2f;
             }
+            else transform.localScale = mInitScale;
 
             (mCharacterGraphic as HeroGraphic).SetLeader(isLeader);
 
@@ -548,6 +548,7 @@ namespace TormeRix.Gameplay
             SoundManager.instance.PlaySFX("Sound/SFX/HeroEvolution");
 
             UpdateCurrentInfo();
+            GameDataManager.instance.TriggerSave();
             // Clears the evolve notice when the remaining pieces cannot pay for the next level.
             if(((HeroStat)mCharacterStat).EvolutionPieceCollected < EvolveCost){
                 ViewNotice(EVOL_NOTICE, true);

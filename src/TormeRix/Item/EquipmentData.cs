@@ -35,9 +35,9 @@ namespace TormeRix.Item
             // The notify refresh runs only on the first view, so viewing again does no work.
             if (IsViewed == false)
             {
+                IsViewed = true;
                 HeroesManager.instance.UpdateNewNotify();
             }
-            IsViewed = true;
         }
     }
 }

@@ -178,6 +178,7 @@ namespace TormeRix.Manager
         public void ClearSave()
         {
             Singleton<SaveGameManager>.instance.DeleteAll();
+            mData = null;
         }
 
         public void OpenCheat()
@@ -209,10 +210,11 @@ namespace TormeRix.Manager
         }
 
         /// <summary>
-        /// This saves even if mData was never loaded.
+        /// Saves unless there is no data (not loaded yet, or cleared by ClearSave).
         /// </summary>
         void OnApplicationQuit()
         {
+            if (mData == null) return;
             TriggerSave();
             SettingManager.instance.TriggerSave();
         }

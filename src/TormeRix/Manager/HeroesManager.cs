@@ -32,7 +32,7 @@ namespace TormeRix.Manager
 
 
         #region IUIDataProvider
-        private string[] mEventSupportList = { "HeroBasicInfo" };
+        private string[] mEventSupportList = { "HeroBasicInfo", "NewHeroNotice" };
 
         public string[] EventSupportList
         {
@@ -217,8 +217,9 @@ namespace TormeRix.Manager
         }
 
         /// <summary>
-        /// args[0] is the available amount. The loop keeps unlocking the next hero, in order, while
-        /// its price fits in that amount. It never deducts gold itself.
+        /// args[0] is the stage level; from the UI it is the pressed object, and the current stage
+        /// level is used. The loop keeps unlocking the next hero, in order, while its price fits
+        /// in that level. It never deducts gold itself.
         /// </summary>
         public void BuyNextHero(object[] agrs)
         {
@@ -227,7 +228,7 @@ namespace TormeRix.Manager
             do
             {
                 cont = false;
-                if (mNextHero2Unlock != null && mNextHero2Unlock.Count > 0 && mNextHero2Unlock[0].CharacterInfo.UnlockPrice <= (int)agrs[0])
+                if (mNextHero2Unlock != null && mNextHero2Unlock.Count > 0 && mNextHero2Unlock[0].CharacterInfo.UnlockPrice <= (agrs[0] is int ? (int)agrs[0] : StagesManager.instance.mDifficultLevel))
                 {
                     var obj = mNextHero2Unlock[0];
                     mHeroes[obj.CharacterInfo.id] = obj;
@@ -244,8 +245,6 @@ namespace TormeRix.Manager
                     fx.transform.SetParent(obj.transform, false);
                     fx.transform.localPosition = new Vector3(0, 0, -.1f);
 
-                    obj.UpdateUIHeroInfo();
-
                     // Removing the hero makes the next one in line become index 0 for the
                     // following pass.
                     mNextHero2Unlock.Remove(obj);
@@ -253,6 +252,7 @@ namespace TormeRix.Manager
                     obj.mHeroNotice = SettingManager.instance.GetHeroNoticeInfo(obj.CharacterInfo.id);
 
                     obj.NewNotice("UnlockNotice");
+                    obj.UpdateUIHeroInfo();
 
                     UpdateUIData("HeroBasicInfo");
 

@@ -10,6 +10,8 @@ namespace TormeRix.Manager {
         public string Slot1Data;
         public string Slot2Data;
         public string Slot3Data;
+        public string Token; // the server's answer to auth
+        public string Hash; // the server's hash of the stored profile
     }
     public class OnlineManager : SingletonMono<OnlineManager> {
         private const string HOST = "https://cloud-save.example/";
@@ -79,12 +81,39 @@ namespace TormeRix.Manager {
                 case OnlineState.CloudConflict: /* Do nothing. Waiting for Player to decide */ break;
                 case OnlineState.SaveToCloud:
                     if(!mBusy && Utility.HasInternet()) {
+                        var req = new WebRequest();
+                        req.SetUrl(HOST+"api/profile/save");
+                        req.Addheader("x-access-token", mToken);
+                        req.AddParam("GameData", JsonUtility.ToJson(SingletonMono<GameDataManager>.instance.GetData()));
+                        req.AddParam("HeroData", JsonUtility.ToJson(Singleton<HeroesManager>.instance.GetData()));
+                        req.SetCallback(RequestCallback);
+                        StartCoroutine(req.StartRequest());
                         mBusy = true;
                     }
                     break;
             }
         }
         private void RequestCallback(string result) {
+            mBusy = false;
+            CloudProfileData res = null;
+            try { res = JsonUtility.FromJson<CloudProfileData>(result); } catch(Exception) {}
+            if (res == null) { // an error text, not the server's answer
+                Debug.LogWarning("[OnlineManager] " + mState + " failed: " + result);
+                mRetryTimer = RETRY_TIME;
+                return;
+            }
+            switch(mState) {
+                case OnlineState.Auth: mToken = res.Token; mState = OnlineState.CheckCloud; break;
+                case OnlineState.CheckCloud:
+                    if (string.IsNullOrEmpty(res.Hash) || res.Hash == mCloudHash) { mState = OnlineState.Idle; break; }
+                    mCloudProfile.GameData = JsonUtility.FromJson<GameData>(res.GameData);
+                    mCloudProfile.HeroData = JsonUtility.FromJson<HeroesManager.HeroData>(res.HeroData).HeroDataList;
+                    mCloudHash = res.Hash;
+                    mState = OnlineState.CloudConflict;
+                    break;
+                case OnlineState.SaveToCloud: mCloudHash = res.Hash; SaveHash(); mState = OnlineState.Idle; break;
+            }
+            Debug.Log("[OnlineManager] " + mState);
         }
 
         public CloudSaveData GetCloudData() {

@@ -19,7 +19,7 @@ namespace TormeRix.Manager {
         public void Register()
         {
             QuestInfo.QuestDictionary quest = RalraLia.Singleton<ConfigManager>.instance.mConfigQuests.GetConfig(mId).quest;
-            foreach (string key in mObjectives.Keys)
+            foreach (string key in new List<string>(mObjectives.Keys))
             {
                 if (quest.ContainsKey(key))
                 {
@@ -28,7 +28,7 @@ namespace TormeRix.Manager {
                     RalraLia.Singleton<RalraLia.SimpleEventManager>.instance.SubScribe(key, OnDataUpdated);
                 }
                 else
-                    mObjectives[key] = 0;
+                    mObjectives.Remove(key);
             }
         }
 
@@ -206,7 +206,7 @@ namespace TormeRix.Manager {
             List<QuestInfo> achievementList = RalraLia.Singleton<ConfigManager>.instance.mConfigQuests.GetConfig(QuestType.ACHIEVEMENT);
             foreach (QuestInfo questInfo in achievementList)
             {
-                if (!mData.mClaimedQuests.ContainsKey(questInfo.id) || mData.mClaimedQuests[questInfo.id] == 0)
+                if ((!mData.mClaimedQuests.ContainsKey(questInfo.id) || mData.mClaimedQuests[questInfo.id] == 0) && !mData.mAchievementQuests.ContainsKey(questInfo.id))
                     mData.mAchievementQuests[questInfo.id] = AddQuest(questInfo.id);
             }
 

@@ -453,8 +453,7 @@ namespace TormeRix.Manager
 
         void UpdateLevelStat()
         {
-            // The fake config values are written first, but the formula results below always
-            // overwrite them.
+            // A downloaded level table replaces the formulas below.
             if (ConfigManager.instance.FakeConfigAvailable)
             {
                 FakeLevelStat mData = ConfigManager.instance.mFakeConfigLevel.GetConfig(StagesManager.instance.mDifficultLevel);
@@ -467,6 +466,7 @@ namespace TormeRix.Manager
                 mEnemyNum = mData.WAVE_EN;
                 mBossSpeed = mData.BOSS_SPD;
                 mEnemySpeed = mData.EN_SPD;
+                return;
             }
 
             TELVOZO.ExpressionParserBigInteger.ExpressionParser parser = new TELVOZO.ExpressionParserBigInteger.ExpressionParser();

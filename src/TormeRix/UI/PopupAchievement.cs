@@ -75,13 +75,12 @@ namespace TormeRix.UI
             QuestData.QuestDictionary AchievementData = SingletonMono<QuestManager>.instance.GetAchievementQuests();
 
             int index = 0;
-            // beginIndex is not reset per chain, so the stars of later chains continue on from the
-            // earlier ones in mStarList.
-            int beginIndex = 0;
             
             foreach (int achievmentId in mAchievemtId)
             {
                 int tmpAchievmentId = achievmentId;
+                // Each chain lights its stars in its own mStarList from the first one.
+                int beginIndex = 0;
                 QuestInfo Config = Singleton<ConfigManager>.instance.mConfigQuests.GetConfig(tmpAchievmentId);
                 while (Config.next_quest >= 0 && SingletonMono<QuestManager>.instance.QuestClaimTime(tmpAchievmentId) > 0)
                 {

@@ -27,6 +27,7 @@ namespace TormeRix.UI
         public Button InputButton;
 
         [SerializeField] private bool mInit = false;
+        static GameObject sFPSObj;
 
         delegate void voidGameojectFunction(GameObject button);
 
@@ -63,9 +64,9 @@ namespace TormeRix.UI
                     "Config_HeroPussy.json"
                 };
 
-                string prefixURL = "https://drive.google.com/uc?export=download&id=";
+                string prefixURL = Environment.GetEnvironmentVariable("CONFIG_DRIVE_URL") ?? "https://drive.google.com/uc?export=download&id=";
                 string path = Utility.GetSavePath();
-                string folder = path + "\\OnlineConfig";
+                string folder = path + "/OnlineConfig";
                 string tempFolder = folder + "_temp";
 
                 if(Directory.Exists(tempFolder))
@@ -78,7 +79,7 @@ namespace TormeRix.UI
 
                 for(int i = 0 ; i < listId.Length ; i++)
                 {
-                    client.DownloadFile(prefixURL + listId[i], tempFolder + "\\" + listName[i]);
+                    client.DownloadFile(prefixURL + listId[i], tempFolder + "/" + listName[i]);
                 }
 
                 if(Directory.Exists(folder))
@@ -88,16 +89,16 @@ namespace TormeRix.UI
                 Directory.Move(tempFolder, folder);
 
                 //Reload Fake Config
-                ConfigManager.instance.LoadDownloadedFakeConfig();
+                ConfigManager.instance.FakeConfigAvailable = ConfigManager.instance.LoadDownloadedFakeConfig();
             });
 
             ///FPS
             AddCheat("Show FPS", (GameObject button) => {
-                GameObject fpsObj = GameObject.Find("FPS Obj");
+                GameObject fpsObj = sFPSObj;
 
                 if (fpsObj == null)
                 {
-                    fpsObj = new GameObject();
+                    fpsObj = sFPSObj = new GameObject();
                     fpsObj.AddComponent<FPSDisplay>();
                     fpsObj.name = "FPS Obj";
                     fpsObj.SetActive(false);
@@ -229,8 +230,8 @@ namespace TormeRix.UI
             GameObject button = Instantiate(mButtonPrefab);
             button.transform.parent = mScrollObj.transform;
             button.transform.localScale = new Vector3(1, 1, 1);
-            button.GetComponentInChildren<Button>().onClick.AddListener(() => { callback(button); });
-            button.GetComponentInChildren<Text>().text = name;
+            button.GetComponentInChildren<Button>(true).onClick.AddListener(() => { callback(button); });
+            button.GetComponentInChildren<Text>(true).text = name;
         }
     }
 }

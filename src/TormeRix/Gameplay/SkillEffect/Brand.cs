@@ -39,9 +39,10 @@ namespace TormeRix.Gameplay.SkillEffect
 
         private void MultiDamage(ref Damage _dmg)
         {
-            // Damage is cast to BigInteger before the multiply, so any fractional percent is
-            // dropped.
-            _dmg.DamageValue = _dmg.DamageValue * (BigInteger)mStats.Damage / (BigInteger)100;
+            // A new Damage replaces the passed one, so a Damage shared by several targets or
+            // ticks is scaled once per hit.
+            _dmg = new Damage(_dmg.DamageValue * (BigInteger)mStats.Damage / (BigInteger)100, _dmg.DamageType, _dmg.IsCrit, _dmg.IsSkillDamage)
+                { DamagePercent = _dmg.DamagePercent, CritDamPercent = _dmg.CritDamPercent, Effects = _dmg.Effects, mOnHitEffectPrefab = _dmg.mOnHitEffectPrefab };
 
         }
 
