@@ -12,9 +12,11 @@ namespace TormeRix.Tests
         static readonly string[] PastTutorial = { "run 6", "tap 540 960", "run 4", "tap 540 960", "run 20", "tap UpgradeButton" };
 
         /// <summary>A save folder whose game data stands at that stage and wave.</summary>
-        public static string SaveAt(int stage, int wave, int gold = 0)
+        public static string SaveAt(int stage, int wave, int gold = 0, int jackLevel = 1)
         {
             string save = Game.NewSave();
+            if (jackLevel > 1) // past the level-1 upgrade that tutorial step 2 waits for
+                File.WriteAllText(Path.Combine(save, "heroesdata.json"), "{\"HeroDataList\":[{\"HeroID\":0,\"IsLeader\":true,\"Level\":" + jackLevel + "}]}");
             File.WriteAllText(Path.Combine(save, "gamedata.json"), "{\"Gold\":\"" + gold + "\",\"Gem\":\"0\",\"ModeProgress\":{\"0\":{\"-1\":{\"Level\":" + stage + ",\"Wave\":" + wave + "}},\"1\":{},\"2\":{}}}");
             return save;
         }
@@ -87,6 +89,26 @@ namespace TormeRix.Tests
             Assert.Contains("NextUnlockHero: 2", Shown(output, "HeroBasicInfo")[0]);
             // after the hero's unlock intro the fight goes on at stage 2
             Assert.True(Number(level[3], "WaveCount") > 1);
+        }
+
+        [Fact]
+        public void MirrorAndGoldWavesAppearAndTheFairyDropsATreasure()
+        {
+            // about a hundred waves: each may be a mirror hero (6%) and may hold the gold Mimic (10% a spawn)
+            string[] poll = { "run 3", "objects Mimic(Clone)" };
+            string[] heroes = Enumerable.Range(0, 5).SelectMany(i => new[] { "event HeroInfo_" + i, "show HeroInfo_" + i + ".Relic" }).ToArray();
+            string waves = Game.Play(SaveAt(2, 1, 0, 5), Enumerable.Repeat(poll, 500).SelectMany(c => c).Concat(heroes).Append("quit").ToArray());
+            Assert.Contains("objects Mimic(Clone) = 1", waves);
+            // a beaten mirror hero pays a relic piece to a hero
+            Assert.True(Enumerable.Range(0, 5).SelectMany(i => Shown(waves, "HeroInfo_" + i + ".Relic")).Sum(r => r == "null" ? 0 : int.Parse(r)) > 0);
+
+            // past stage 5 a fairy flies by every 60 s; a tap drops its treasure, which pays when it lands
+            string fairy = Game.Play(SaveAt(6, 1, 0, 2), "run 68", "objects Fairy(Clone)", "tap Fairy(Clone)", "objects Treasure(Clone)", "run 3",
+                "objects Treasure(Clone)", "objects Fairy(Clone)", "quit");
+            Assert.Contains("objects Fairy(Clone) = 1\n", fairy);
+            Assert.Contains("objects Treasure(Clone) = 1\n", fairy);
+            Assert.Contains("objects Treasure(Clone) = 0\n", fairy);
+            Assert.Contains("objects Fairy(Clone) = 0\n", fairy);
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace TormeRix.Manager
         public void Init()
         {
             Singleton<UIDataManager>.instance.RegisterAsProvider(this);
+            RalraLia.UILogic.UIDataGlobal.SetGlobalData("Cheat.OpenCheat", new RalraLia.UILogic.void_UICallbackDelegate(a => OpenCheat()));
 
             mSaveTime = AUTO_SAVE;
 

@@ -75,6 +75,8 @@ namespace TormeRix.Manager {
         public void Init()
         {
             mInited = true;
+            RalraLia.UILogic.UIDataGlobal.SetGlobalData("Quest.ShowDailyQuest", new RalraLia.UILogic.void_UICallbackDelegate(a => ShowDailyQuest()));
+            RalraLia.UILogic.UIDataGlobal.SetGlobalData("Quest.ShowAchievement", new RalraLia.UILogic.void_UICallbackDelegate(a => ShowAchievement()));
         }
         private void Update()
         {
