@@ -8,12 +8,7 @@ namespace TormeRix.Tests
 {
     public class EconomyTests
     {
-        // the n-th "show KEY" value, and one field of a shown dictionary
-        static string Shown(string output, string key, int n = 0)
-        {
-            return Regex.Matches(output, "^" + Regex.Escape(key) + " = (.*)$", RegexOptions.Multiline)[n].Groups[1].Value.Trim();
-        }
-
+        // one field of a shown dictionary
         static string Field(string shown, string name)
         {
             return Regex.Match(shown, "\\b" + name + ": ([^,}]*)").Groups[1].Value;
@@ -38,10 +33,10 @@ namespace TormeRix.Tests
             string o = Game.Play(save, "run 2", "event Casino", "show Casino", "show GameCurrency",
                 "click Spin", "show Casino", "show GameCurrency", "click Spin", "show Casino", "show GameCurrency",
                 "click Spin", "show GameCurrency", "kill");
-            Assert.Equal("true", Field(Shown(o, "Casino"), "IsFreeSpin"));
+            Assert.Equal("true", Field(Game.Shown(o, "Casino")[0], "IsFreeSpin"));
             for (int spin = 1; spin <= 2; spin++)
             {
-                string casino = Shown(o, "Casino", spin), before = Shown(o, "GameCurrency", spin - 1), after = Shown(o, "GameCurrency", spin);
+                string casino = Game.Shown(o, "Casino")[spin], before = Game.Shown(o, "GameCurrency")[spin - 1], after = Game.Shown(o, "GameCurrency")[spin];
                 long bossGold = Num(casino, "SmallGold") / 10;
                 int slot = (int)Math.Round(-float.Parse(Field(casino, "TargetAngle")) % 360 / 60) % 6;
                 long[] gold = { 0, 100 * bossGold, 0, 0, 10 * bossGold, 0 }, gem = { 0, 0, 15, 0, 0, 100 };
@@ -50,15 +45,15 @@ namespace TormeRix.Tests
                 Assert.Equal("false", Field(casino, "IsFreeSpin"));
             }
             // the free spin set the next one 5 minutes ahead, and the paid spin left it there
-            double ahead = (DateTime.Parse(Field(Shown(o, "Casino", 1), "NextSpinTime")) - DateTime.Now).TotalMinutes;
+            double ahead = (DateTime.Parse(Field(Game.Shown(o, "Casino")[1], "NextSpinTime")) - DateTime.Now).TotalMinutes;
             Assert.InRange(ahead, 4, 5.1);
-            Assert.Equal(Field(Shown(o, "Casino", 1), "NextSpinTime"), Field(Shown(o, "Casino", 2), "NextSpinTime"));
+            Assert.Equal(Field(Game.Shown(o, "Casino")[1], "NextSpinTime"), Field(Game.Shown(o, "Casino")[2], "NextSpinTime"));
             // with fewer than 50 gems the wheel cannot be spun
-            long gems = Num(Shown(o, "GameCurrency", 2), "GemValue");
-            Assert.Equal(gems >= 50 ? "true" : "false", Field(Shown(o, "Casino", 2), "CanSpin"));
+            long gems = Num(Game.Shown(o, "GameCurrency")[2], "GemValue");
+            Assert.Equal(gems >= 50 ? "true" : "false", Field(Game.Shown(o, "Casino")[2], "CanSpin"));
             if (gems < 50)
-                Assert.Equal(Shown(o, "GameCurrency", 2), Shown(o, "GameCurrency", 3));
-            Assert.Contains("\"Gem\":\"" + Num(Shown(o, "GameCurrency", 3), "GemValue") + "\"", File.ReadAllText(Path.Combine(save, "gamedata.json")));
+                Assert.Equal(Game.Shown(o, "GameCurrency")[2], Game.Shown(o, "GameCurrency")[3]);
+            Assert.Contains("\"Gem\":\"" + Num(Game.Shown(o, "GameCurrency")[3], "GemValue") + "\"", File.ReadAllText(Path.Combine(save, "gamedata.json")));
         }
 
         [Fact]
@@ -68,11 +63,11 @@ namespace TormeRix.Tests
             string o = Game.Play(save, "run 5", "audio", "event SettingChange", "call GameSettings.MusicDelegate",
                 "call GameSettings.SFXDelegate", "show GameSettings", "audio", "quit");
             Assert.Contains("audio SoundManager = Gameplay playing", o);
-            Assert.Contains("SFXStatus: Off, MusicStatus: Off", Shown(o, "GameSettings"));
+            Assert.Contains("SFXStatus: Off, MusicStatus: Off", Game.Shown(o, "GameSettings")[0]);
             Assert.Contains("audio SoundManager = Gameplay stopped", o);
 
             o = Game.Play(save, "run 8", "show GameSettings", "audio", "call GameSettings.MusicDelegate", "audio", "quit");
-            Assert.Contains("SFXStatus: Off, MusicStatus: Off", Shown(o, "GameSettings"));
+            Assert.Contains("SFXStatus: Off, MusicStatus: Off", Game.Shown(o, "GameSettings")[0]);
             // effects stay muted through the first wave's spawn and fighting; music resumes when switched on
             Assert.Contains("audio New Game Object = - stopped, 0 calls", o);
             Assert.Contains("audio SoundManager = Gameplay stopped", o);
@@ -98,11 +93,11 @@ namespace TormeRix.Tests
 
             string o = Game.Play(save, "run 1", "show OfflineGold.Active", "show GameCurrency.GoldValue", "click OfflineGold", "run 3",
                 "show OfflineGold.Active", "show GameCurrency.GoldValue", "focus false", "focus true", "run 1", "show OfflineGold.Active", "kill");
-            Assert.Equal("true", Shown(o, "OfflineGold.Active"));
-            Assert.InRange(long.Parse(Shown(o, "GameCurrency.GoldValue", 1)) - long.Parse(Shown(o, "GameCurrency.GoldValue")), 100, 110);
-            Assert.Equal("false", Shown(o, "OfflineGold.Active", 1));
+            Assert.Equal("true", Game.Shown(o, "OfflineGold.Active")[0]);
+            Assert.InRange(long.Parse(Game.Shown(o, "GameCurrency.GoldValue")[1]) - long.Parse(Game.Shown(o, "GameCurrency.GoldValue")[0]), 100, 110);
+            Assert.Equal("false", Game.Shown(o, "OfflineGold.Active")[1]);
             // a short absence offers nothing
-            Assert.Equal("false", Shown(o, "OfflineGold.Active", 2));
+            Assert.Equal("false", Game.Shown(o, "OfflineGold.Active")[2]);
         }
 
         [Fact]

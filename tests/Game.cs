@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 namespace TormeRix.Tests
 {
@@ -11,6 +12,12 @@ namespace TormeRix.Tests
         public static string NewSave()
         {
             return Directory.CreateTempSubdirectory("tormerix-").FullName;
+        }
+
+        /// <summary>Every value printed by `show KEY`, in order.</summary>
+        public static string[] Shown(string output, string key)
+        {
+            return output.Split('\n').Where(l => l.StartsWith(key + " = ")).Select(l => l.Substring(key.Length + 3).Trim()).ToArray();
         }
 
         /// <summary>Runs the commands on that save folder and returns everything printed.</summary>

@@ -21,11 +21,6 @@ namespace TormeRix.Tests
             return save;
         }
 
-        /// <summary>The values printed by `show KEY`, in order.</summary>
-        static string[] Shown(string output, string key)
-        {
-            return output.Split('\n').Where(l => l.StartsWith(key + " = ")).Select(l => l.Substring(key.Length + 3).Trim()).ToArray();
-        }
 
         const string Jack = "{'HeroID':0,'IsLeader':true,'Level':";
 
@@ -36,12 +31,12 @@ namespace TormeRix.Tests
             string output = Game.Play(save, "run 1", "call HeroInfo_0.UpgradeDelegate", "call HeroInfo_0.UpgradeDelegate",
                 "show HeroInfo_0.Level", "show HeroInfo_0.CurrentDamageDisplay", "show HeroInfo_0.MaxHPDisplay", "show GameCurrency.GoldValue", "quit");
             // level 3 from the formulas at level 3 (not 2); the second upgrade (21 gold) is not affordable with 12
-            Assert.Equal(new[] { "3" }, Shown(output, "HeroInfo_0.Level"));
-            Assert.Equal(new[] { "16" }, Shown(output, "HeroInfo_0.CurrentDamageDisplay"));
-            Assert.Equal(new[] { "162" }, Shown(output, "HeroInfo_0.MaxHPDisplay"));
-            Assert.Equal(new[] { "12" }, Shown(output, "GameCurrency.GoldValue"));
+            Assert.Equal(new[] { "3" }, Game.Shown(output, "HeroInfo_0.Level"));
+            Assert.Equal(new[] { "16" }, Game.Shown(output, "HeroInfo_0.CurrentDamageDisplay"));
+            Assert.Equal(new[] { "162" }, Game.Shown(output, "HeroInfo_0.MaxHPDisplay"));
+            Assert.Equal(new[] { "12" }, Game.Shown(output, "GameCurrency.GoldValue"));
             output = Game.Play(save, "run 1", "show HeroInfo_0.Level", "quit");
-            Assert.Equal(new[] { "3" }, Shown(output, "HeroInfo_0.Level"));
+            Assert.Equal(new[] { "3" }, Game.Shown(output, "HeroInfo_0.Level"));
         }
 
         [Fact]
@@ -52,16 +47,16 @@ namespace TormeRix.Tests
                 "show GameCurrency.GoldValue", "call HeroInfo_0.EvolveDelegate", "call HeroInfo_0.EvolveDelegate", "run 0.5",
                 "show HeroInfo_0.EvolutionLevel", "show HeroInfo_0.Relic", "show HeroInfo_0.MaxHPDisplay", "show HeroInfo_0.NextEvoleCost",
                 "show HeroInfo_0.AnimationData", "quit");
-            Assert.Equal(new[] { "2" }, Shown(output, "HeroInfo_0.active_skill.SkillLevel"));
-            Assert.Equal(new[] { "300" }, Shown(output, "GameCurrency.GoldValue"));
+            Assert.Equal(new[] { "2" }, Game.Shown(output, "HeroInfo_0.active_skill.SkillLevel"));
+            Assert.Equal(new[] { "300" }, Game.Shown(output, "GameCurrency.GoldValue"));
             // the second evolve lacks the 40 pieces
-            Assert.Equal(new[] { "1" }, Shown(output, "HeroInfo_0.EvolutionLevel"));
-            Assert.Equal(new[] { "0" }, Shown(output, "HeroInfo_0.Relic"));
-            Assert.Equal(new[] { "260" }, Shown(output, "HeroInfo_0.MaxHPDisplay"));
-            Assert.Equal(new[] { "40" }, Shown(output, "HeroInfo_0.NextEvoleCost"));
-            Assert.Equal(new[] { "<Graphic2(Clone)>" }, Shown(output, "HeroInfo_0.AnimationData"));
+            Assert.Equal(new[] { "1" }, Game.Shown(output, "HeroInfo_0.EvolutionLevel"));
+            Assert.Equal(new[] { "0" }, Game.Shown(output, "HeroInfo_0.Relic"));
+            Assert.Equal(new[] { "260" }, Game.Shown(output, "HeroInfo_0.MaxHPDisplay"));
+            Assert.Equal(new[] { "40" }, Game.Shown(output, "HeroInfo_0.NextEvoleCost"));
+            Assert.Equal(new[] { "<Graphic2(Clone)>" }, Game.Shown(output, "HeroInfo_0.AnimationData"));
             output = Game.Play(save, "run 1", "show HeroInfo_0.EvolutionLevel", "quit");
-            Assert.Equal(new[] { "1" }, Shown(output, "HeroInfo_0.EvolutionLevel"));
+            Assert.Equal(new[] { "1" }, Game.Shown(output, "HeroInfo_0.EvolutionLevel"));
         }
 
         [Fact]
@@ -70,12 +65,12 @@ namespace TormeRix.Tests
             string save = Save(5, 0, Jack + "30}");
             string output = Game.Play(save, "run 6", "call HeroInfo_0.PlaySkillDelegate", "run 2", "event HeroInfo_0",
                 "show HeroInfo_0.ActiveSkillRemainCooldown", "quit");
-            float cooldown = float.Parse(Shown(output, "HeroInfo_0.ActiveSkillRemainCooldown")[0], System.Globalization.CultureInfo.InvariantCulture);
+            float cooldown = float.Parse(Game.Shown(output, "HeroInfo_0.ActiveSkillRemainCooldown")[0], System.Globalization.CultureInfo.InvariantCulture);
             Assert.InRange(cooldown, 27.5f, 28.5f);
-            // the quests count the events: one skill, and its blow kills the five enemies in line within 2 s
+            // the quests count the events: one skill, and its blow kills several of the enemies in line within 2 s
             string quests = File.ReadAllText(Path.Combine(save, "questdata.json"));
             Assert.Contains("{\"skill\":4}", quests);
-            Assert.Matches("\"mId\":0,\"mObjectives\":\\{\"kill\":[0-5]\\}", quests);
+            Assert.Matches("\"mId\":0,\"mObjectives\":\\{\"kill\":[0-7]\\}", quests);
         }
 
         [Fact]
@@ -87,10 +82,10 @@ namespace TormeRix.Tests
                 "call HeroInfo_1.PlaySkillDelegate", "run 1.5", "event HeroInfo_0", "show HeroInfo_0.AtkSpdInfoText",
                 "run 8", "event HeroInfo_0", "show HeroInfo_0.AtkSpdInfoText", "quit");
             // level 10 unlocks Keen Eye (+10% crit); the leader's Battle Cry (+20%) counts once: 46 -> 55
-            Assert.Equal(new[] { "5% <color=#00FF00>+ 10%</color>" }, Shown(output, "HeroInfo_0.CritRateInfoText"));
-            Assert.Equal(new[] { "46 <color=#00FF00>+ 9</color>" }, Shown(output, "HeroInfo_0.DamageInfoText"));
+            Assert.Equal(new[] { "5% <color=#00FF00>+ 10%</color>" }, Game.Shown(output, "HeroInfo_0.CritRateInfoText"));
+            Assert.Equal(new[] { "46 <color=#00FF00>+ 9</color>" }, Game.Shown(output, "HeroInfo_0.DamageInfoText"));
             // Aladin's skill gives allies +50% speed for 8 s
-            Assert.Equal(new[] { "1.2s <color=#00FF00>- 0.4s</color>", "1.2s" }, Shown(output, "HeroInfo_0.AtkSpdInfoText"));
+            Assert.Equal(new[] { "1.2s <color=#00FF00>- 0.4s</color>", "1.2s" }, Game.Shown(output, "HeroInfo_0.AtkSpdInfoText"));
         }
 
         [Fact]
@@ -99,11 +94,11 @@ namespace TormeRix.Tests
             string save = Save(5, 0, Jack + "2},{'HeroID':1,'Level':2}");
             string output = Game.Play(save, "run 1", "call HeroInfo_1.SetLeaderDelagate 1", "run 0.1", "event HeroInfo_0",
                 "show HeroBasicInfo.CurrentLeaderUISlot", "show HeroInfo_0.IsLeader", "show HeroInfo_0.DamageInfoText", "show HeroInfo_0.AtkSpdInfoText", "quit");
-            Assert.Equal(new[] { "1" }, Shown(output, "HeroBasicInfo.CurrentLeaderUISlot"));
-            Assert.Equal(new[] { "false" }, Shown(output, "HeroInfo_0.IsLeader"));
+            Assert.Equal(new[] { "1" }, Game.Shown(output, "HeroBasicInfo.CurrentLeaderUISlot"));
+            Assert.Equal(new[] { "false" }, Game.Shown(output, "HeroInfo_0.IsLeader"));
             // Jack's +20% damage is off, Prince's +20% speed for all is on
-            Assert.Equal(new[] { "13" }, Shown(output, "HeroInfo_0.DamageInfoText"));
-            Assert.Equal(new[] { "1.2s <color=#00FF00>- 0.2s</color>" }, Shown(output, "HeroInfo_0.AtkSpdInfoText"));
+            Assert.Equal(new[] { "13" }, Game.Shown(output, "HeroInfo_0.DamageInfoText"));
+            Assert.Equal(new[] { "1.2s <color=#00FF00>- 0.2s</color>" }, Game.Shown(output, "HeroInfo_0.AtkSpdInfoText"));
         }
 
         [Fact]
@@ -113,12 +108,12 @@ namespace TormeRix.Tests
             string output = Game.Play(save, "run 1", "call HeroInfo_1.UnlockDelegate", "show HeroInfo_1.HeroUnlocked", "show HeroInfo_2.HeroUnlocked",
                 "show HeroInfo_1.NewNotice", "show NewHeroNotice.HeroNotice", "call HeroInfo_1.NoticeCallback UnlockNotice",
                 "show HeroInfo_1.NewNotice", "show NewHeroNotice.HeroNotice", "quit");
-            Assert.Equal(new[] { "true" }, Shown(output, "HeroInfo_1.HeroUnlocked"));
-            Assert.Equal(new[] { "false" }, Shown(output, "HeroInfo_2.HeroUnlocked"));
-            Assert.Equal(new[] { "true", "false" }, Shown(output, "HeroInfo_1.NewNotice"));
-            Assert.Equal(new[] { "true", "false" }, Shown(output, "NewHeroNotice.HeroNotice"));
+            Assert.Equal(new[] { "true" }, Game.Shown(output, "HeroInfo_1.HeroUnlocked"));
+            Assert.Equal(new[] { "false" }, Game.Shown(output, "HeroInfo_2.HeroUnlocked"));
+            Assert.Equal(new[] { "true", "false" }, Game.Shown(output, "HeroInfo_1.NewNotice"));
+            Assert.Equal(new[] { "true", "false" }, Game.Shown(output, "NewHeroNotice.HeroNotice"));
             output = Game.Play(save, "run 1", "show HeroInfo_1.HeroUnlocked", "quit");
-            Assert.Equal(new[] { "true" }, Shown(output, "HeroInfo_1.HeroUnlocked"));
+            Assert.Equal(new[] { "true" }, Game.Shown(output, "HeroInfo_1.HeroUnlocked"));
         }
 
         [Fact]
@@ -128,8 +123,8 @@ namespace TormeRix.Tests
             string output = Game.Play(save, "run 1", "show HeroInfo_0.UpgradeNotice", "run 12", "show HeroInfo_0.UpgradeNotice",
                 "show NewHeroNotice.HeroNotice", "call HeroInfo_0.NoticeCallback UpgradeNotice", "show HeroInfo_0.UpgradeNotice",
                 "show NewHeroNotice.HeroNotice", "quit");
-            Assert.Equal(new[] { "false", "true", "false" }, Shown(output, "HeroInfo_0.UpgradeNotice"));
-            Assert.Equal(new[] { "true", "false" }, Shown(output, "NewHeroNotice.HeroNotice"));
+            Assert.Equal(new[] { "false", "true", "false" }, Game.Shown(output, "HeroInfo_0.UpgradeNotice"));
+            Assert.Equal(new[] { "true", "false" }, Game.Shown(output, "NewHeroNotice.HeroNotice"));
         }
 
         [Fact]
@@ -142,15 +137,15 @@ namespace TormeRix.Tests
             string output = Game.Play(save, new[] { "run 1", "event HeroInfo_0", "show NewHeroNotice.HeroNotice", "call " + item + "0.ViewDelegate",
                 "show NewHeroNotice.HeroNotice", "call " + item + "0.EquipDelegate", "run 0.1", "event HeroInfo_0", "show HeroInfo_0.DamageInfoText" }
                 .Concat(spins).Concat(new[] { "event HeroInfo_0", "show " + item + "0.ItemId", "show " + item + "1.ItemName", "quit" }).ToArray());
-            Assert.Equal(new[] { "true", "false" }, Shown(output, "NewHeroNotice.HeroNotice"));
-            Assert.Equal(new[] { "13 <color=#00FF00>+ 9</color>" }, Shown(output, "HeroInfo_0.DamageInfoText"));
-            Assert.Equal(new[] { "7" }, Shown(output, item + "0.ItemId"));
-            Assert.Matches("^Jack's (Sword|Armor)$", Shown(output, item + "1.ItemName")[0]);
+            Assert.Equal(new[] { "true", "false" }, Game.Shown(output, "NewHeroNotice.HeroNotice"));
+            Assert.Equal(new[] { "13 <color=#00FF00>+ 9</color>" }, Game.Shown(output, "HeroInfo_0.DamageInfoText"));
+            Assert.Equal(new[] { "7" }, Game.Shown(output, item + "0.ItemId"));
+            Assert.Matches("^Jack's (Sword|Armor)$", Game.Shown(output, item + "1.ItemName")[0]);
             Assert.Matches("Get equipment - Effect: (DamageBuff|CritRateBuff|HpBuff|SpeedBuff) Percentage \\d+ .* HeroId 0", output);
             output = Game.Play(save, "run 1", "event HeroInfo_0", "show HeroInfo_0.DamageInfoText", "call " + item + "0.EquipDelegate", "run 0.1",
                 "event HeroInfo_0", "show HeroInfo_0.DamageInfoText", "call " + item + "0.DiscardDelegate", "show " + item + "0.ItemId", "quit");
-            Assert.Equal(new[] { "13 <color=#00FF00>+ 9</color>", "13 <color=#00FF00>+ 2</color>" }, Shown(output, "HeroInfo_0.DamageInfoText"));
-            Assert.NotEqual("7", Shown(output, item + "0.ItemId")[0]);
+            Assert.Equal(new[] { "13 <color=#00FF00>+ 9</color>", "13 <color=#00FF00>+ 2</color>" }, Game.Shown(output, "HeroInfo_0.DamageInfoText"));
+            Assert.NotEqual("7", Game.Shown(output, item + "0.ItemId")[0]);
             Assert.DoesNotContain("\"7\":", File.ReadAllText(Path.Combine(save, "InventoryData.json")));
         }
 

@@ -21,11 +21,6 @@ namespace TormeRix.Tests
             return save;
         }
 
-        /// <summary>Every value printed by `show KEY`, in order.</summary>
-        static string[] Shown(string output, string key)
-        {
-            return Regex.Matches(output, "^" + Regex.Escape(key) + " = (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
-        }
 
         [Fact]
         public void TutorialStepsRunAndAFinishedTutorialDoesNotReopen()
@@ -36,9 +31,9 @@ namespace TormeRix.Tests
             string first = Game.Play(save, "run 5", "show GameCurrency.GoldValue", "run 3", "show GameCurrency.GoldValue", "tap TutorialMask",
                 "run 4", "tap TutorialMask", "run 20", "tap TutorialMask", "show HeroInfo_0.Level", "run 5", "show GameCurrency.GoldValue");
             Assert.DoesNotContain("no active object", first);
-            Assert.Equal(new[] { "0", "0" }, Shown(first, "GameCurrency.GoldValue").Take(2));
-            Assert.Equal("2", Shown(first, "HeroInfo_0.Level")[0]);
-            Assert.NotEqual("0", Shown(first, "GameCurrency.GoldValue")[2]);
+            Assert.Equal(new[] { "0", "0" }, Game.Shown(first, "GameCurrency.GoldValue").Take(2));
+            Assert.Equal("2", Game.Shown(first, "HeroInfo_0.Level")[0]);
+            Assert.NotEqual("0", Game.Shown(first, "GameCurrency.GoldValue")[2]);
 
             string second = Game.Play(save, "run 8", "tap TutorialMask");
             Assert.Contains("no active object TutorialMask", second);
@@ -53,7 +48,7 @@ namespace TormeRix.Tests
             Assert.Contains("SkillLevel = 1", poor);
             Assert.Contains("NextUnlockHero = 1", poor);
             Assert.Contains("GoldValue = 10\n", poor);
-            Assert.Equal("0", Shown(poor, "Casino.TargetAngle")[0]);
+            Assert.Equal("0", Game.Shown(poor, "Casino.TargetAngle")[0]);
 
             string rich = Game.Play(Seed("100000", heroes: "{\"HeroID\":0,\"IsLeader\":true,\"Level\":5,\"EvolutionPieceCollected\":10},{\"HeroID\":1,\"Level\":1}"),
                 "run 2", "click Upgrade0", "click SkillUp0", "click Evolve0", "click Skill0", "run 3", "click Skill0",
@@ -67,10 +62,10 @@ namespace TormeRix.Tests
             Assert.Contains("UpgradeNotice = true", rich);
             Assert.Contains("UpgradeNotice = false", rich);
             // the skill button stays locked while its cooldown runs: the second press did not restart it
-            Assert.True(float.Parse(Shown(rich, "HeroInfo_0.ActiveSkillRemainCooldown")[0], System.Globalization.CultureInfo.InvariantCulture) < 30);
+            Assert.True(float.Parse(Game.Shown(rich, "HeroInfo_0.ActiveSkillRemainCooldown")[0], System.Globalization.CultureInfo.InvariantCulture) < 30);
             // the paid spin turned the wheel to its reward and stopped it (paid out), so it can spin again
-            Assert.NotEqual("0", Shown(rich, "Casino.TargetAngle")[0]);
-            Assert.Equal("true", Shown(rich, "Casino.CanSpin")[0]);
+            Assert.NotEqual("0", Game.Shown(rich, "Casino.TargetAngle")[0]);
+            Assert.Equal("true", Game.Shown(rich, "Casino.CanSpin")[0]);
         }
 
         [Fact]

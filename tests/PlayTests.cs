@@ -21,11 +21,6 @@ namespace TormeRix.Tests
             return save;
         }
 
-        /// <summary>Every value printed by `show KEY`, in order.</summary>
-        public static string[] Shown(string output, string key)
-        {
-            return output.Split('\n').Where(l => l.StartsWith(key + " = ")).Select(l => l.Substring(key.Length + 3).Trim()).ToArray();
-        }
 
         public static int Number(string shown, string field)
         {
@@ -38,11 +33,11 @@ namespace TormeRix.Tests
             string save = Game.NewSave();
             string output = Game.Play(save, "run 0.5", "show LevelUIInfo", "run 5.5", "show GameCurrency", "show LevelUIInfo",
                 "show MapInfoChange", "show HeroBasicInfo", "show EnemyNumChange", "quit");
-            Assert.Equal(new[] { "null", "{IsBossWave: false, IsRandomWave: false, WaveCount: 1, MaxWave: 10, LeaveBossCallback: <callback>, FightBossCallback: <callback>}" }, Shown(output, "LevelUIInfo"));
-            Assert.Equal("{GoldValue: 0, GemValue: 0, GoldDisplayValue: 0, GemDisplayValue: 0}", Shown(output, "GameCurrency")[0]);
-            Assert.Contains("CurrentLevel: 1, NextLevel: 2", Shown(output, "MapInfoChange")[0]);
-            Assert.Contains("CurrentLeaderUISlot: 0", Shown(output, "HeroBasicInfo")[0]);
-            Assert.Contains("WaveRemainEnemies: 3", Shown(output, "EnemyNumChange")[0]);
+            Assert.Equal(new[] { "null", "{IsBossWave: false, IsRandomWave: false, WaveCount: 1, MaxWave: 10, LeaveBossCallback: <callback>, FightBossCallback: <callback>}" }, Game.Shown(output, "LevelUIInfo"));
+            Assert.Equal("{GoldValue: 0, GemValue: 0, GoldDisplayValue: 0, GemDisplayValue: 0}", Game.Shown(output, "GameCurrency")[0]);
+            Assert.Contains("CurrentLevel: 1, NextLevel: 2", Game.Shown(output, "MapInfoChange")[0]);
+            Assert.Contains("CurrentLeaderUISlot: 0", Game.Shown(output, "HeroBasicInfo")[0]);
+            Assert.Contains("WaveRemainEnemies: 3", Game.Shown(output, "EnemyNumChange")[0]);
             Assert.Contains("\"HeroID\":0,\"IsLeader\":true", File.ReadAllText(Path.Combine(save, "heroesdata.json")));
         }
 
@@ -50,7 +45,7 @@ namespace TormeRix.Tests
         public void HeroesFightDieAndAreReborn()
         {
             string output = Game.Play(SaveAt(30, 3), Enumerable.Range(0, 16).SelectMany(i => new[] { "run 1", "show HeroInfo_0.IsDead" }).Append("quit").ToArray());
-            string deaths = string.Concat(Shown(output, "HeroInfo_0.IsDead").Select(d => d == "true" ? "x" : "-"));
+            string deaths = string.Concat(Game.Shown(output, "HeroInfo_0.IsDead").Select(d => d == "true" ? "x" : "-"));
             Assert.Matches("^-+x+-+", deaths);
         }
 
@@ -61,14 +56,14 @@ namespace TormeRix.Tests
             string tapped = Game.Play(SaveAt(1, 1), new[] { "run 5" }.Concat(taps).Concat(new[] { "show LevelUIInfo", "quit" }).ToArray());
             string idle = Game.Play(SaveAt(1, 1), "run 6.5", "show LevelUIInfo", "quit");
             // ten taps clear the wave of three before the auto attacks alone could
-            Assert.True(Number(Shown(tapped, "LevelUIInfo")[0], "WaveCount") > Number(Shown(idle, "LevelUIInfo")[0], "WaveCount"));
+            Assert.True(Number(Game.Shown(tapped, "LevelUIInfo")[0], "WaveCount") > Number(Game.Shown(idle, "LevelUIInfo")[0], "WaveCount"));
         }
 
         [Fact]
         public void KillsPayTheirGoldIntoTheBalance()
         {
             string output = Game.Play(Game.NewSave(), PastTutorial.Concat(new[] { "show GameCurrency", "run 10", "show GameCurrency", "show HeroInfo_0.DamageInfoText", "quit" }).ToArray());
-            string[] gold = Shown(output, "GameCurrency");
+            string[] gold = Game.Shown(output, "GameCurrency");
             Assert.True(Number(gold[1], "GoldValue") > Number(gold[0], "GoldValue"));
         }
 
@@ -80,13 +75,13 @@ namespace TormeRix.Tests
                 "run 6", "show LevelUIInfo", "call LevelUIInfo.FightBossCallback", "run 8", "show LevelUIInfo", "show BossInfoChange",
                 "call LevelUIInfo.LeaveBossCallback", "run 3", "show LevelUIInfo", "call LevelUIInfo.FightBossCallback", "run 40",
                 "show MapInfoChange", "show HeroBasicInfo", "show GameCurrency", "run 20", "show LevelUIInfo", "quit");
-            string[] level = Shown(output, "LevelUIInfo");
+            string[] level = Game.Shown(output, "LevelUIInfo");
             Assert.Contains("IsBossWave: false, IsRandomWave: true", level[0]);
             Assert.Contains("IsBossWave: true", level[1]);
-            Assert.Matches("CurrentBossTimeRatio: 0\\.[0-9]", Shown(output, "BossInfoChange")[0]);
+            Assert.Matches("CurrentBossTimeRatio: 0\\.[0-9]", Game.Shown(output, "BossInfoChange")[0]);
             Assert.Contains("IsBossWave: false, IsRandomWave: true", level[2]);
-            Assert.Contains("CurrentLevel: 2", Shown(output, "MapInfoChange")[0]);
-            Assert.Contains("NextUnlockHero: 2", Shown(output, "HeroBasicInfo")[0]);
+            Assert.Contains("CurrentLevel: 2", Game.Shown(output, "MapInfoChange")[0]);
+            Assert.Contains("NextUnlockHero: 2", Game.Shown(output, "HeroBasicInfo")[0]);
             // after the hero's unlock intro the fight goes on at stage 2
             Assert.True(Number(level[3], "WaveCount") > 1);
         }
@@ -100,7 +95,7 @@ namespace TormeRix.Tests
             string waves = Game.Play(SaveAt(2, 1, 0, 5), Enumerable.Repeat(poll, 500).SelectMany(c => c).Concat(heroes).Append("quit").ToArray());
             Assert.Contains("objects Mimic(Clone) = 1", waves);
             // a beaten mirror hero pays a relic piece to a hero
-            Assert.True(Enumerable.Range(0, 5).SelectMany(i => Shown(waves, "HeroInfo_" + i + ".Relic")).Sum(r => r == "null" ? 0 : int.Parse(r)) > 0);
+            Assert.True(Enumerable.Range(0, 5).SelectMany(i => Game.Shown(waves, "HeroInfo_" + i + ".Relic")).Sum(r => r == "null" ? 0 : int.Parse(r)) > 0);
 
             // past stage 5 a fairy flies by every 60 s; a tap drops its treasure, which pays when it lands
             string fairy = Game.Play(SaveAt(6, 1, 0, 2), "run 68", "objects Fairy(Clone)", "tap Fairy(Clone)", "objects Treasure(Clone)", "run 3",
@@ -118,8 +113,8 @@ namespace TormeRix.Tests
             Game.Play(save, "run 30", "show LevelUIInfo", "quit");
             string first = File.ReadAllText(Path.Combine(save, "gamedata.json"));
             string output = Game.Play(save, "run 6", "show LevelUIInfo", "show MapInfoChange", "show GameCurrency", "quit");
-            Assert.Contains("CurrentLevel: 3", Shown(output, "MapInfoChange")[0]);
-            Assert.Contains("\"Gold\":\"" + Number(Shown(output, "GameCurrency")[0], "GoldValue") + "\"", first);
+            Assert.Contains("CurrentLevel: 3", Game.Shown(output, "MapInfoChange")[0]);
+            Assert.Contains("\"Gold\":\"" + Number(Game.Shown(output, "GameCurrency")[0], "GoldValue") + "\"", first);
         }
 
         [Fact]
@@ -127,8 +122,8 @@ namespace TormeRix.Tests
         {
             string save = SaveAt(2, 1);
             string output = Game.Play(save, "run 3", "back", "run 0.5", "back", "run 0.5", "click Yes", "show LevelUIInfo", "back", "run 0.5", "click Yes", "show GameCurrency");
-            Assert.Single(Shown(output, "LevelUIInfo"));
-            Assert.Empty(Shown(output, "GameCurrency"));
+            Assert.Single(Game.Shown(output, "LevelUIInfo"));
+            Assert.Empty(Game.Shown(output, "GameCurrency"));
             Assert.True(File.Exists(Path.Combine(save, "heroesdata.json")));
         }
     }
