@@ -10,6 +10,9 @@ namespace Example
         public static int Main(string[] args)
         {
             TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            string seed = Environment.GetEnvironmentVariable("TORMERIX_SEED");
+            if (seed != null)
+                UnityEngine.Random.InitState(int.Parse(seed));
             GameScene.Build();
             Host.Frame(GameScene.FrameTime);
             Host.SendFocus(true);

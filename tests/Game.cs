@@ -33,6 +33,7 @@ namespace TormeRix.Tests
             psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
             psi.Environment["TORMERIX_SAVE_DIR"] = saveDir;
             psi.Environment["WWW_HOST_MAP"] = "cloud-save.example=127.0.0.1:1"; // no cloud server unless a test starts one
+            psi.Environment["TORMERIX_SEED"] = "1"; // the same chances on every run
             foreach (var setting in settings)
                 psi.Environment[setting.Key] = setting.Value;
             using (Process p = Process.Start(psi))
