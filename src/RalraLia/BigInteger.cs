@@ -180,11 +180,6 @@ namespace RalraLia
             return Value.ToString(CultureInfo.InvariantCulture);
         }
 
-        // Text concatenation stays concatenation (without these, the string would be parsed as a
-        // number through the implicit conversion).
-        public static string operator +(BigInteger a, string b) { return (ReferenceEquals(a, null) ? string.Empty : a.ToString()) + b; }
-        public static string operator +(string a, BigInteger b) { return a + (ReferenceEquals(b, null) ? string.Empty : b.ToString()); }
-
         static readonly string[] Suffixes = { "", "K", "M", "B", "T" };
 
         /// <summary>

@@ -14,7 +14,5 @@ namespace RalraLia
         /// Receives the saved JSON, or string.Empty when nothing was saved under the key yet.
         /// </summary>
         void SetData(string data);
-
-        void RegisterSaveData();
     }
 }

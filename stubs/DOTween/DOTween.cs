@@ -15,8 +15,7 @@ namespace DG.Tweening
 
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InExpo, OutExpo, OutBounce }
-    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Unset, Linear, OutQuad, InExpo, OutBounce }
 
     /// <summary>
     /// Tween engine driven by the host: every live tween advances in ManualUpdate, in creation order.
@@ -119,10 +118,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return f;
-                case Ease.InQuad: return f * f;
-                case Ease.InOutQuad: return f < 0.5f ? 2 * f * f : 1 - 2 * (1 - f) * (1 - f);
                 case Ease.InExpo: return f <= 0 ? 0 : (float)Math.Pow(2, 10 * (f - 1));
-                case Ease.OutExpo: return f >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * f);
                 case Ease.OutBounce:
                     if (f < 1 / 2.75f) return 7.5625f * f * f;
                     if (f < 2 / 2.75f) { f -= 1.5f / 2.75f; return 7.5625f * f * f + 0.75f; }
@@ -151,23 +147,16 @@ namespace DG.Tweening
     }
 
     /// <summary>
-    /// A timed animation. Time runs as: delay, then loops × duration; loops = -1 repeats forever.
-    /// Start values are read when the delay has passed (for nested tweens: when the Sequence reaches them).
+    /// A timed animation of duration seconds.
+    /// Start values are read when it starts (for nested tweens: when the Sequence reaches them).
     /// </summary>
     public abstract class Tween
     {
         internal object target;
-        internal float duration, delay, position;
-        internal int loops = 1;
-        internal LoopType loopType;
+        internal float duration, position;
         internal Ease ease = Ease.Unset;
-        internal TweenCallback onComplete, onUpdate;
+        internal TweenCallback onComplete;
         internal bool active = true, started, done;
-
-        public bool IsActive()
-        {
-            return active;
-        }
 
         public void Kill(bool complete = false)
         {
@@ -182,7 +171,7 @@ namespace DG.Tweening
             active = false;
         }
 
-        /// <summary>Jumps to the end (last loop) and fires OnComplete.</summary>
+        /// <summary>Jumps to the end and fires OnComplete.</summary>
         public void Complete()
         {
             if (active && !done)
@@ -191,22 +180,10 @@ namespace DG.Tweening
             }
         }
 
-        internal float FullDuration()
-        {
-            return delay + duration * Math.Max(loops, 1);
-        }
-
         internal virtual bool TargetGone()
         {
             var o = target as UnityEngine.Object;
             return !ReferenceEquals(o, null) && o == null;
-        }
-
-        internal virtual void Reset()
-        {
-            position = 0;
-            done = false;
-            active = true;
         }
 
         internal void Advance(float dt)
@@ -216,11 +193,7 @@ namespace DG.Tweening
                 return;
             }
             position += dt;
-            double t = (double)position - delay;
-            if (t < 0)
-            {
-                return;
-            }
+            double t = position;
             if (!started)
             {
                 started = true;
@@ -229,24 +202,17 @@ namespace DG.Tweening
                     return;
                 }
             }
-            bool infinite = loops < 0 && !float.IsPositiveInfinity(dt);
-            int count = Math.Max(loops, 1);
-            if (duration <= 0 || !infinite && t >= (double)duration * count)
+            if (duration <= 0 || t >= duration)
             {
-                if (Guard(() => RenderLoop(count - 1, duration, true)))
+                if (Guard(() => RenderLoop(duration, true)))
                 {
                     done = true;
                     active = false;
-                    DOTween.Call(onUpdate);
                     DOTween.Call(onComplete);
                 }
                 return;
             }
-            int loop = (int)(t / duration);
-            if (Guard(() => RenderLoop(loop, (float)(t - (double)loop * duration), false)))
-            {
-                DOTween.Call(onUpdate);
-            }
+            Guard(() => RenderLoop((float)t, false));
         }
 
         // A getter/setter that throws (its object is gone) kills the tween, as DOTween's safe mode does.
@@ -266,7 +232,7 @@ namespace DG.Tweening
         }
 
         internal abstract void Startup();
-        internal abstract void RenderLoop(int loop, float time, bool final);
+        internal abstract void RenderLoop(float time, bool final);
     }
 
     /// <summary>A tween of one value from its start (read at startup) to an end value.</summary>
@@ -296,19 +262,15 @@ namespace DG.Tweening
             startup();
         }
 
-        internal override void RenderLoop(int loop, float time, bool final)
+        internal override void RenderLoop(float time, bool final)
         {
             float f = duration > 0 ? Mathf.Clamp01(time / duration) : 1;
-            if (loopType == LoopType.Yoyo && loop % 2 == 1)
-            {
-                f = 1 - f;
-            }
             apply(DOTween.Evaluate(ease, f));
         }
     }
 
     /// <summary>
-    /// A timeline of nested tweens and callbacks. Each runs when the sequence time reaches its insert
+    /// A timeline of nested tweens. Each runs when the sequence time reaches its insert
     /// time; a nested tween fires its own OnComplete, the sequence fires its OnComplete after all of them.
     /// </summary>
     public sealed class Sequence : Tween
@@ -317,13 +279,9 @@ namespace DG.Tweening
         {
             public float at;
             public Tween tween;
-            public TweenCallback callback;
-            public bool fired;
         }
 
         readonly List<Item> items = new List<Item>();
-        float lastAppendAt;
-        int currentLoop;
 
         internal Sequence()
         {
@@ -332,71 +290,27 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t)
         {
-            lastAppendAt = duration;
             return Insert(duration, t);
-        }
-
-        public Sequence Join(Tween t)
-        {
-            return Insert(lastAppendAt, t);
         }
 
         public Sequence Insert(float atPosition, Tween t)
         {
             DOTween.Nest(t);
             items.Add(new Item { at = atPosition, tween = t });
-            duration = Math.Max(duration, atPosition + t.FullDuration());
-            return this;
-        }
-
-        public Sequence AppendInterval(float interval)
-        {
-            duration += interval;
-            return this;
-        }
-
-        public Sequence AppendCallback(TweenCallback callback)
-        {
-            items.Add(new Item { at = duration, callback = callback });
+            duration = Math.Max(duration, atPosition + t.duration);
             return this;
         }
 
         internal override bool TargetGone()
         {
-            return items.Exists(i => i.tween != null && !i.tween.done && i.tween.TargetGone());
+            return items.Exists(i => !i.tween.done && i.tween.TargetGone());
         }
 
         internal override void Startup()
         {
         }
 
-        internal override void Reset()
-        {
-            base.Reset();
-            currentLoop = 0;
-            foreach (var i in items)
-            {
-                i.fired = false;
-                i.tween?.Reset();
-            }
-        }
-
-        internal override void RenderLoop(int loop, float time, bool final)
-        {
-            if (loop != currentLoop)
-            {
-                Drive(duration, true);
-                foreach (var i in items)
-                {
-                    i.fired = false;
-                    i.tween?.Reset();
-                }
-                currentLoop = loop;
-            }
-            Drive(time, final);
-        }
-
-        void Drive(float time, bool final)
+        internal override void RenderLoop(float time, bool final)
         {
             foreach (var i in items)
             {
@@ -408,15 +322,7 @@ namespace DG.Tweening
                 {
                     continue;
                 }
-                if (i.callback != null)
-                {
-                    if (!i.fired)
-                    {
-                        i.fired = true;
-                        DOTween.Call(i.callback);
-                    }
-                }
-                else if (!i.tween.done)
+                if (!i.tween.done)
                 {
                     float local = final ? float.PositiveInfinity : time - i.at;
                     i.tween.Advance(local - i.tween.position);
@@ -437,28 +343,9 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = delay;
-            return t;
-        }
-
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
-        {
-            t.loops = loops == 0 ? 1 : loops;
-            t.loopType = loopType;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onUpdate = action;
             return t;
         }
 

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D }
 }
 
 namespace DG.Tweening.Plugins.Core.PathCore

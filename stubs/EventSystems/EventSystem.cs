@@ -6,10 +6,6 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive()
-        {
-            return isActiveAndEnabled;
-        }
     }
 
     /// <summary>
@@ -27,13 +23,6 @@ namespace UnityEngine.EventSystems
                 sSystems.RemoveAll(s => s == null);
                 return sSystems.Count > 0 ? sSystems[0] : null;
             }
-            set
-            {
-                if (sSystems.Remove(value))
-                {
-                    sSystems.Insert(0, value);
-                }
-            }
         }
 
         void OnEnable()
@@ -50,11 +39,6 @@ namespace UnityEngine.EventSystems
         }
 
         public bool IsPointerOverGameObject()
-        {
-            return Input.PointerOverUI;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
         {
             return Input.PointerOverUI;
         }

@@ -1,5 +1,4 @@
 // Stand-in for the Facebook SDK example scaffolding (Facebook.Unity.Example MenuBase, LogView, Constants): headless stand-in written for this project, not Facebook's code.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Facebook.Unity.Example
@@ -12,14 +11,11 @@ namespace Facebook.Unity.Example
         }
     }
 
-    /// <summary>The example log: lines added by the menus, also written to the Unity log.</summary>
+    /// <summary>The example log: lines added by the menus, written to the Unity log.</summary>
     public static class LogView
     {
-        public static readonly List<string> Lines = new List<string>();
-
         public static void AddLog(string log)
         {
-            Lines.Add(log);
             Debug.Log(log);
         }
     }

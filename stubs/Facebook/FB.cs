@@ -11,49 +11,29 @@ namespace Facebook.Unity
     public interface IResult
     {
         string Error { get; }
-        IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
         bool Cancelled { get; }
     }
 
     public interface IAppLinkResult : IResult
     {
-        string Url { get; }
-        string TargetUrl { get; }
-        string Ref { get; }
-        IDictionary<string, object> Extras { get; }
     }
 
     public interface IAccessTokenRefreshResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
-    public class AccessToken
-    {
-        public string TokenString { get; internal set; }
-        public string UserId { get; internal set; }
-    }
-
-    /// <summary>A result with no error whose dictionary carries the call that was sent (and its callback id).</summary>
+    /// <summary>A result with no error whose raw JSON carries the call that was sent (and its callback id).</summary>
     public class ResultBase : IAppLinkResult, IAccessTokenRefreshResult
     {
         internal ResultBase(string method, int callbackId)
         {
-            ResultDictionary = new Dictionary<string, object> { { "callback_id", callbackId.ToString() }, { "method", method } };
             RawResult = "{\"callback_id\":\"" + callbackId + "\",\"method\":\"" + method + "\"}";
-            Extras = new Dictionary<string, object>();
         }
 
         public string Error { get; private set; }
-        public IDictionary<string, object> ResultDictionary { get; private set; }
         public string RawResult { get; private set; }
         public bool Cancelled { get; private set; }
-        public string Url { get; private set; }
-        public string TargetUrl { get; private set; }
-        public string Ref { get; private set; }
-        public IDictionary<string, object> Extras { get; private set; }
-        public AccessToken AccessToken { get; private set; }
 
         public override string ToString()
         {
@@ -63,7 +43,6 @@ namespace Facebook.Unity
 
     public static class AppEventName
     {
-        public const string ActivatedApp = "fb_mobile_activate_app";
         public const string UnlockedAchievement = "fb_mobile_achievement_unlocked";
     }
 
@@ -75,21 +54,17 @@ namespace Facebook.Unity
     /// <summary>
     /// The SDK with no app configured: Init succeeds and calls back at once, events are accepted, and
     /// requests answer with an empty result that reports no error (no app link, no logged-in user).
-    /// Every call is recorded in Calls and logged.
+    /// Every call is logged.
     /// </summary>
     public static class FB
     {
         static int sCallbackId;
 
-        /// <summary>What the game sent, one line per call (e.g. "LogAppEvent fb_mobile_achievement_unlocked  {fb_description=...}").</summary>
-        public static readonly List<string> Calls = new List<string>();
-
         public static bool IsInitialized { get; private set; }
 
-        /// <summary>Keeps a call in Calls and writes it to the Unity log.</summary>
+        /// <summary>Writes a call to the Unity log.</summary>
         static void Record(string call)
         {
-            Calls.Add(call);
             UnityEngine.Debug.Log("[FB] " + call);
         }
 

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableDisabled, UnavailableInvalid, UnavailableMissing, UnavailablePermission, UnavailableUpdaterequired, UnavailableUpdating, UnavailableOther }
+    public enum DependencyStatus { Available, UnavailableOther }
 
     /// <summary>Nothing needs installing here: the dependencies are always available.</summary>
     public static class FirebaseApp
@@ -26,23 +26,14 @@ namespace Firebase.RemoteConfig
 {
     public enum LastFetchStatus { Success, Failure, Pending }
     public enum FetchFailureReason { Invalid, Throttled, Error }
-    public enum ValueSource { StaticValue, DefaultValue }
 
     public struct ConfigValue
     {
         readonly string mValue;
 
-        internal ConfigValue(string value, ValueSource source)
+        internal ConfigValue(string value)
         {
             mValue = value;
-            Source = source;
-        }
-
-        public ValueSource Source { get; private set; }
-
-        public string StringValue
-        {
-            get { return mValue ?? ""; }
         }
 
         /// <summary>The value as a whole number; 0 for the static value or text that is not a number.</summary>
@@ -58,7 +49,6 @@ namespace Firebase.RemoteConfig
 
     public class ConfigInfo
     {
-        public DateTime FetchTime { get; internal set; }
         public LastFetchStatus LastFetchStatus { get; internal set; }
         public FetchFailureReason LastFetchFailureReason { get; internal set; }
         public DateTime ThrottledEndTime { get; internal set; }
@@ -67,17 +57,13 @@ namespace Firebase.RemoteConfig
     /// <summary>
     /// Remote Config for a project with no parameters published: a fetch succeeds at once (a finished Task) and
     /// brings no values, so after ActivateFetched every key still reads its default (a key with no default
-    /// reads the static value: "" / 0). What the game sent is kept in Calls. Thread-safe: the game reads it
-    /// from a ContinueWith continuation.
+    /// reads the static value: 0). Thread-safe: the game reads it from a ContinueWith continuation.
     /// </summary>
     public static class FirebaseRemoteConfig
     {
         static readonly object sLock = new object();
         static readonly Dictionary<string, string> sDefaults = new Dictionary<string, string>();
         static readonly ConfigInfo sInfo = new ConfigInfo { LastFetchStatus = LastFetchStatus.Pending };
-
-        /// <summary>What the game sent, one line per call (e.g. "SetDefaults config_hero_num=1").</summary>
-        public static readonly List<string> Calls = new List<string>();
 
         public static ConfigInfo Info
         {
@@ -88,13 +74,10 @@ namespace Firebase.RemoteConfig
         {
             lock (sLock)
             {
-                var sent = new List<string>();
                 foreach (var kv in defaults)
                 {
                     sDefaults[kv.Key] = Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture);
-                    sent.Add(kv.Key + "=" + sDefaults[kv.Key]);
                 }
-                Calls.Add("SetDefaults " + string.Join(", ", sent));
             }
         }
 
@@ -102,8 +85,6 @@ namespace Firebase.RemoteConfig
         {
             lock (sLock)
             {
-                Calls.Add("FetchAsync " + cacheExpiration);
-                sInfo.FetchTime = DateTime.UtcNow;
                 sInfo.LastFetchStatus = LastFetchStatus.Success;
             }
             return Task.CompletedTask;
@@ -112,24 +93,19 @@ namespace Firebase.RemoteConfig
         /// <summary>Makes the fetched values active; false, as the fetch brought nothing new to activate.</summary>
         public static bool ActivateFetched()
         {
-            lock (sLock)
-            {
-                Calls.Add("ActivateFetched");
-                return false;
-            }
+            return false;
         }
 
         public static ConfigValue GetValue(string key)
         {
             lock (sLock)
             {
-                Calls.Add("GetValue " + key);
                 string v;
                 if (sDefaults.TryGetValue(key, out v))
                 {
-                    return new ConfigValue(v, ValueSource.DefaultValue);
+                    return new ConfigValue(v);
                 }
-                return new ConfigValue(null, ValueSource.StaticValue);
+                return new ConfigValue(null);
             }
         }
     }

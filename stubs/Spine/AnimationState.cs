@@ -83,13 +83,6 @@ namespace Spine
 
     public class Skeleton
     {
-        public SkeletonData Data { get; private set; }
-        public float R = 1, G = 1, B = 1, A = 1;
-
-        public Skeleton(SkeletonData data)
-        {
-            Data = data;
-        }
     }
 
     public class TrackEntry
@@ -98,31 +91,13 @@ namespace Spine
         internal bool completed;
 
         public Animation Animation { get; private set; }
-        public int TrackIndex { get; private set; }
         public bool Loop { get; set; }
-        public float TimeScale { get; set; }
         public float TrackTime { get; set; }
 
-        internal TrackEntry(int trackIndex, Animation animation, bool loop)
+        internal TrackEntry(Animation animation, bool loop)
         {
-            TrackIndex = trackIndex;
             Animation = animation;
             Loop = loop;
-            TimeScale = 1;
-        }
-
-        public float AnimationTime
-        {
-            get
-            {
-                float d = Animation.Duration;
-                return Loop && d > 0 ? TrackTime % d : Math.Min(TrackTime, d);
-            }
-        }
-
-        public bool IsComplete
-        {
-            get { return TrackTime >= Animation.Duration; }
         }
 
         public override string ToString()
@@ -132,11 +107,11 @@ namespace Spine
     }
 
     /// <summary>
-    /// Plays one clip per track. Update(delta) advances every track by delta × TimeScale × entry.TimeScale and raises,
+    /// Plays one clip per track. Update(delta) advances every track by delta and raises,
     /// for each entry, its events whose time passed (in (last, now], so an event at 0 fires on the first update),
     /// then Complete when the clip end is passed; a looping clip wraps and raises its events and Complete again.
-    /// A non-looping clip stays current after Complete until replaced or cleared. SetAnimation raises End for the
-    /// replaced entry, then Start for the new one, before it returns. Callbacks raised while callbacks run are queued
+    /// A non-looping clip stays current after Complete until replaced or cleared. SetAnimation raises Start for
+    /// the new entry before it returns. Callbacks raised while callbacks run are queued
     /// and run after the current one, as Spine's event queue does.
     /// </summary>
     public class AnimationState
@@ -144,10 +119,9 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Event e);
 
-        public event TrackEntryDelegate Start, End, Complete;
+        public event TrackEntryDelegate Start, Complete;
         public event TrackEntryEventDelegate Event;
 
-        public float TimeScale = 1;
         public SkeletonData Data { get; private set; }
 
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
@@ -167,12 +141,7 @@ namespace Spine
             {
                 tracks.Add(null);
             }
-            var old = tracks[trackIndex];
-            if (old != null)
-            {
-                queue.Add(() => End?.Invoke(old));
-            }
-            var entry = new TrackEntry(trackIndex, animation, loop);
+            var entry = new TrackEntry(animation, loop);
             tracks[trackIndex] = entry;
             queue.Add(() => Start?.Invoke(entry));
             Drain();
@@ -184,32 +153,16 @@ namespace Spine
             return trackIndex < tracks.Count ? tracks[trackIndex] : null;
         }
 
-        public void ClearTrack(int trackIndex)
-        {
-            var old = GetCurrent(trackIndex);
-            if (old != null)
-            {
-                tracks[trackIndex] = null;
-                queue.Add(() => End?.Invoke(old));
-            }
-            Drain();
-        }
-
         public void ClearTracks()
         {
-            bool wasDraining = draining;
-            draining = true;
             for (int i = 0; i < tracks.Count; i++)
             {
-                ClearTrack(i);
+                tracks[i] = null;
             }
-            draining = wasDraining;
-            Drain();
         }
 
         public void Update(float delta)
         {
-            delta *= TimeScale;
             foreach (var e in tracks.ToArray())
             {
                 if (e == null)
@@ -217,7 +170,7 @@ namespace Spine
                     continue;
                 }
                 float from = e.TrackTime;
-                e.TrackTime += delta * e.TimeScale;
+                e.TrackTime += delta;
                 QueueEvents(e, from, e.TrackTime);
             }
             Drain();

@@ -25,10 +25,6 @@ namespace Spine.Unity
     {
         public static void SetColor(this Skeleton skeleton, Color color)
         {
-            skeleton.R = color.r;
-            skeleton.G = color.g;
-            skeleton.B = color.b;
-            skeleton.A = color.a;
         }
     }
 
@@ -44,7 +40,7 @@ namespace Spine.Unity
         {
             this.owner = owner;
             var data = new SkeletonData(clips);
-            skeleton = new Skeleton(data);
+            skeleton = new Skeleton();
             state = new AnimationState(data);
         }
 
@@ -108,30 +104,13 @@ namespace Spine.Unity
             get { return Player.skeleton; }
         }
 
-        /// <summary>The clip on track 0 (null when none); setting it plays that clip with the loop flag, empty clears.</summary>
+        /// <summary>The clip on track 0 (null when none).</summary>
         public string AnimationName
         {
             get
             {
                 var e = state.GetCurrent(0);
                 return e == null ? null : e.Animation.Name;
-            }
-            set
-            {
-                var e = state.GetCurrent(0);
-                if (_animationName == value && e != null && e.Loop == loop)
-                {
-                    return;
-                }
-                _animationName = value;
-                if (string.IsNullOrEmpty(value))
-                {
-                    state.ClearTrack(0);
-                }
-                else
-                {
-                    state.SetAnimation(0, value, loop);
-                }
             }
         }
 
@@ -168,7 +147,6 @@ namespace Spine.Unity
         public SpineClip[] clips;
         [SpineAnimation] public string startingAnimation;
         public bool startingLoop;
-        public float timeScale = 1;
         [NonSerialized] SkeletonPlayer mPlayer;
 
         SkeletonPlayer Player
@@ -179,16 +157,6 @@ namespace Spine.Unity
                 p.PlayStarting(startingAnimation, startingLoop);
                 return p;
             }
-        }
-
-        public AnimationState AnimationState
-        {
-            get { return Player.state; }
-        }
-
-        public Skeleton Skeleton
-        {
-            get { return Player.skeleton; }
         }
 
         void Awake()
@@ -203,7 +171,7 @@ namespace Spine.Unity
 
         void Update()
         {
-            Player.state.Update(Time.deltaTime * timeScale);
+            Player.state.Update(Time.deltaTime);
         }
     }
 }

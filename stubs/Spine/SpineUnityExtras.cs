@@ -27,7 +27,6 @@ namespace Spine.Unity
     /// <summary>A bone follower under a SkeletonUtility.</summary>
     public class SkeletonUtilityBone : MonoBehaviour
     {
-        public string boneName;
     }
 
     /// <summary>Keeps the registered constraints and runs their DoUpdate every frame.</summary>

@@ -14,11 +14,6 @@ namespace UnityEngine.UI
             get { return m_Interactable; }
             set { m_Interactable = value; }
         }
-
-        public virtual bool IsInteractable()
-        {
-            return m_Interactable;
-        }
     }
 
     /// <summary>A button: onClick holds the prefab's persistent listeners and those added in code.</summary>
@@ -35,15 +30,6 @@ namespace UnityEngine.UI
         {
             get { return m_OnClick; }
             set { m_OnClick = value; }
-        }
-
-        /// <summary>What a click on the button does: invokes onClick when the button is active and interactable.</summary>
-        public void Press()
-        {
-            if (IsActive() && IsInteractable())
-            {
-                m_OnClick.Invoke();
-            }
         }
     }
 }

@@ -18,10 +18,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float volume = 1f;
-        public float pitch = 1f;
         [NonSerialized] public readonly List<string> History = new List<string>();
         [NonSerialized] bool mPlaying;
         [NonSerialized] float mStart, mOneShotEnd = float.NegativeInfinity;

@@ -3,9 +3,8 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; internal set; } = 1080;
-        public static int height { get; internal set; } = 1920;
-        public static float dpi => 160f;
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 
     /// <summary>
@@ -16,11 +15,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public float depth;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        [System.NonSerialized] float mAspect = -1f;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -39,8 +33,7 @@ namespace UnityEngine
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public float aspect { get { return mAspect > 0f ? mAspect : (float)Screen.width / Screen.height; } set { mAspect = value; } }
-        public void ResetAspect() => mAspect = -1f;
+        public float aspect => (float)Screen.width / Screen.height;
 
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {

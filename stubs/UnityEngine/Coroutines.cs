@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -45,27 +44,6 @@ namespace UnityEngine
             foreach (var c in Host.sCoroutines)
                 if (c.mOwner == this) c.mDone = true;
         }
-
-        /// <summary>Calls the named method (no arguments) after time seconds of scaled time.</summary>
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            if (time > 0f) yield return new WaitForSeconds(time);
-            for (var t = GetType(); t != null; t = t.BaseType)
-            {
-                var m = t.GetMethod(methodName, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (m == null) continue;
-                m.Invoke(this, null);
-                yield break;
-            }
-            Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
-        }
-
-        public static void print(object message) => Debug.Log(message);
 
         internal override void OnSwitch(bool on) => Host.Send(this, on ? Host.Msg.OnEnable : Host.Msg.OnDisable);
     }
@@ -154,8 +132,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     /// <summary>Yielded as a nested routine: it is polled once when yielded and then once per frame until keepWaiting is false.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -170,20 +146,5 @@ namespace UnityEngine
         readonly Func<bool> mPredicate;
         public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
         public override bool keepWaiting => !mPredicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
-        public WaitWhile(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting => mPredicate();
-    }
-
-    /// <summary>Waits the given seconds of unscaled host time.</summary>
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float mEnd;
-        public WaitForSecondsRealtime(float seconds) { mEnd = Time.realtimeSinceStartup + seconds; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < mEnd;
     }
 }

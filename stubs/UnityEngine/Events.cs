@@ -7,8 +7,6 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>A listener stored with the object (set up by the prefab loader): a method on a target, with an optional fixed argument.</summary>
     [Serializable]
@@ -73,10 +71,6 @@ namespace UnityEngine.Events
         [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] internal List<Delegate> mRuntime = new List<Delegate>();
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].methodName;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].target;
-
         /// <summary>Adds a stored listener; arg is null (none), or a string, float, int or bool passed to the method.</summary>
         internal void AddPersistentListener(Object target, string method, object arg)
         {
@@ -94,7 +88,6 @@ namespace UnityEngine.Events
         }
 
         protected void AddDelegate(Delegate d) { if (mRuntime == null) mRuntime = new List<Delegate>(); mRuntime.Add(d); }
-        protected void RemoveDelegate(Delegate d) => mRuntime?.Remove(d);
         public void RemoveAllListeners() => mRuntime?.Clear();
 
         /// <summary>Runs the persistent calls, then returns the code-added listeners to call (a snapshot).</summary>
@@ -109,21 +102,8 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
         public void Invoke()
         {
             foreach (var a in Listeners<UnityAction>()) a();
         }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
-        public void Invoke(T0 arg0)
-        {
-            foreach (var a in Listeners<UnityAction<T0>>(arg0)) a(arg0);
-        }
-    }
-}
+    }}

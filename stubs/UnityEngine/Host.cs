@@ -33,22 +33,13 @@ namespace UnityEngine
         /// <summary>Where Debug output goes.</summary>
         public static TextWriter LogWriter = Console.Out;
 
-        /// <summary>Exceptions thrown by scripts (messages, coroutines, tweens) that the loop caught and logged.</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
-
         public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Set by Application.Quit once OnApplicationQuit went to every live MonoBehaviour.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Texts drawn by GUI.Label / GUI.Button (and GUILayout) in the last frame's OnGUI.</summary>
+        /// <summary>Texts drawn by GUI.Label / GUI.Button in the last frame's OnGUI.</summary>
         public static IReadOnlyList<string> DrawnGuiLabels => sGuiDrawn;
-
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
 
         /// <summary>A touch beginning at the screen point (and mouse button 0 pressed there) for the next frame.</summary>
         public static void Touch(Vector2 screenPos, bool overUI = false) => Input.QueueTouch(screenPos, overUI);
@@ -56,17 +47,8 @@ namespace UnityEngine
         /// <summary>The key is released on the next frame.</summary>
         public static void KeyUp(KeyCode key) => Input.QueueKey(key, false);
 
-        /// <summary>The key is pressed on the next frame (held during it).</summary>
-        public static void KeyDown(KeyCode key) => Input.QueueKey(key, true);
-
         /// <summary>GUI.Button / GUILayout.Button with this text returns true on the next frame.</summary>
         public static void ClickGui(string label) => sGuiClicksNext.Add(label);
-
-        /// <summary>Runs frames of frameTime seconds until the given game-host time has passed.</summary>
-        public static void Run(float seconds, float frameTime = 1f / 30f)
-        {
-            for (float t = 0f; t < seconds - 1e-5f && !QuitRequested; t += frameTime) Frame(frameTime);
-        }
 
         /// <summary>
         /// One frame: time advances (deltaTime = dt * timeScale), queued input becomes current, Start for new
@@ -133,7 +115,6 @@ namespace UnityEngine
             sGuiClicks.Clear();
             sGuiClicksNext.Clear();
             sGuiDrawn = new List<string>();
-            Exceptions.Clear();
             Time.ResetClock();
             Input.ResetAll();
             Resources.ClearCache();
@@ -336,17 +317,14 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             unscaledTime += dt;
@@ -356,7 +334,7 @@ namespace UnityEngine
 
         internal static void ResetClock()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            time = deltaTime = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -3,22 +3,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Mouse0 = 323, Mouse1, Mouse2
+        Escape = 27,
+        Mouse0 = 323
     }
 
     /// <summary>
@@ -29,7 +25,7 @@ namespace UnityEngine
     {
         static Touch[] sTouches = new Touch[0];
         static readonly List<Touch> sNextTouches = new List<Touch>();
-        static readonly HashSet<KeyCode> sDown = new HashSet<KeyCode>(), sUp = new HashSet<KeyCode>(), sHeld = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> sDown = new HashSet<KeyCode>(), sUp = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> sNextDown = new HashSet<KeyCode>(), sNextUp = new HashSet<KeyCode>();
         static bool sNextOverUI, sMouseWasDown;
         static Vector3 sNextMouse;
@@ -39,21 +35,13 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static Touch[] touches => (Touch[])sTouches.Clone();
-        public static int touchCount => sTouches.Length;
-        public static bool touchSupported => true;
-        public static bool anyKeyDown => sDown.Count > 0;
-        public static Touch GetTouch(int index) => sTouches[index];
 
         public static bool GetMouseButtonDown(int button) => sDown.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => sUp.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButton(int button) => sHeld.Contains(KeyCode.Mouse0 + button);
-        public static bool GetKeyDown(KeyCode key) => sDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => sUp.Contains(key);
-        public static bool GetKey(KeyCode key) => sHeld.Contains(key);
 
         internal static void QueueTouch(Vector2 pos, bool overUI)
         {
-            sNextTouches.Add(new Touch { fingerId = sNextTouches.Count, position = pos, phase = TouchPhase.Began, tapCount = 1 });
+            sNextTouches.Add(new Touch { position = pos, phase = TouchPhase.Began });
             sNextDown.Add(KeyCode.Mouse0);
             sNextOverUI |= overUI;
             sNextMouse = pos;
@@ -72,7 +60,6 @@ namespace UnityEngine
             if (sMouseWasDown && !sDown.Contains(KeyCode.Mouse0)) sUp.Add(KeyCode.Mouse0);
             sMouseWasDown = sDown.Contains(KeyCode.Mouse0);
             if (sNextTouches.Count > 0) mousePosition = sNextMouse;
-            sHeld.UnionWith(sDown);
             PointerOverUI = sNextOverUI;
             sNextTouches.Clear();
             sNextDown.Clear();
@@ -85,7 +72,6 @@ namespace UnityEngine
             sTouches = new Touch[0];
             sDown.Clear();
             sUp.Clear();
-            sHeld.Clear();
             PointerOverUI = false;
         }
 

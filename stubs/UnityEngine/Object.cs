@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return mName; } set { mName = value; } }
 
-        public int GetInstanceID() => mInstanceId;
-
         /// <summary>A field-by-field copy with its own identity (Instantiate of a plain asset).</summary>
         internal Object CloneShallow()
         {
@@ -36,7 +34,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && mDestroyed;
         public override int GetHashCode() => mInstanceId;
@@ -44,15 +41,11 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => PrefabIO.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => PrefabIO.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => PrefabIO.Instantiate(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => PrefabIO.Instantiate(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => PrefabIO.Instantiate(original, parent, false, position, rotation);
 
         /// <summary>Destroys at the end of the current frame, or once t more seconds of scaled time have passed.</summary>
         public static void Destroy(Object obj, float t = 0f) => Host.QueueDestroy(obj, t);
         public static void DestroyObject(Object obj, float t = 0f) => Host.QueueDestroy(obj, t);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Host.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object target) { }
 
         /// <summary>Live objects of type T on active game objects (components, or the game objects themselves).</summary>
         public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
@@ -113,11 +106,9 @@ namespace UnityEngine
 
         internal bool IsLive => !mAsset && !mSuspended && !mDestroyed;
 
-        public GameObject gameObject => this;
         public Transform transform => mTransform;
         public bool activeSelf => mActiveSelf;
         public bool activeInHierarchy => mActiveSelf && (mTransform.mParent == null || mTransform.mParent.mGameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -131,8 +122,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (r != null && r != type && GetComponent(r) == null) AddComponent(r);
+                if (req.m_Type0 != null && req.m_Type0 != type && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 if (type == typeof(RectTransform)) EnsureRectTransform();
@@ -261,12 +251,8 @@ namespace UnityEngine
         public GameObject gameObject => mGameObject;
         public Transform transform => mGameObject?.mTransform;
         public override string name { get { return mGameObject?.name; } set { mGameObject.name = value; } }
-        public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-        public bool CompareTag(string t) => mGameObject.tag == t;
 
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => mGameObject.GetComponent(type);
-        public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => mGameObject.GetComponentInParent<T>();
@@ -282,16 +268,7 @@ namespace UnityEngine
     {
         internal bool mEnabled = true;
 
-        public bool enabled
-        {
-            get { return mEnabled; }
-            set
-            {
-                if (mEnabled == value) return;
-                mEnabled = value;
-                Host.Refresh(this);
-            }
-        }
+        public bool enabled => mEnabled;
 
         public bool isActiveAndEnabled => mIsOn;
         internal override bool WantsOn => mEnabled;

@@ -7,15 +7,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
 
         public virtual Bounds bounds => new Bounds(transform.TransformPoint(offset), Vector3.zero);
-
-        public bool OverlapPoint(Vector2 p)
-        {
-            var b = bounds;
-            return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y;
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -36,12 +29,7 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public Vector2 normal;
-        public float distance;
 
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
         public static bool operator ==(RaycastHit2D a, RaycastHit2D b) => a.collider == b.collider && a.point == b.point;
         public static bool operator !=(RaycastHit2D a, RaycastHit2D b) => !(a == b);
         public override bool Equals(object o) => o is RaycastHit2D h && this == h;
@@ -77,7 +65,7 @@ namespace UnityEngine
                     {
                         bestT = t0;
                         bestZ = z;
-                        best = new RaycastHit2D { collider = c, point = origin + dir * t0, distance = t0, normal = -dir };
+                        best = new RaycastHit2D { collider = c, point = origin + dir * t0 };
                     }
                 }
             }

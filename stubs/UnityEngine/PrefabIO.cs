@@ -129,11 +129,7 @@ namespace UnityEngine
                         continue;
                     }
                     var comp = go.AddComponent(type);
-                    if (c["enabled"] != null)
-                    {
-                        if (comp is Behaviour b) b.mEnabled = (bool)c["enabled"];
-                        else if (comp is Renderer rd) rd.enabled = (bool)c["enabled"];
-                    }
+                    if (c["enabled"] != null && comp is Behaviour b) b.mEnabled = (bool)c["enabled"];
                     if (c["fields"] is JObject f) ctx.Pending.Add(new KeyValuePair<Component, JObject>(comp, f));
                 }
             if (j["children"] is JArray children)

@@ -7,17 +7,8 @@ namespace UnityEngine
     /// <summary>Nothing is drawn: a renderer keeps its materials and reports bounds from its transform.</summary>
     public class Renderer : Component
     {
-        public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
         [SerializeField] Material[] m_Materials = new Material[0];
         [NonSerialized] bool mInstanced;
-
-        public Material sharedMaterial
-        {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set { m_Materials = new[] { value }; mInstanced = false; }
-        }
 
         public Material[] sharedMaterials
         {
@@ -32,12 +23,6 @@ namespace UnityEngine
             set { m_Materials = new[] { value }; mInstanced = true; }
         }
 
-        public Material[] materials
-        {
-            get { Instance(); return (Material[])m_Materials.Clone(); }
-            set { m_Materials = (Material[])value.Clone(); mInstanced = true; }
-        }
-
         void Instance()
         {
             if (mInstanced) return;
@@ -46,8 +31,6 @@ namespace UnityEngine
                 if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
             mInstanced = true;
         }
-
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
@@ -64,8 +47,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
-        public Vector2 size = Vector2.one;
 
         public override Bounds bounds => sprite == null ? base.bounds : WorldBounds(sprite.bounds);
     }
@@ -85,7 +66,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+        public Mesh sharedMesh => mesh;
     }
 
     public class Mesh : Object
@@ -103,10 +84,7 @@ namespace UnityEngine
                 foreach (var v in vertices) b.Encapsulate(v);
                 return b;
             }
-        }
-
-        public void RecalculateBounds() { }
-    }
+        }    }
 
     public class Shader : Object
     {
@@ -136,36 +114,19 @@ namespace UnityEngine
 
         T Get<T>(string n, T fallback) => mProps.TryGetValue(n, out var v) && v is T t ? t : fallback;
 
-        public bool HasProperty(string n) => mProps.ContainsKey(n);
         public void SetFloat(string n, float v) => mProps[n] = v;
-        public float GetFloat(string n) => Get(n, 0f);
-        public void SetInt(string n, int v) => mProps[n] = (float)v;
-        public int GetInt(string n) => (int)Get(n, 0f);
         public void SetColor(string n, Color v) => mProps[n] = v;
-        public Color GetColor(string n) => Get(n, n == "_Color" ? Color.white : Color.clear);
-        public void SetVector(string n, Vector4 v) => mProps[n] = v;
-        public Vector4 GetVector(string n) => Get(n, Vector4.zero);
         public void SetTexture(string n, Texture v) => mProps[n] = v;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
     }
 
-    public class Texture : Object
-    {
-        public int width = 100, height = 100;
-    }
+    public class Texture : Object { }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture2D : Texture { }
 
     /// <summary>A texture region; pivot in pixels. Bounds are in world units (pixels / pixelsPerUnit).</summary>
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect;
         public Vector2 pivot;
         public float pixelsPerUnit = 100f;
@@ -184,7 +145,7 @@ namespace UnityEngine
         {
             return new Sprite
             {
-                texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name,
+                rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name,
                 pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height)
             };
         }
@@ -194,17 +155,11 @@ namespace UnityEngine
     {
         readonly string mText;
 
-        public TextAsset() : this("") { }
         public TextAsset(string text) { mText = text; }
 
         public string text => mText;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(mText);
         public override string ToString() => mText;
     }
 
-    public class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-    }
+    public class Font : Object { }
 }

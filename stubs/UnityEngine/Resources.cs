@@ -5,12 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-    }
-
     /// <summary>
     /// Loads from Host.ResourcesRoot: prefabs from &lt;path&gt;.prefab (JSON, see PrefabIO), text from &lt;path&gt;.json or
     /// .txt. The art is missing, so a Sprite, Texture, AudioClip, Material or Font path always gives a blank
@@ -37,12 +31,6 @@ namespace UnityEngine
             }
             if (type == typeof(TextAsset)) return LoadText(path);
             return Placeholder(path, type);
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            sTexts.Clear();
-            return new AsyncOperation();
         }
 
         internal static void ClearCache()
@@ -79,7 +67,7 @@ namespace UnityEngine
             string key = type.Name + ":" + path;
             if (sPlaceholders.TryGetValue(key, out var o)) return o;
             string name = Path.GetFileName(path);
-            if (type == typeof(Texture2D)) o = new Texture2D(100, 100);
+            if (type == typeof(Texture2D)) o = new Texture2D();
             else if (type == typeof(Sprite)) o = Sprite.Create((Texture2D)Placeholder(path, typeof(Texture2D)), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
             else if (type == typeof(AudioClip)) o = new AudioClip();
             else if (type == typeof(Material)) o = new Material(Shader.Find("Sprites/Default"));

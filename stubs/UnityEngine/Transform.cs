@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self = 1 }
 
     /// <summary>
     /// Local position, rotation and scale under a parent; world values are composed through the parents
@@ -19,9 +19,7 @@ namespace UnityEngine
         internal readonly List<Transform> mChildren = new List<Transform>();
 
         public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
-        public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
         public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
-        public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -35,31 +33,16 @@ namespace UnityEngine
             set { mLocalRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale => mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale);
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p) => Vector3.Scale(Inv(lossyScale), Quaternion.Inverse(rotation) * (p - position));
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         static float Inv(float f) => f == 0f ? 0f : 1f / f;
         static Vector3 Inv(Vector3 v) => new Vector3(Inv(v.x), Inv(v.y), Inv(v.z));
 
         public Transform parent { get { return mParent; } set { SetParent(value, true); } }
-
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t.mParent != null) t = t.mParent;
-                return t;
-            }
-        }
 
         public int childCount => mChildren.Count;
         public Transform GetChild(int index) => mChildren[index];
@@ -115,7 +98,6 @@ namespace UnityEngine
 
         public Transform FindChild(string path) => Find(path);
 
-        public int GetSiblingIndex() => mParent == null ? 0 : mParent.mChildren.IndexOf(this);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
@@ -133,15 +115,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) mLocalRotation = mLocalRotation * q;
             else rotation = q * rotation;
         }
-
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         public IEnumerator GetEnumerator() => mChildren.ToArray().GetEnumerator();
     }

@@ -13,7 +13,6 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> mFields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) => mFields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 
         public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
 
@@ -32,24 +31,15 @@ namespace UnityEngine
     /// waits one frame, then for the response. Env WWW_HOST_MAP ("name=host:port,...") sends a URL whose host is a
     /// listed name to that address over plain http.
     /// </summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         readonly Task mTask;
         string mText = "", mError;
-        byte[] mBytes = new byte[0];
-        readonly Dictionary<string, string> mResponseHeaders = new Dictionary<string, string>();
         bool mPolled;
-
-        public string url { get; }
-
-        public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             HttpRequestMessage req;
             try
             {
@@ -95,10 +85,8 @@ namespace UnityEngine
             {
                 using (var resp = await sClient.SendAsync(req).ConfigureAwait(false))
                 {
-                    mBytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    mText = Encoding.UTF8.GetString(mBytes);
-                    foreach (var h in resp.Headers) mResponseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    foreach (var h in resp.Content.Headers) mResponseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                    var bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    mText = Encoding.UTF8.GetString(bytes);
                     if (!resp.IsSuccessStatusCode) mError = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
             }
@@ -113,12 +101,8 @@ namespace UnityEngine
             try { mTask.Wait(); } catch (AggregateException) { }
         }
 
-        public bool isDone => mTask.IsCompleted;
-        public float progress => isDone ? 1f : 0f;
         public string text { get { Wait(); return mText; } }
         public string error { get { Wait(); return mError; } }
-        public byte[] bytes { get { Wait(); return mBytes; } }
-        public Dictionary<string, string> responseHeaders { get { Wait(); return mResponseHeaders; } }
 
         public override bool keepWaiting
         {
@@ -128,8 +112,5 @@ namespace UnityEngine
                 Wait();
                 return false;
             }
-        }
-
-        public void Dispose() { }
-    }
+        }    }
 }

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace RalraLia.UILogic
 {
     /// <summary>
-    /// Writable data kept by one UI subtree (e.g. the ItemPage current page). Starts from the
-    /// serialized entries; GetData returns the same live dictionary every time.
+    /// Writable data kept by one UI subtree (e.g. the ItemPage current page). Starts empty;
+    /// GetData returns the same live dictionary every time.
     /// </summary>
     public class UIDataPrivate : UIData
     {

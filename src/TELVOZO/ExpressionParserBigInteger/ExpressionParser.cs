@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using RalraLia;
 using Num = System.Numerics.BigInteger;
 
@@ -8,7 +7,7 @@ namespace TELVOZO.ExpressionParserBigInteger
 {
     /// <summary>
     /// Formula evaluator for the game's BigInteger stats, e.g. "Base_DMG*1.07^Current_Level".
-    /// Syntax: numbers (1, 1.07, 2e3), named constants, functions name(a, b, ...), brackets, unary
+    /// Syntax: numbers (1, 1.07), named constants, functions name(a, b, ...), brackets, unary
     /// minus, + - * / and ^ (right-associative, binding tighter than unary minus: -2^2 is -4).
     /// Evaluation is exact on fractions (BigInteger numerator and denominator), so 1.07^3 and 7/2
     /// stay fractional until the end; only the final Value is truncated toward zero. A power with
@@ -136,8 +135,6 @@ namespace TELVOZO.ExpressionParserBigInteger
                     Func<Rational> a = ParseUnary();
                     return () => -a();
                 }
-                if (Accept('+'))
-                    return ParseUnary();
                 Func<Rational> b = ParsePrimary();
                 if (!Accept('^'))
                     return b;
@@ -181,11 +178,10 @@ namespace TELVOZO.ExpressionParserBigInteger
             }
 
             /// <summary>
-            /// Digits with an optional fraction and exponent, read exactly: "1.07" is 107/100.
+            /// Digits with an optional fraction, read exactly: "1.07" is 107/100.
             /// </summary>
             Rational ParseNumber()
             {
-                int start = mPos;
                 Num digits = Num.Zero;
                 int decimals = 0;
                 bool point = false, any = false;
@@ -200,22 +196,7 @@ namespace TELVOZO.ExpressionParserBigInteger
                 }
                 if (!any)
                     throw Error("bad number");
-                int exponent = 0;
-                if (mPos < mText.Length && (mText[mPos] == 'e' || mText[mPos] == 'E'))
-                {
-                    int e = mPos + 1;
-                    if (e < mText.Length && (mText[e] == '+' || mText[e] == '-')) e++;
-                    int digitsStart = e;
-                    while (e < mText.Length && char.IsDigit(mText[e])) e++;
-                    if (e > digitsStart)
-                    {
-                        exponent = int.Parse(mText.Substring(mPos + 1, e - mPos - 1), CultureInfo.InvariantCulture);
-                        mPos = e;
-                    }
-                }
-                exponent -= decimals;
-                return exponent >= 0 ? new Rational(digits * Num.Pow(10, exponent), Num.One)
-                                     : new Rational(digits, Num.Pow(10, -exponent));
+                return new Rational(digits, Num.Pow(10, decimals));
             }
         }
     }
