@@ -40,6 +40,17 @@ namespace TormeRix.Tests
         }
 
         [Fact]
+        public void HudTextsShowTheCurrentValuesAndFollowAnUpgrade()
+        {
+            string output = Game.Play(Seed("100000"), "run 12", "show LevelUIInfo.WaveCount", "ui Gold", "ui Stage", "ui Wave", "ui Owned0",
+                "click Upgrade0", "ui Gold", "ui Owned0");
+            Assert.Contains("Wave/Text: \"Wave " + Game.Shown(output, "LevelUIInfo.WaveCount")[0] + "/10\"", output);
+            Assert.Contains("Stage/Text: \"Stage 3\"", output);
+            Assert.Matches("Gold/Text: \"100K\"[\\s\\S]*Info0: \"Jack Lv 5 DMG 23\"[\\s\\S]*Price0: \"31\"[\\s\\S]*click Upgrade0"
+                + "[\\s\\S]*Gold/Text: \"99.9K\"[\\s\\S]*Info0: \"Jack Lv 6 DMG 27\"[\\s\\S]*Price0: \"37\"", output);
+        }
+
+        [Fact]
         public void HudButtonsPlayTheGameAndDisabledOnesDoNothing()
         {
             string poor = Game.Play(Seed("10"), "run 2", "click Upgrade0", "click SkillUp0", "show HeroInfo_0.Level", "show HeroInfo_0.active_skill.SkillLevel",
