@@ -207,7 +207,8 @@ namespace Example
                         cb(new object[] { sPresser }.Concat(w.Skip(2).Select(Arg)).ToArray());
                     break;
                 case "click":
-                    Button button = Live().Select(g => g.GetComponent<Button>())
+                    // no UI input while the EventSystem is off (the tutorial turns it off), as in Unity
+                    Button button = EventSystem.current == null ? null : Live().Select(g => g.GetComponent<Button>())
                         .FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable && (b.name == rest || Label(b) == rest));
                     if (button != null)
                     {

@@ -13,7 +13,7 @@ namespace TormeRix.Tests
         [Fact]
         public void AddGoldTimesBossAndGem()
         {
-            string output = Game.Play(Game.NewSave(), "run 1", "send GameDataManager OpenCheat", "click Add Gold: ??xBoss", "type 3", "click OK", "click Add Gem: 1000", "show GameCurrency");
+            string output = Game.Play(Game.NewSave(), "run 1", "send GameDataManager OpenCheat", "click Add Gem: 1000", "click Add Gold: ??xBoss", "type 3", "click OK", "show GameCurrency");
             // Stage 1's boss gold is 50.
             Assert.Contains("GameCurrency = {GoldValue: 150, GemValue: 1000,", output);
         }
@@ -21,7 +21,7 @@ namespace TormeRix.Tests
         [Fact]
         public void CheatStageJumpsToThatStage()
         {
-            string output = Game.Play(Game.NewSave(), "run 5", "send GameDataManager OpenCheat", "click Cheat Stage", "type 7", "click OK", "tap 540 960", "run 2",
+            string output = Game.Play(Game.NewSave(), "run 5", "tap 540 960", "send GameDataManager OpenCheat", "click Cheat Stage", "type 7", "click OK", "run 2",
                 "show MapInfoChange.CurrentLevel", "show LevelUIInfo.WaveCount", "show OnMapNameChange.MapName", "show HeroInfo_3.HeroUnlocked", "show HeroInfo_4.HeroUnlocked");
             Assert.Contains("MapInfoChange.CurrentLevel = 7", output);
             Assert.Contains("LevelUIInfo.WaveCount = 1", output);
@@ -66,7 +66,7 @@ namespace TormeRix.Tests
                 File.Copy(file, Path.Combine(files, Path.GetFileName(file)));
             var settings = new Dictionary<string, string> { ["CONFIG_DRIVE_URL"] = ConfigDrive.Server.Start(files) };
             string save = Game.NewSave();
-            string[] upgrade = { "send GameDataManager OpenCheat", "click Add Gold: ??xBoss", "type 10", "click OK", "click Download Config", "call HeroInfo_0.UpgradeDelegate", "show HeroInfo_0.CurrentDamageDisplay" };
+            string[] upgrade = { "send GameDataManager OpenCheat", "click Download Config", "click Add Gold: ??xBoss", "type 10", "click OK", "call HeroInfo_0.UpgradeDelegate", "show HeroInfo_0.CurrentDamageDisplay" };
 
             // Jack's level 2 deals 16 in the downloaded table (13 by formula).
             Assert.Contains("CurrentDamageDisplay = 16", Game.Play(save, settings, new[] { "run 1" }.Concat(upgrade).ToArray()));
@@ -75,7 +75,7 @@ namespace TormeRix.Tests
             // Next start: stage 1 waves have 2 enemies (3 by formula); a second download replaces the loaded tables.
             string jack = Path.Combine(files, "YOUR_DRIVE_FILE_ID_4.json");
             File.WriteAllText(jack, File.ReadAllText(jack).Replace("\"DMG\":\"21\"", "\"DMG\":\"99\""));
-            string output = Game.Play(save, settings, new[] { "run 5.5", "show EnemyNumChange.WaveRemainEnemies", "show HeroInfo_0.CurrentDamageDisplay" }.Concat(upgrade).ToArray());
+            string output = Game.Play(save, settings, new[] { "run 5.5", "show EnemyNumChange.WaveRemainEnemies", "show HeroInfo_0.CurrentDamageDisplay", "tap 540 960" }.Concat(upgrade).ToArray());
             Assert.Contains("WaveRemainEnemies = 2", output);
             Assert.Contains("CurrentDamageDisplay = 16", output);
             Assert.Contains("CurrentDamageDisplay = 99", output);

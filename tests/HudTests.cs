@@ -90,6 +90,34 @@ namespace TormeRix.Tests
         }
 
         [Fact]
+        public void CasinoFollowsGemChangesAndShowsItsPriceAndGold()
+        {
+            string output = Game.Play(Seed("10"), "run 2", "ui Casino", "click Cheat", "run 1", "click Add Gem: 1000", "run 0.5", "ui Casino",
+                "click Spin", "show Casino.TargetAngle");
+            Assert.Matches(@"Casino/Spin: \[off\][\s\S]*Casino/Text: ""Spin 50 gems: \d+ / [\d.]+K gold""\s+Casino/Spin: \[on\]", output);
+            Assert.NotEqual("0", Game.Shown(output, "Casino.TargetAngle")[0]);
+        }
+
+        [Fact]
+        public void AHeroNoticeShowsInItsSlotAndClearsWhenViewed()
+        {
+            // the unlock button reads the stage from MapInfoChange, published before the HUD's slot listens
+            string output = Game.Play(Seed("10", heroes: "{\"HeroID\":0,\"IsLeader\":true,\"Level\":5}"), "run 2", "event MapInfoChange", "click Unlock1",
+                "show NewHeroNotice.HeroNotice", "ui Hero1", "click NewNotice1", "show NewHeroNotice.HeroNotice", "ui Hero1");
+            Assert.Equal(new[] { "true", "false" }, Game.Shown(output, "NewHeroNotice.HeroNotice"));
+            Assert.Single(Regex.Matches(output, "Hero1/NewNotice1: \\[on\\]"));
+        }
+
+        [Fact]
+        public void AnItemWithANegativeIdCanBeDiscarded()
+        {
+            string save = Seed("10");
+            File.WriteAllText(Path.Combine(save, "InventoryData.json"), "{\"Equipments\":{\"-5\":" + Item + "}}");
+            string output = Game.Play(save, "run 2", "click Discard", "show HeroInfo_0.HeroEquipments.AllEquiments");
+            Assert.Contains("AllEquiments = {-1: {ItemId: -1,", output);
+        }
+
+        [Fact]
         public void BossAndSettingsButtonsDoTheirJobs()
         {
             // a saved boss wave resumes as random waves: fight the boss, then leave it

@@ -22,8 +22,10 @@ namespace TormeRix.Tests
         {
             // two kill quests one kill from done (gold x1, 10 gems); the minute for a new quest is up
             string save = SaveWithQuests(61000, "\"13\":{\"mId\":13,\"mObjectives\":{\"kill\":1}},\"15\":{\"mId\":15,\"mObjectives\":{\"kill\":1}}", "", "");
+            // Jack upgraded once already, so the upgrade tutorial does not hold the UI when the reward pays for it
+            File.WriteAllText(Path.Combine(save, "heroesdata.json"), "{\"HeroDataList\":[{\"HeroID\":0,\"IsLeader\":true,\"Level\":2}]}");
             string output = Game.Play(save, "run 6", "tap 540 960", "run 3.5", "tap 540 960", "run 12", "send QuestManager ShowDailyQuest", "run 1", "ui PopUpDailyQuest",
-                "show GameCurrency", "click Claim", "run 1", "click Claim", "click Claim", "show GameCurrency", "quit");
+                "show GameCurrency", "click Claim", "click Claim", "click Claim", "show GameCurrency", "quit");
             Assert.Contains("Status: \"Quest: 3/3\"", output);
             Assert.Contains("Quest0/Progress: \"30/30\"", output);
             Assert.Contains("Quest1/Progress: \"200/200\"", output);
