@@ -87,6 +87,17 @@ namespace TormeRix.Tests
         }
 
         [Fact]
+        public void BossTimerRunningOutLeavesTheBossAndTheHeroesFightOn()
+        {
+            // too weak for the boss: its timeout blow kills the hero and 3 s later the game leaves the boss
+            string output = Game.Play(SaveAt(3, 9), "run 5", "call LevelUIInfo.FightBossCallback", "run 35", "show HeroInfo_0.IsDead",
+                "run 8", "show LevelUIInfo", "show HeroInfo_0.IsDead", "run 12", "show GameCurrency.GoldValue", "quit");
+            Assert.Equal(new[] { "true", "false" }, Game.Shown(output, "HeroInfo_0.IsDead"));
+            Assert.Contains("IsBossWave: false, IsRandomWave: true", Game.Shown(output, "LevelUIInfo")[0]);
+            Assert.NotEqual("0", Game.Shown(output, "GameCurrency.GoldValue")[0]);
+        }
+
+        [Fact]
         public void MirrorAndGoldWavesAppearAndTheFairyDropsATreasure()
         {
             // about a hundred waves: each may be a mirror hero (6%) and may hold the gold Mimic (10% a spawn)

@@ -116,9 +116,9 @@ namespace TormeRix.Gameplay
                 mTarget = HeroesManager.instance.GetEnemyTarget(false);
             }
 
-            // The boss timer runs only until BossAttackStage is set, so the attack and the leave
-            // coroutine start once.
-            if (mCharacterInfo.Boss && !StagesManager.instance.BossAttackStage)
+            // The boss timer runs only until it runs out and BossAttackStage is set, so the attack
+            // and the leave coroutine start once.
+            if (mCharacterInfo.Boss && !StagesManager.instance.BossAttackStage && mFightBossTimer <= BossDefaultTime)
             {
                 mFightBossTimer += dt;
                 if(mFightBossTimer > BossDefaultTime)
