@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using CloudSave;
 using Xunit;
@@ -22,14 +24,6 @@ namespace TormeRix.Tests
             return all.ToArray();
         }
 
-        /// <summary>A second folder playing the same device account (same udid) with no local progress.</summary>
-        static string SameAccount(string save)
-        {
-            string other = Game.NewSave();
-            File.Copy(Path.Combine(save, "udid"), Path.Combine(other, "udid"));
-            return other;
-        }
-
         [Fact]
         public void CloudCopyIsTakenOnConflictAndUsedAfterRestart()
         {
@@ -42,7 +36,7 @@ namespace TormeRix.Tests
                 Assert.NotEqual("0", gold);
                 Assert.True(File.Exists(Path.Combine(a, "cloud.hash")));
 
-                string b = SameAccount(a);
+                string b = Game.NewSave();
                 string outB = Game.Play(b, Cloud(server.Port), "run 2", "show GameCurrency", "send OnlineManager ResolveConflict True", "run 1");
                 Assert.Contains("[OnlineManager] CloudConflict", outB);
                 Assert.Contains("GameCurrency = {GoldValue: 0,", outB);
@@ -63,11 +57,36 @@ namespace TormeRix.Tests
                 Game.Play(a, Cloud(server.Port), "run 2", "send SettingManager TriggerSaveToCloud", "run 1");
                 Assert.DoesNotContain("CloudConflict", Game.Play(a, Cloud(server.Port), "run 2"));
 
-                string b = SameAccount(a);
+                string b = Game.NewSave();
                 string outB = Game.Play(b, Cloud(server.Port), Then(PastTutorial, "send OnlineManager ResolveConflict False", "run 1"));
                 Assert.Matches(@"\[OnlineManager\] CloudConflict[\s\S]*ResolveConflict False[\s\S]*\[OnlineManager\] Idle", outB);
                 Assert.DoesNotContain("CloudConflict", Game.Play(b, Cloud(server.Port), "run 2"));
                 Assert.Contains("[OnlineManager] CloudConflict", Game.Play(a, Cloud(server.Port), "run 2"));
+            }
+        }
+
+        [Fact]
+        public void ANewSaveFolderOnThisMachineIsTheSameCloudAccount()
+        {
+            string file = Path.Combine(Game.NewSave(), "cloud.json");
+            using (var server = CloudSaveServer.Start(0, file))
+            {
+                Game.Play(Game.NewSave(), Cloud(server.Port), "run 2", "send SettingManager TriggerSaveToCloud", "run 1");
+                Assert.Contains("[OnlineManager] CloudConflict", Game.Play(Game.NewSave(), Cloud(server.Port), "run 2"));
+                Assert.Single(JsonSerializer.Deserialize<CloudSaveServer.Store>(File.ReadAllText(file)).Passwords);
+            }
+        }
+
+        [Fact]
+        public void ANewGameSavesToTheCloudByItselfAfterHalfAnHourOfPlay()
+        {
+            string file = Path.Combine(Game.NewSave(), "cloud.json");
+            using (var server = CloudSaveServer.Start(0, file))
+            {
+                string[] runs = Regex.Split(Game.Play(Game.NewSave(), Cloud(server.Port), Then(PastTutorial, "run 10", "tap UpgradeButton", "run 1750", "run 60")), "> run 60");
+                Assert.Single(Regex.Matches(runs[0], @"\[OnlineManager\] Idle"));
+                Assert.Single(Regex.Matches(runs[1], @"\[OnlineManager\] Idle"));
+                Assert.Contains("\"Gold\"", JsonSerializer.Deserialize<CloudSaveServer.Store>(File.ReadAllText(file)).Profiles.Values.Single()["GameData"]);
             }
         }
 

@@ -6,8 +6,6 @@ namespace RalraLia
 {
     public static class Utility
     {
-        private const string UDID_FILE = "udid";
-
         /// <summary>
         /// The save folder with a trailing separator (callers append file names directly); it is
         /// created when missing.
@@ -20,20 +18,11 @@ namespace RalraLia
         }
 
         /// <summary>
-        /// A device id that stays the same between runs: made once and kept in the save folder.
+        /// The device's id: the same for every save folder on this device.
         /// </summary>
         public static string GetUDID()
         {
-            string file = GetSavePath() + UDID_FILE;
-            if (File.Exists(file))
-            {
-                string id = File.ReadAllText(file).Trim();
-                if (id.Length > 0)
-                    return id;
-            }
-            string udid = Guid.NewGuid().ToString("N");
-            File.WriteAllText(file, udid);
-            return udid;
+            return SystemInfo.deviceUniqueIdentifier;
         }
 
         public static bool HasInternet()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Application, Debug, platform enums): headless replacement written for this project, not Unity's code.
+// Stand-in for UnityEngine (Application, SystemInfo, Debug, platform enums): headless replacement written for this project, not Unity's code.
 using System;
 using System.IO;
 
@@ -26,6 +26,23 @@ namespace UnityEngine
 
         /// <summary>OnApplicationQuit goes to every live script, then Host.QuitRequested is set.</summary>
         public static void Quit() => Host.Quit();
+    }
+
+    public static class SystemInfo
+    {
+        /// <summary>This machine's id (/etc/machine-id, else /var/lib/dbus/machine-id), else the machine name.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                foreach (string file in new[] { "/etc/machine-id", "/var/lib/dbus/machine-id" })
+                {
+                    string id = File.Exists(file) ? File.ReadAllText(file).Trim() : "";
+                    if (id.Length > 0) return id;
+                }
+                return Environment.MachineName;
+            }
+        }
     }
 
     /// <summary>Writes to Host.LogWriter; warnings, errors and exceptions carry a prefix.</summary>

@@ -34,6 +34,10 @@ namespace TormeRix.Manager {
 
         private void Update()
         {
+            if (!mInited) return;
+            mData.CloudSaveTime -= Time.deltaTime;
+            if (mData.CloudSaveTime < 0.0f)
+                TriggerSaveToCloud();
         }
 
         public void TriggerSaveToCloud() {
