@@ -27,7 +27,8 @@ namespace TormeRix.Tests
         [Fact]
         public void CloudCopyIsTakenOnConflictAndUsedAfterRestart()
         {
-            using (var server = CloudSaveServer.Start(0, Path.Combine(Game.NewSave(), "cloud.json")))
+            string file = Path.Combine(Game.NewSave(), "cloud.json");
+            using (var server = CloudSaveServer.Start(0, file))
             {
                 string a = Game.NewSave();
                 string outA = Game.Play(a, Cloud(server.Port), Then(PastTutorial, "show GameCurrency", "send SettingManager TriggerSaveToCloud", "run 1"));
@@ -36,9 +37,11 @@ namespace TormeRix.Tests
                 Assert.NotEqual("0", gold);
                 Assert.True(File.Exists(Path.Combine(a, "cloud.hash")));
 
+                // a new save folder on this machine is the same account
                 string b = Game.NewSave();
                 string outB = Game.Play(b, Cloud(server.Port), "run 2", "show GameCurrency", "send OnlineManager ResolveConflict True", "run 1");
                 Assert.Contains("[OnlineManager] CloudConflict", outB);
+                Assert.Single(JsonSerializer.Deserialize<CloudSaveServer.Store>(File.ReadAllText(file)).Passwords);
                 Assert.Contains("GameCurrency = {GoldValue: 0,", outB);
 
                 string again = Game.Play(b, Cloud(server.Port), "run 2", "show GameCurrency");
@@ -62,18 +65,6 @@ namespace TormeRix.Tests
                 Assert.Matches(@"\[OnlineManager\] CloudConflict[\s\S]*ResolveConflict False[\s\S]*\[OnlineManager\] Idle", outB);
                 Assert.DoesNotContain("CloudConflict", Game.Play(b, Cloud(server.Port), "run 2"));
                 Assert.Contains("[OnlineManager] CloudConflict", Game.Play(a, Cloud(server.Port), "run 2"));
-            }
-        }
-
-        [Fact]
-        public void ANewSaveFolderOnThisMachineIsTheSameCloudAccount()
-        {
-            string file = Path.Combine(Game.NewSave(), "cloud.json");
-            using (var server = CloudSaveServer.Start(0, file))
-            {
-                Game.Play(Game.NewSave(), Cloud(server.Port), "run 2", "send SettingManager TriggerSaveToCloud", "run 1");
-                Assert.Contains("[OnlineManager] CloudConflict", Game.Play(Game.NewSave(), Cloud(server.Port), "run 2"));
-                Assert.Single(JsonSerializer.Deserialize<CloudSaveServer.Store>(File.ReadAllText(file)).Passwords);
             }
         }
 
