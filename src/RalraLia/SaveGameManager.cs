@@ -81,10 +81,7 @@ namespace RalraLia
                 object data = entry.Value.GetData();
                 if (data == null)
                     continue;
-                // Written beside the file and moved over it, so a failed write keeps the old save.
-                string file = GetFilePath(entry.Key);
-                File.WriteAllText(file + ".tmp", JsonUtility.ToJson(data));
-                File.Move(file + ".tmp", file, true);
+                File.WriteAllText(GetFilePath(entry.Key), JsonUtility.ToJson(data));
             }
         }
 

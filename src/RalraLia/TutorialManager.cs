@@ -170,6 +170,9 @@ namespace RalraLia
                 return;
             }
 
+
+            mOnTutorial = true;
+
             mCurrentTutorial = mTutorialConfigs.GetConfig(id);
 
             if(mCurrentTutorial.button != null)
@@ -186,7 +189,6 @@ namespace RalraLia
                 if(button == null)
                 {
                     Debug.LogError(string.Format("Tutorial: {0} not found", mCurrentTutorial.button));
-                    mCurrentTutorial = null;
                     return;
                 }
 
@@ -230,8 +232,6 @@ namespace RalraLia
 
                 mTapAnimation.transform.position = mMask.transform.position;
             }
-
-            mOnTutorial = true;
 
             // UI input is turned off, so only the touch check in Update can advance the tutorial.
             UIManager.instance.mUIEventSystem.SetActive(false);

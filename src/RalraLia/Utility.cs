@@ -43,8 +43,6 @@ namespace RalraLia
         /// </summary>
         public static float NormalizeFloat(float value, int decimals)
         {
-            if (float.IsNaN(value) || Math.Abs(value) > 1e20f)
-                return value;
             return (float)Math.Round((decimal)value, decimals, MidpointRounding.AwayFromZero);
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for spine-unity attributes and SkeletonUtility/SkeletonUtilityBone: headless stand-in written for this project, not Esoteric Software's code.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Spine.Unity
@@ -29,30 +28,15 @@ namespace Spine.Unity
     {
     }
 
-    /// <summary>Keeps the registered constraints and runs their DoUpdate every frame.</summary>
+    /// <summary>The skeleton's bone utility; constraints register with it (no class implements one).</summary>
     public class SkeletonUtility : MonoBehaviour
     {
-        [System.NonSerialized] List<SkeletonUtilityConstraint> constraints = new List<SkeletonUtilityConstraint>();
-
         public void RegisterConstraint(SkeletonUtilityConstraint constraint)
         {
-            if (!constraints.Contains(constraint))
-            {
-                constraints.Add(constraint);
-            }
         }
 
         public void UnregisterConstraint(SkeletonUtilityConstraint constraint)
         {
-            constraints.Remove(constraint);
-        }
-
-        void LateUpdate()
-        {
-            foreach (var c in constraints.ToArray())
-            {
-                c.DoUpdate();
-            }
         }
     }
 }

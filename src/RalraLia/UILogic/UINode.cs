@@ -115,7 +115,7 @@ namespace RalraLia.UILogic
 
         /// <summary>
         /// Pushed by UIDataManager.OnDataUpdated. Inactive or destroyed nodes skip it (a parent's
-        /// update still reaches them); a failing command is logged, not thrown into the provider.
+        /// update still reaches them).
         /// </summary>
         public void OnUpdateUIData()
         {
@@ -127,10 +127,6 @@ namespace RalraLia.UILogic
             try
             {
                 OnUpdateData();
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("[ERROR][UINode][OnUpdateUIData] " + name + ": " + e);
             }
             finally
             {

@@ -178,14 +178,10 @@ namespace TormeRix.GameState
 				// When everything is already loaded, no LoadingState is entered.
 				if (realLoadList.Count > 0)
 				{
-					// The loading state returns to the current state when it finishes; a loading state
-					// already showing waits for this load too.
-					if (!(SingletonMono<GameStateManager>.instance.CurrentState is LoadingState))
-					{
-						LoadingState nextState = new LoadingState();
-						nextState.SetNextState(SingletonMono<GameStateManager>.instance.CurrentState);
-						SingletonMono<GameStateManager>.instance.SetNextState(nextState);
-					}
+					// The loading state returns to the current state when it finishes.
+					LoadingState nextState = new LoadingState();
+					nextState.SetNextState(SingletonMono<GameStateManager>.instance.CurrentState);
+					SingletonMono<GameStateManager>.instance.SetNextState(nextState);
 					SingletonMono<PrefabLoader>.instance.Load(realLoadList);
 				}
 

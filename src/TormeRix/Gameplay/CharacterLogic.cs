@@ -473,7 +473,7 @@ namespace TormeRix.Gameplay
         {
             if (mHPBar != null)
             {
-                // The BigInteger division result is turned into a float fill fraction for the bar.
+                // Current and max HP are divided as floats, giving the bar's fill fraction.
                 mHPBar.SetHPPercen(mCurrentHP.ToFloat() / GetMaxHp(mCharacterStat.Hp).ToFloat());
             }
         }

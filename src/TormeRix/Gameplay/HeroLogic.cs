@@ -375,7 +375,10 @@ namespace TormeRix.Gameplay
                 // The leader is drawn 1.2 times its initial size.
                 transform.localScale = mInitScale * 1.2f;
             }
-            else transform.localScale = mInitScale;
+            else
+            {
+                transform.localScale = mInitScale;
+            }
 
             (mCharacterGraphic as HeroGraphic).SetLeader(isLeader);
 

@@ -96,22 +96,36 @@ namespace TormeRix.Manager {
         private void RequestCallback(string result) {
             mBusy = false;
             CloudProfileData res = null;
-            try { res = JsonUtility.FromJson<CloudProfileData>(result); } catch(Exception) {}
-            if (res == null) { // an error text, not the server's answer
+            try {
+                res = JsonUtility.FromJson<CloudProfileData>(result);
+            }
+            catch(Exception) {}
+            if (res == null) {
+                // an error text, not the server's answer
                 Debug.LogWarning("[OnlineManager] " + mState + " failed: " + result);
                 mRetryTimer = RETRY_TIME;
                 return;
             }
             switch(mState) {
-                case OnlineState.Auth: mToken = res.Token; mState = OnlineState.CheckCloud; break;
+                case OnlineState.Auth:
+                    mToken = res.Token;
+                    mState = OnlineState.CheckCloud;
+                    break;
                 case OnlineState.CheckCloud:
-                    if (string.IsNullOrEmpty(res.Hash) || res.Hash == mCloudHash) { mState = OnlineState.Idle; break; }
+                    if (string.IsNullOrEmpty(res.Hash) || res.Hash == mCloudHash) {
+                        mState = OnlineState.Idle;
+                        break;
+                    }
                     mCloudProfile.GameData = JsonUtility.FromJson<GameData>(res.GameData);
                     mCloudProfile.HeroData = JsonUtility.FromJson<HeroesManager.HeroData>(res.HeroData).HeroDataList;
                     mCloudHash = res.Hash;
                     mState = OnlineState.CloudConflict;
                     break;
-                case OnlineState.SaveToCloud: mCloudHash = res.Hash; SaveHash(); mState = OnlineState.Idle; break;
+                case OnlineState.SaveToCloud:
+                    mCloudHash = res.Hash;
+                    SaveHash();
+                    mState = OnlineState.Idle;
+                    break;
             }
             Debug.Log("[OnlineManager] " + mState);
         }

@@ -41,8 +41,12 @@ namespace TormeRix.Gameplay.SkillEffect
         {
             // A new Damage replaces the passed one, so a Damage shared by several targets or
             // ticks is scaled once per hit.
-            _dmg = new Damage(_dmg.DamageValue * (BigInteger)mStats.Damage / (BigInteger)100, _dmg.DamageType, _dmg.IsCrit, _dmg.IsSkillDamage)
-                { DamagePercent = _dmg.DamagePercent, CritDamPercent = _dmg.CritDamPercent, Effects = _dmg.Effects, mOnHitEffectPrefab = _dmg.mOnHitEffectPrefab };
+            Damage scaled = new Damage(_dmg.DamageValue * (BigInteger)mStats.Damage / (BigInteger)100, _dmg.DamageType, _dmg.IsCrit, _dmg.IsSkillDamage);
+            scaled.DamagePercent = _dmg.DamagePercent;
+            scaled.CritDamPercent = _dmg.CritDamPercent;
+            scaled.Effects = _dmg.Effects;
+            scaled.mOnHitEffectPrefab = _dmg.mOnHitEffectPrefab;
+            _dmg = scaled;
 
         }
 
