@@ -61,7 +61,7 @@ namespace TormeRix.Tests
         [Fact]
         public void DownloadConfigLoadsTablesNowAndAtNextStart()
         {
-            string files = Directory.CreateTempSubdirectory("drive-").FullName;
+            string files = Game.NewSave();
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "files")))
                 File.Copy(file, Path.Combine(files, Path.GetFileName(file)));
             var settings = new Dictionary<string, string> { ["CONFIG_DRIVE_URL"] = ConfigDrive.Server.Start(files) };

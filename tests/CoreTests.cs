@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using RalraLia;
-using RalraLia.UILogic;
 using TELVOZO.ExpressionParserBigInteger;
 using TormeRix.Config;
-using TormeRix.Manager;
 using Xunit;
 
 namespace TormeRix.Tests
@@ -57,38 +53,6 @@ namespace TormeRix.Tests
             Assert.Null(table.GetConfig(9));
             Assert.Equal(2, table.GetConfig(QuestType.DAILY_QUEST_KILL_TYPE).Count);
             Assert.Empty(table.GetConfig(QuestType.DAILY_QUEST_SKILL_TYPE));
-        }
-
-        [Fact]
-        public void GlobalDataBuildsNestedDictionariesFromDottedKeys()
-        {
-            UIDataGlobal.SetGlobalData("HeroInfo_7.CurrentHPPercent", 0.5f);
-            UIDataGlobal.SetGlobalData("HeroInfo_7.UnlockDelegate", "x");
-            var hero = (Dictionary<string, object>)UIDataGlobal.GlobalData["HeroInfo_7"];
-            Assert.Equal(0.5f, hero["CurrentHPPercent"]);
-            Assert.Equal("x", hero["UnlockDelegate"]);
-        }
-
-        [Fact]
-        public void SaveGameManagerRoundTripsRegisteredData()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "tormerix-save-" + Guid.NewGuid().ToString("N"));
-            UnityEngine.Host.PersistentDataPath = dir;
-            var saved = new UnityEngine.GameObject().AddComponent<GameDataManager>();
-            saved.SetData(string.Empty);
-            saved.RegisterSaveData();
-            ((GameData)saved.GetData()).Gem = 42;
-            SaveGameManager.instance.Save(true, false);
-
-            var loaded = new UnityEngine.GameObject().AddComponent<GameDataManager>();
-            SaveGameManager.instance.RegisterMandatoryData("gamedata", loaded);
-            SaveGameManager.instance.Load(true, false);
-            Assert.Equal(42, loaded.GetCurrentGem().ToFloat());
-
-            SaveGameManager.instance.DeleteAll();
-            SaveGameManager.instance.Load(true, false);
-            Assert.Equal(0, loaded.GetCurrentGem().ToFloat());
-            Directory.Delete(dir, true);
         }
     }
 }

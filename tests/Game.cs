@@ -3,15 +3,36 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+[assembly: Xunit.TestFramework("TormeRix.Tests.DeleteFolders", "TormeRix.Tests")]
 
 namespace TormeRix.Tests
 {
+    /// <summary>Runs the tests and then deletes the folders they made (xunit 2 has no assembly fixture).</summary>
+    public class DeleteFolders : XunitTestFramework, IDisposable
+    {
+        public DeleteFolders(IMessageSink sink) : base(sink) { }
+
+        public new void Dispose()
+        {
+            if (Directory.Exists(Game.Root))
+                Directory.Delete(Game.Root, true);
+            base.Dispose();
+        }
+    }
+
     /// <summary>Plays the example host (the scene, frame loop and input the game runs in) in its own process.</summary>
     public static class Game
     {
+        /// <summary>One temporary folder holds the folders of this test run.</summary>
+        public static readonly string Root = Directory.CreateTempSubdirectory("tormerix-").FullName;
+
+        /// <summary>A new empty folder, for a save or any other files a test needs.</summary>
         public static string NewSave()
         {
-            return Directory.CreateTempSubdirectory("tormerix-").FullName;
+            return Directory.CreateDirectory(Path.Combine(Root, Guid.NewGuid().ToString("N"))).FullName;
         }
 
         /// <summary>Every value printed by `show KEY`, in order.</summary>

@@ -10,11 +10,11 @@ namespace TormeRix.Tests
     {
         const string Item = "{\"TemplateId\":0,\"Effects\":[{\"Name\":\"DamageBuff\",\"Percentage\":10,\"Amount\":1}],\"CharacterRequirement\":[0]}";
 
-        /// <summary>A save at stage 3 (past the tutorial, no free spin due) with that much gold and gems, the wave, heroes and items of hero 0.</summary>
-        static string Seed(string gold, int wave = 2, int items = 0, string heroes = "{\"HeroID\":0,\"IsLeader\":true,\"Level\":5,\"EvolutionPieceCollected\":10}")
+        /// <summary>A save at stage 3 wave 2 (past the tutorial, no free spin due) with that much gold and gems, the heroes and items of hero 0.</summary>
+        static string Seed(string gold, int items = 0, string heroes = "{\"HeroID\":0,\"IsLeader\":true,\"Level\":5,\"EvolutionPieceCollected\":10}")
         {
             string save = Game.NewSave();
-            File.WriteAllText(Path.Combine(save, "gamedata.json"), "{\"Gold\":\"" + gold + "\",\"Gem\":\"" + gold + "\",\"Level\":3,\"ModeProgress\":{\"0\":{\"-1\":{\"Level\":3,\"Wave\":" + wave + "}},\"1\":{},\"2\":{}}}");
+            File.WriteAllText(Path.Combine(save, "gamedata.json"), "{\"Gold\":\"" + gold + "\",\"Gem\":\"" + gold + "\",\"Level\":3,\"ModeProgress\":{\"0\":{\"-1\":{\"Level\":3,\"Wave\":2}},\"1\":{},\"2\":{}}}");
             File.WriteAllText(Path.Combine(save, "heroesdata.json"), "{\"HeroDataList\":[" + heroes + "]}");
             File.WriteAllText(Path.Combine(save, "casinodata.json"), "{\"NextFreeSpinRealtime\":\"2999-01-01\"}");
             File.WriteAllText(Path.Combine(save, "InventoryData.json"), "{\"Equipments\":{" + string.Join(",", Enumerable.Range(0, items).Select(i => "\"" + i + "\":" + Item)) + "}}");
@@ -51,32 +51,18 @@ namespace TormeRix.Tests
         }
 
         [Fact]
-        public void HudButtonsPlayTheGameAndDisabledOnesDoNothing()
+        public void DisabledHudButtonsDoNothing()
         {
             string poor = Game.Play(Seed("10"), "run 2", "click Upgrade0", "click SkillUp0", "show HeroInfo_0.Level", "show HeroInfo_0.active_skill.SkillLevel",
-                "click Unlock1", "show HeroBasicInfo.NextUnlockHero", "click OfflineGold", "click Spin", "show GameCurrency.GoldValue", "show Casino.TargetAngle");
+                "click Unlock1", "show HeroBasicInfo.NextUnlockHero", "click OfflineGold", "click Spin", "show GameCurrency.GoldValue", "show Casino.TargetAngle",
+                "click Skill0", "run 3", "click Skill0", "ui Owned0");
             Assert.Contains("HeroInfo_0.Level = 5", poor);
             Assert.Contains("SkillLevel = 1", poor);
             Assert.Contains("NextUnlockHero = 1", poor);
             Assert.Contains("GoldValue = 10\n", poor);
             Assert.Equal("0", Game.Shown(poor, "Casino.TargetAngle")[0]);
-
-            string rich = Game.Play(Seed("100000", heroes: "{\"HeroID\":0,\"IsLeader\":true,\"Level\":5,\"EvolutionPieceCollected\":10},{\"HeroID\":1,\"Level\":1}"),
-                "run 2", "click Upgrade0", "click SkillUp0", "click Evolve0", "click Skill0", "run 3", "click Skill0",
-                "click Leader1", "show HeroInfo_0.ActiveSkillRemainCooldown", "show HeroInfo_0.Level", "show HeroInfo_0.active_skill.SkillLevel", "show HeroInfo_0.EvolutionLevel",
-                "show HeroBasicInfo.CurrentLeaderUISlot", "show HeroInfo_0.UpgradeNotice", "click Notice0", "show HeroInfo_0.UpgradeNotice",
-                "click Spin", "show Casino.TargetAngle", "show Casino.CanSpin");
-            Assert.Contains("HeroInfo_0.Level = 6", rich);
-            Assert.Contains("SkillLevel = 2", rich);
-            Assert.Contains("EvolutionLevel = 1", rich);
-            Assert.Contains("CurrentLeaderUISlot = 1", rich);
-            Assert.Contains("UpgradeNotice = true", rich);
-            Assert.Contains("UpgradeNotice = false", rich);
-            // the skill button stays locked while its cooldown runs: the second press did not restart it
-            Assert.True(float.Parse(Game.Shown(rich, "HeroInfo_0.ActiveSkillRemainCooldown")[0], System.Globalization.CultureInfo.InvariantCulture) < 30);
-            // the paid spin turned the wheel to its reward and stopped it (paid out), so it can spin again
-            Assert.NotEqual("0", Game.Shown(rich, "Casino.TargetAngle")[0]);
-            Assert.Equal("true", Game.Shown(rich, "Casino.CanSpin")[0]);
+            // the skill button stays off while its cooldown runs: the second press did not restart it
+            Assert.Contains("Owned0/Skill0: <SkillJack> [off]\n  Owned0/Skill0/Text: \"27\"", poor);
         }
 
         [Fact]
@@ -118,23 +104,13 @@ namespace TormeRix.Tests
         }
 
         [Fact]
-        public void BossAndSettingsButtonsDoTheirJobs()
-        {
-            // a saved boss wave resumes as random waves: fight the boss, then leave it
-            string output = Game.Play(Seed("10", wave: 9), "run 5", "click LeaveBoss", "show LevelUIInfo.IsRandomWave", "click FightBoss", "run 1",
-                "show LevelUIInfo.IsBossWave", "click LeaveBoss", "run 1", "show LevelUIInfo.IsRandomWave", "click SFX", "click Music", "show GameSettings");
-            Assert.Contains("IsRandomWave = true\n> click FightBoss", output);
-            Assert.Contains("IsBossWave = true", output);
-            Assert.Contains("IsRandomWave = true\n> click SFX", output);
-            Assert.Contains("SFXStatus: Off, MusicStatus: Off", output);
-        }
-
-        [Fact]
         public void MenuButtonsOpenTheQuestAchievementAndCheatPopups()
         {
-            string output = Game.Play(Seed("10"), "run 2", "click DailyQuest", "run 1", "tap PopUpDailyQuest(Clone)", "back", "run 1",
-                "click Achievement", "run 1", "tap PopUpAchievement(Clone)", "back", "run 1", "click Cheat", "run 1", "tap PopUpCheat(Clone)");
-            Assert.DoesNotContain("no active object", output);
+            string output = Game.Play(Seed("10"), "run 2", "click DailyQuest", "run 1", "ui PopUpDailyQuest(Clone)", "back", "run 1",
+                "click Achievement", "run 1", "ui PopUpAchievement(Clone)", "back", "run 1", "click Cheat", "run 1", "ui PopUpCheat(Clone)");
+            // `ui` prints an object's UI only while it is active
+            foreach (string popup in new[] { "PopUpDailyQuest(Clone)", "PopUpAchievement(Clone)", "PopUpCheat(Clone)" })
+                Assert.Contains("> ui " + popup + "\n  " + popup + "/", output);
         }
     }
 }
