@@ -22,8 +22,10 @@ public class CutSceneManager : RalraLia.SingletonMono<CutSceneManager>
         FadeBG.DOFade(1, 0.5f);
         obj.SetActive(false);
 
-        var coroutine = CRIntro(obj, startPos, endPos);
-        int hash = coroutine.GetHashCode();
+        int hash = 0;
+        // A finished intro takes itself out of the cache, so it no longer counts as running.
+        var coroutine = CRIntro(obj, startPos, endPos, () => mIntroCache.Remove(hash));
+        hash = coroutine.GetHashCode();
         // Stores the enumerator so that StopCoroutine can later stop this exact intro.
         mIntroCache[hash] = coroutine;
 
@@ -32,21 +34,26 @@ public class CutSceneManager : RalraLia.SingletonMono<CutSceneManager>
         return hash;
     }
 
-    private IEnumerator CRIntro(GameObject obj, Vector3 startPos, Vector3 endPos)
+    private IEnumerator CRIntro(GameObject obj, Vector3 startPos, Vector3 endPos, System.Action onDone)
     {
         yield return new WaitForSeconds(.5f);
-        obj.SetActive(true);
-        // Setting z to -999 draws the hero in front of the fade background during the intro.
-        obj.transform.position = new Vector3(startPos.x, startPos.y, -999);
+        // The object may have been destroyed during the waits, so it is checked before each use.
+        if (obj != null)
+        {
+            obj.SetActive(true);
+            // Setting z to -999 draws the hero in front of the fade background during the intro.
+            obj.transform.position = new Vector3(startPos.x, startPos.y, -999);
+        }
         yield return new WaitForSeconds(2f);
         // The background is disabled only after it has finished fading out.
         FadeBG.DOFade(0, .5f).OnComplete(() => { FadeBG.gameObject.SetActive(false); });
         yield return new WaitForSeconds(.5f);
-        obj.transform.DOMove(endPos, .5f);
+        if (obj != null)
+            obj.transform.DOMove(endPos, .5f);
         yield return new WaitForSeconds(.5f);
         OnCutScene = false;
+        onDone();
 
-        // The object may have been destroyed during the waits, so it is checked before use.
         if (obj != null && obj.GetComponent<CharacterLogic>() != null)
         {
             obj.GetComponent<CharacterLogic>().DoneInitCharacter();

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -79,6 +82,16 @@ namespace TormeRix.Tests
             Assert.Contains("WaveRemainEnemies = 2", output);
             Assert.Contains("CurrentDamageDisplay = 16", output);
             Assert.Contains("CurrentDamageDisplay = 99", output);
+
+            // the download's certificate check refuses a chain that no trusted root signs
+            using (var key = RSA.Create(2048))
+            using (var cert = new CertificateRequest("CN=drive.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)))
+            using (var chain = new X509Chain())
+            {
+                chain.Build(cert);
+                var popup = new UnityEngine.GameObject().AddComponent<TormeRix.UI.PopupCheat>();
+                Assert.False(popup.MyRemoteCertificateValidationCallback(null, cert, chain, SslPolicyErrors.RemoteCertificateChainErrors));
+            }
         }
     }
 }

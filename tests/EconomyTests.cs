@@ -73,6 +73,10 @@ namespace TormeRix.Tests
             Assert.Contains("audio SoundManager = Gameplay stopped", o);
             Assert.Contains("audio SoundManager = Gameplay playing", o);
 
+            // settings saved with an empty hero notice list still let the heroes load
+            File.WriteAllText(Path.Combine(save, "gamesetting.json"), "{\"SFX\":false,\"HeroNotices\":[]}");
+            Assert.Contains("HeroInfo_0.Level = 1", Game.Play(save, "run 6", "show HeroInfo_0.Level", "quit"));
+
             o = Game.Play(NewSave("{\"ModeProgress\":{\"0\":{\"-1\":{\"Level\":2,\"Wave\":9}}}}"), "run 8",
                 "call LevelUIInfo.FightBossCallback", "run 2", "audio", "call LevelUIInfo.LeaveBossCallback", "run 4", "audio", "quit");
             string[] music = o.Split('\n').Where(l => l.StartsWith("audio SoundManager")).ToArray();

@@ -29,12 +29,15 @@ namespace TormeRix.Tests
         {
             string save = Save(5, 30, Jack + "2}");
             string output = Game.Play(save, "run 1", "call HeroInfo_0.UpgradeDelegate", "call HeroInfo_0.UpgradeDelegate",
-                "show HeroInfo_0.Level", "show HeroInfo_0.CurrentDamageDisplay", "show HeroInfo_0.MaxHPDisplay", "show GameCurrency.GoldValue", "quit");
+                "show HeroInfo_0.Level", "show HeroInfo_0.CurrentDamageDisplay", "show HeroInfo_0.MaxHPDisplay", "show GameCurrency.GoldValue",
+                "show HeroInfo_0.NextLevelBonusDPSDisplay", "quit");
             // level 3 from the formulas at level 3 (not 2); the second upgrade (21 gold) is not affordable with 12
             Assert.Equal(new[] { "3" }, Game.Shown(output, "HeroInfo_0.Level"));
             Assert.Equal(new[] { "16" }, Game.Shown(output, "HeroInfo_0.CurrentDamageDisplay"));
             Assert.Equal(new[] { "162" }, Game.Shown(output, "HeroInfo_0.MaxHPDisplay"));
             Assert.Equal(new[] { "12" }, Game.Shown(output, "GameCurrency.GoldValue"));
+            // DPS 15 at level 3 grows by the damage ratio of level 4 to level 3 (under 2)
+            Assert.Equal(new[] { "2" }, Game.Shown(output, "HeroInfo_0.NextLevelBonusDPSDisplay"));
             output = Game.Play(save, "run 1", "show HeroInfo_0.Level", "quit");
             Assert.Equal(new[] { "3" }, Game.Shown(output, "HeroInfo_0.Level"));
         }

@@ -31,9 +31,11 @@ namespace TormeRix.Tests
         public void StartShowsLoadingThenFirstWaveAndMakesASave()
         {
             string save = Game.NewSave();
-            string output = Game.Play(save, "run 0.5", "show LevelUIInfo", "run 5.5", "show GameCurrency", "show LevelUIInfo",
+            string output = Game.Play(save, "run 0.5", "show LevelUIInfo", "event LevelUIInfo", "show LevelUIInfo.WaveCount", "run 5.5", "show GameCurrency", "show LevelUIInfo",
                 "show MapInfoChange", "show HeroBasicInfo", "show EnemyNumChange", "quit");
             Assert.Equal(new[] { "null", "{IsBossWave: false, IsRandomWave: false, WaveCount: 1, MaxWave: 10, LeaveBossCallback: <callback>, FightBossCallback: <callback>}" }, Game.Shown(output, "LevelUIInfo"));
+            // the HUD may ask for the level info before the loaded stage's first frame
+            Assert.Equal(new[] { "1" }, Game.Shown(output, "LevelUIInfo.WaveCount"));
             Assert.Equal("{GoldValue: 0, GemValue: 0, GoldDisplayValue: 0, GemDisplayValue: 0}", Game.Shown(output, "GameCurrency")[0]);
             Assert.Contains("CurrentLevel: 1, NextLevel: 2", Game.Shown(output, "MapInfoChange")[0]);
             Assert.Contains("CurrentLeaderUISlot: 0", Game.Shown(output, "HeroBasicInfo")[0]);
@@ -84,6 +86,11 @@ namespace TormeRix.Tests
             Assert.Contains("NextUnlockHero: 2", Game.Shown(output, "HeroBasicInfo")[0]);
             // after the hero's unlock intro the fight goes on at stage 2
             Assert.True(Number(level[3], "WaveCount") > 1);
+
+            // leaving the boss during its intro, after a hero's intro has ended, lets the fight go on
+            output = Game.Play(SaveAt(2, 9), "run 6", "call HeroInfo_1.UnlockDelegate", "run 5", "call LevelUIInfo.FightBossCallback", "run 1",
+                "call LevelUIInfo.LeaveBossCallback", "run 10", "show GameCurrency.GoldValue", "quit");
+            Assert.NotEqual("0", Game.Shown(output, "GameCurrency.GoldValue")[0]);
         }
 
         [Fact]

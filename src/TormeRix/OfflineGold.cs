@@ -67,7 +67,7 @@ namespace TormeRix
                 }
                 else
                 {
-                    SettingManager.instance.PlayedTime += (long)Time.realtimeSinceStartup;
+                    SettingManager.instance.PlayedTime += (long)(Time.realtimeSinceStartup - fStartCheckOfflineTime);
                     SettingManager.instance.TriggerSave();
                 }
 

@@ -180,7 +180,7 @@ namespace TormeRix.Gameplay
 
 		private void Update()
 		{
-			if (mCharacterLogic.HPBar != null)
+			if (mCharacterLogic.HPBar != null && mSkeletonAnimation != null)
 			{
 				var InHPLocalPosition = mCharacterLogic.HPBar.transform.localPosition;
 				// The bar stays 0.2 units above the skeleton's current top edge.

@@ -211,6 +211,10 @@ namespace TormeRix.Gameplay
             {
                 mIsCritAttack = true;
             }
+            else
+            {
+                mIsCritAttack = false;
+            }
 
             if (mCharacterInfo.AttackSFX != null && mCharacterInfo.AttackSFX != string.Empty)
                 SingletonMono<SoundManager>.instance.PlaySFX(mCharacterInfo.AttackSFX);
@@ -220,7 +224,7 @@ namespace TormeRix.Gameplay
 
         /// <summary>
         /// Called when the attack animation ends. Bosses hit every hero that can currently be hit;
-        /// others hit only mTarget. Any pending crit flag survives an early return.
+        /// others hit only mTarget. A crit flag left by an early return is replaced by the next roll.
         /// </summary>
         public virtual void OnDoneNormalAttackAni()
         {

@@ -144,10 +144,9 @@ namespace TormeRix.Gameplay
                 lastDamage.ToDisplayString());
             
             BigInteger curDPS = GetDPS(mCurrentDamage);
-            // The next-level DPS scales current DPS by the ratio of next-level to current damage.
-            // This is integer division, so a ratio below 2 comes out as 1 and the bonus shows 0.
-            // For example, 150/100 gives 1.
-            BigInteger nextLvDPS = (((HeroStat)mCharacterStat).NextLevelDamage / mCharacterStat.Damage) * curDPS;
+            // The next-level DPS scales current DPS by the ratio of next-level to current damage,
+            // multiplied before dividing so that 150/100 gives 1.5 times.
+            BigInteger nextLvDPS = curDPS * ((HeroStat)mCharacterStat).NextLevelDamage / mCharacterStat.Damage;
             temp["CurrentDPSDisplay"] =  curDPS.ToDisplayString();
             temp["NextLevelBonusDPSDisplay"] =  (nextLvDPS - curDPS).ToDisplayString();
     

@@ -136,8 +136,9 @@ namespace TormeRix.Gameplay
             {
                 BigInteger calDamage = new BigInteger(mOwner.CurrentDamage);
                 // Skill damage is a percentage of the owner's current damage: 500 damage at 150
-                // gives 750. A negative value gives the same amount as healing.
-                calDamage = (calDamage * (BigInteger)Mathf.Abs(mStat.Damage)) / (BigInteger)100f;
+                // gives 750. A negative value heals the same amount, as a negative heal value (the
+                // sign ApplyDamage and the ally heal below take).
+                calDamage = (calDamage * (BigInteger)mStat.Damage) / (BigInteger)100f;
 
                 Damage.eDamageType eDamageType = Damage.eDamageType.EDT_Normal;
                 if (mStat.Damage < 0)

@@ -117,7 +117,7 @@ namespace TormeRix.Manager
             }, x =>
             {
                 Alpha = x;
-            }, fadeOut ? 0 : 1, 0.5f);
+            }, fadeOut ? 0 : 1, 0.5f).OnComplete(() => EffectMaterial.SetFloat("_Alpha", Alpha));
 
             StartCoroutine(CRWaitForFadeDone());
         }

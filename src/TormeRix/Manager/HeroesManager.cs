@@ -323,7 +323,7 @@ namespace TormeRix.Manager
             List<HeroLogic> heroes = new List<HeroLogic>();
             foreach (var item in mHeroes)
             {
-                if (item.Value != null && item.Value.CanBeAttacked())
+                if (item.Value != null && item.Value.CanBeAttacked() && !(withoutLeader && item.Value.IsLeader()))
                 {
                     heroes.Add(item.Value);
                 }

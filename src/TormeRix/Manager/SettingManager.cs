@@ -99,7 +99,7 @@ namespace TormeRix.Manager {
             set { mData.PlayedTime = value; }
         }
         public GameSetting.HeroNoticesDictionary GetHeroNoticeInfo(int heroId) {
-            if(mData.HeroNotices == null) {
+            if(mData.HeroNotices == null || mData.HeroNotices.Length == 0) {
                 mData.HeroNotices = new GameSetting.HeroNoticesDictionary[5]; //Max heroes
             }
             if (mData.HeroNotices[heroId] == null) {

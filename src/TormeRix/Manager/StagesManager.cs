@@ -624,7 +624,7 @@ namespace TormeRix.Manager
                         data["IsBossWave"] = !mRandomWave && isBossWave ? "true" : "false";
                         data["IsRandomWave"] = mRandomWave ? "true" : "false";
 
-                        data["WaveCount"] = mCurrentMode.Data.Wave + 1;
+                        data["WaveCount"] = (mCurrentMode != null ? mCurrentMode.Data.Wave : mNextMode.Data.Wave) + 1;
                         data["MaxWave"] = GetLevelLenth();
 
                         data["LeaveBossCallback"] = new RalraLia.UILogic.void_UICallbackDelegate(OnLeaveBossButton);

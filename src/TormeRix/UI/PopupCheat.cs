@@ -81,6 +81,7 @@ namespace TormeRix.UI
                 {
                     client.DownloadFile(prefixURL + listId[i], tempFolder + "/" + listName[i]);
                 }
+                client.Dispose();
 
                 if(Directory.Exists(folder))
                 {
@@ -174,7 +175,7 @@ namespace TormeRix.UI
                         chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
                         chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                         chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
-                        chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+                        chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
                         bool chainIsValid = chain.Build((X509Certificate2)certificate);
                         if (!chainIsValid)
                         {

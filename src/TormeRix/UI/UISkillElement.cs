@@ -38,7 +38,10 @@ namespace TormeRix.UI
         public void CheckButtonEnable(BigInteger currentMoney)
         {
             if (requireMoney == 0)
+            {
+                BtnUpgrade.interactable = true;
                 return;
+            }
             
             BtnUpgrade.interactable = currentMoney >= requireMoney;
         }

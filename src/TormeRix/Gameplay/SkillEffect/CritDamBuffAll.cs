@@ -5,7 +5,8 @@ namespace TormeRix.Gameplay.SkillEffect
 {
     /// <summary>
     /// The static event applies the bonus to every character, not just the owner, and the
-    /// subscription outlives any one character until Remove runs.
+    /// subscription outlives any one character until Remove runs or this component is
+    /// destroyed.
     /// </summary>
     public class CritDamBuffAll : MonoBehaviour, ISkillEffect
     {
@@ -42,6 +43,13 @@ namespace TormeRix.Gameplay.SkillEffect
         void BuffCrit(ref float _rate)
         {
             _rate += mStats.Damage / 100f;
+        }
+
+        // A host destroyed before the duration ends never reaches Remove, so the handler comes
+        // off the static event here as well.
+        void OnDestroy()
+        {
+            CharacterLogic.OnBuffAllCritDamEvent -= BuffCrit;
         }
 
         /// <summary>

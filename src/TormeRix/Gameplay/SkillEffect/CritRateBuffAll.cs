@@ -45,6 +45,13 @@ namespace TormeRix.Gameplay.SkillEffect
             _rate += mStats.Damage / 100f;
         }
 
+        // A host destroyed before the duration ends never reaches Remove, so the handler comes
+        // off the static event here as well.
+        void OnDestroy()
+        {
+            CharacterLogic.OnBuffAllCritRateEvent -= BuffCrit;
+        }
+
         public void Remove(){
             CharacterLogic.OnBuffAllCritRateEvent -= BuffCrit;
             Destroy(this);

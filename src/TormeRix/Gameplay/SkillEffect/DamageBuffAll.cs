@@ -27,8 +27,8 @@ namespace TormeRix.Gameplay.SkillEffect
         void Start()
         {
             CharacterLogic.OnBuffAllAttackEvent += BuffDamege;
-            // A Duration of zero or less keeps the buff until Remove; two live instances add
-            // twice.
+            // A Duration of zero or less keeps the buff until Remove or destroy; two live instances
+            // add twice.
             if(mStats.Duration > 0)
             {
                 StartCoroutine(WaitToEndDuration());
@@ -45,6 +45,13 @@ namespace TormeRix.Gameplay.SkillEffect
         {
             // Damage 30 adds 0.3 to DamagePercent.
             _dmg.DamagePercent += (mStats.Damage / 100f);
+        }
+
+        // A host destroyed before the duration ends never reaches Remove, so the handler comes
+        // off the static event here as well.
+        void OnDestroy()
+        {
+            CharacterLogic.OnBuffAllAttackEvent -= BuffDamege;
         }
 
         public void Remove(){

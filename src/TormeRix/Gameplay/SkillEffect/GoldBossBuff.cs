@@ -26,8 +26,8 @@ namespace TormeRix.Gameplay.SkillEffect
 
         void Start()
         {
-            // Every live instance adds its own share, and it stays until Remove when Duration is
-            // not positive.
+            // Every live instance adds its own share, and it stays until Remove or destroy when
+            // Duration is not positive.
             CharacterLogic.OnBuffBossGoldEvent += BuffGold;
             if(mStats.Duration > 0)
                 StartCoroutine(WaitToEndDuration());
@@ -42,6 +42,13 @@ namespace TormeRix.Gameplay.SkillEffect
         void BuffGold(ref float _gold)
         {
             _gold += mStats.Damage / 100f;
+        }
+
+        // A host destroyed before the duration ends never reaches Remove, so the handler comes
+        // off the static event here as well.
+        void OnDestroy()
+        {
+            CharacterLogic.OnBuffBossGoldEvent -= BuffGold;
         }
 
         public void Remove(){

@@ -29,7 +29,7 @@ namespace TormeRix.Gameplay.SkillEffect
             CharacterLogic.OnBuffAllSpeedEvent += BuffSpeed;
 
             // Two live instances add twice, and without a positive Duration the handler stays on
-            // the static event until Remove.
+            // the static event until Remove or destroy.
             if(mStats.Duration > 0)
                 StartCoroutine(WaitToEndDuration());
         }
@@ -43,6 +43,13 @@ namespace TormeRix.Gameplay.SkillEffect
         void BuffSpeed(ref float _speed)
         {
             _speed += mStats.Damage / 100f;
+        }
+
+        // A host destroyed before the duration ends never reaches Remove, so the handler comes
+        // off the static event here as well.
+        void OnDestroy()
+        {
+            CharacterLogic.OnBuffAllSpeedEvent -= BuffSpeed;
         }
 
         public void Remove(){
