@@ -26,8 +26,8 @@ namespace TormeRix.Tests
         public void TutorialStepsRunAndAFinishedTutorialDoesNotReopen()
         {
             string save = Game.NewSave();
-            // step 0 freezes combat until its area is touched, step 1 follows 3 s later, step 2 highlights the
-            // upgrade button once the first upgrade is affordable and the touch presses it
+            // step 0 freezes combat until its area (top above bottom, as viewport y runs up) is touched, step 1 follows
+            // 3 s later, step 2 highlights the upgrade button once the first upgrade is affordable and the touch presses it
             string first = Game.Play(save, "run 5", "show GameCurrency.GoldValue", "run 3", "show GameCurrency.GoldValue", "tap TutorialMask",
                 "run 4", "tap TutorialMask", "run 20", "tap TutorialMask", "show HeroInfo_0.Level", "run 5", "show GameCurrency.GoldValue");
             Assert.DoesNotContain("no active object", first);

@@ -220,12 +220,12 @@ namespace RalraLia
                 mButton = null;
 
                 // Left/top and right/bottom corners go to canvas space. The mask is centred
-                // between them and sized by their difference.
+                // between them and sized by the distance between them.
                 Vector2 pos1 = UIManager.instance.ViewportToUICanvasPos(new Vector2 ( mCurrentTutorial.area[0], mCurrentTutorial.area[1]));
                 Vector2 pos2 = UIManager.instance.ViewportToUICanvasPos(new Vector2(mCurrentTutorial.area[2], mCurrentTutorial.area[3]));
 
                 mMask.GetComponent<RectTransform>().localPosition = (pos2 + pos1) / 2;
-                mMask.GetComponent<RectTransform>().sizeDelta =  pos2 - pos1;
+                mMask.GetComponent<RectTransform>().sizeDelta =  new Vector2(Mathf.Abs(pos2.x - pos1.x), Mathf.Abs(pos2.y - pos1.y));
 
                 mCanvasTouchRect = mMask.GetComponent<RectTransform>().rect;
                 mCanvasTouchRect.center = mMask.GetComponent<RectTransform>().localPosition;
