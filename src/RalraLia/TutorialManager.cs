@@ -189,6 +189,8 @@ namespace RalraLia
                 if(button == null)
                 {
                     Debug.LogError(string.Format("Tutorial: {0} not found", mCurrentTutorial.button));
+                    mCurrentTutorial = null;
+                    mOnTutorial = false;
                     return;
                 }
 
