@@ -286,8 +286,8 @@ namespace RalraLia
 
             mCurrentTutorial = null;
 
-            // The chained step gets no callback. The callback set for this step runs once and is
-            // then dropped.
+            // The chained step gets no callback. The callback set for this step is dropped and then
+            // runs once, so a step it starts keeps its own callback.
             if (trigger_next_step)
             {
                 TriggerTutorialDelay(id, delay);
@@ -295,9 +295,10 @@ namespace RalraLia
             
             if (mOnDoneTutorialCallback != null)
             {
-                mOnDoneTutorialCallback();
+                OnDoneTutorialCallback callback = mOnDoneTutorialCallback;
 
                 mOnDoneTutorialCallback = null;
+                callback();
             }
         }
     }
