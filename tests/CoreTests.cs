@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using RalraLia;
 using TELVOZO.ExpressionParserBigInteger;
 using TormeRix.Config;
@@ -8,6 +9,31 @@ namespace TormeRix.Tests
 {
     public class CoreTests
     {
+        /// <summary>Counts its updates; the first one makes Spawn join the same event, as a node built by a command would.</summary>
+        class Receiver : IUIDataReceiver
+        {
+            public int Updates;
+            public Receiver Spawn;
+            public IEnumerable<string> GetUIDataEventNames() { yield return "CoreTests.Data"; }
+            public void OnUpdateUIData()
+            {
+                if (Updates++ == 0 && Spawn != null)
+                    UIDataManager.instance.RegisterAsReceiver(Spawn);
+            }
+        }
+
+        [Fact]
+        public void AReceiverCanJoinAnEventWhileItIsRaised()
+        {
+            Receiver spawned = new Receiver(), first = new Receiver { Spawn = spawned }, second = new Receiver(), leaving = new Receiver();
+            foreach (Receiver r in new[] { first, second, leaving })
+                UIDataManager.instance.RegisterAsReceiver(r);
+            UIDataManager.instance.UnRegisterReceiver(leaving, "CoreTests.Data");
+            UIDataManager.instance.OnDataUpdated("CoreTests.Data");
+            UIDataManager.instance.OnDataUpdated("CoreTests.Data");
+            Assert.Equal(new[] { 2, 2, 1, 1 }, new[] { first.Updates, second.Updates, leaving.Updates, spawned.Updates });
+        }
+
         [Fact]
         public void FormulaParserEvaluatesWithLiveConstantsAndFunctions()
         {

@@ -115,7 +115,7 @@ namespace RalraLia
 
             lock (receivers)
             {
-                foreach (IUIDataReceiver receiver in receivers)
+                foreach (IUIDataReceiver receiver in receivers.ToArray())
                 {
                     receiver.OnUpdateUIData();
                 }
