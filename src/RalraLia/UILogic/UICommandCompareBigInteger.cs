@@ -34,7 +34,7 @@ namespace RalraLia.UILogic
             BigInteger value2 = (obj2 == null) ? new BigInteger(0) : (BigInteger)obj2;
 
             // With NONE the result stays true and the "True" branch runs.
-            bool result = true;
+            bool result = CompareType != eBigIntegerCompare.ECO_EQUAL;
             if ((CompareType & eBigIntegerCompare.ECO_GREATER) == eBigIntegerCompare.ECO_GREATER)
             {
                 result = value1 > value2;
