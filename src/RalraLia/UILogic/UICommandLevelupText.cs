@@ -57,8 +57,8 @@ namespace RalraLia.UILogic
                 }
                 else if (FormatString.Length > 0)
                 {
-                    // This branch writes to the target's own Text rather than the spawned copy.
-                    target.GetComponent<UnityEngine.UI.Text>().text = FormatString;
+                    // With no keys the spawned copy shows FormatString as it is.
+                    newTextObj.GetComponent<UnityEngine.UI.Text>().text = FormatString;
                 }
                 else
                 {
