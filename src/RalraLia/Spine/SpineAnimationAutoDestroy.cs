@@ -20,7 +20,7 @@ namespace RalraLia.Spine
                 // loop ends it.
                 mSkeletonAnimation.state.Complete += (entry) =>
                 {
-                    DestroyImmediate(this.gameObject);
+                    Destroy(this.gameObject);
                 };
             }
         }
