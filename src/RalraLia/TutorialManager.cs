@@ -189,6 +189,8 @@ namespace RalraLia
                 if(button == null)
                 {
                     Debug.LogError(string.Format("Tutorial: {0} not found", mCurrentTutorial.button));
+                    mCurrentTutorial = null;
+                    mOnTutorial = false;
                     return;
                 }
 
@@ -220,12 +222,12 @@ namespace RalraLia
                 mButton = null;
 
                 // Left/top and right/bottom corners go to canvas space. The mask is centred
-                // between them and sized by their difference.
+                // between them and sized by the distance between them.
                 Vector2 pos1 = UIManager.instance.ViewportToUICanvasPos(new Vector2 ( mCurrentTutorial.area[0], mCurrentTutorial.area[1]));
                 Vector2 pos2 = UIManager.instance.ViewportToUICanvasPos(new Vector2(mCurrentTutorial.area[2], mCurrentTutorial.area[3]));
 
                 mMask.GetComponent<RectTransform>().localPosition = (pos2 + pos1) / 2;
-                mMask.GetComponent<RectTransform>().sizeDelta =  pos2 - pos1;
+                mMask.GetComponent<RectTransform>().sizeDelta =  new Vector2(Mathf.Abs(pos2.x - pos1.x), Mathf.Abs(pos2.y - pos1.y));
 
                 mCanvasTouchRect = mMask.GetComponent<RectTransform>().rect;
                 mCanvasTouchRect.center = mMask.GetComponent<RectTransform>().localPosition;
@@ -284,8 +286,8 @@ namespace RalraLia
 
             mCurrentTutorial = null;
 
-            // The chained step gets no callback. The callback set for this step runs once and is
-            // then dropped.
+            // The chained step gets no callback. The callback set for this step is dropped and then
+            // runs once, so a step it starts keeps its own callback.
             if (trigger_next_step)
             {
                 TriggerTutorialDelay(id, delay);
@@ -293,9 +295,10 @@ namespace RalraLia
             
             if (mOnDoneTutorialCallback != null)
             {
-                mOnDoneTutorialCallback();
+                OnDoneTutorialCallback callback = mOnDoneTutorialCallback;
 
                 mOnDoneTutorialCallback = null;
+                callback();
             }
         }
     }
