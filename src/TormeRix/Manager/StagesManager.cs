@@ -620,11 +620,12 @@ namespace TormeRix.Manager
                     {
                         // Before any mode is current the pending mode's wave is used; with no
                         // level info loaded yet, it is never a boss wave.
-                        bool isBossWave = IsBossWave(mCurrentMode != null ? mCurrentMode.Data.Wave : mNextMode.Data.Wave);
+                        int wave = mCurrentMode != null ? mCurrentMode.Data.Wave : mNextMode.Data.Wave;
+                        bool isBossWave = IsBossWave(wave);
                         data["IsBossWave"] = !mRandomWave && isBossWave ? "true" : "false";
                         data["IsRandomWave"] = mRandomWave ? "true" : "false";
 
-                        data["WaveCount"] = (mCurrentMode != null ? mCurrentMode.Data.Wave : mNextMode.Data.Wave) + 1;
+                        data["WaveCount"] = wave + 1;
                         data["MaxWave"] = GetLevelLenth();
 
                         data["LeaveBossCallback"] = new RalraLia.UILogic.void_UICallbackDelegate(OnLeaveBossButton);
