@@ -71,28 +71,28 @@ namespace TormeRix.Gameplay
         /// </summary>
         public Dictionary<string, object> GetHeroAllData()
         {
-            var temp = mCharacterInfo.GetUIData(mCharacterStat.EvolutionLevel);
-            mCharacterStat.GetUIData(ref temp);
+            var uiData = mCharacterInfo.GetUIData(mCharacterStat.EvolutionLevel);
+            mCharacterStat.GetUIData(ref uiData);
 
-            temp["HeroUISlot"] = HeroUISlot;
+            uiData["HeroUISlot"] = HeroUISlot;
 
             var setLeader = new UILogic.void_UICallbackDelegate(HeroesManager.instance.SetLeaderHero);
-            temp["SetLeaderDelagate"] = setLeader;
+            uiData["SetLeaderDelagate"] = setLeader;
 
             var upgradeDelegate = new UILogic.void_UICallbackDelegate(LevelUp);
-            temp["UpgradeDelegate"] = upgradeDelegate;
+            uiData["UpgradeDelegate"] = upgradeDelegate;
 
             var upgradeSkillDelegate = new UILogic.void_UICallbackDelegate(SkillUp);
-            temp["UpgradeSkillDelegate"] = upgradeSkillDelegate;
+            uiData["UpgradeSkillDelegate"] = upgradeSkillDelegate;
 
             var playSkillDelegate = new UILogic.void_UICallbackDelegate(PlaySKill);
-            temp["PlaySkillDelegate"] = playSkillDelegate;
+            uiData["PlaySkillDelegate"] = playSkillDelegate;
 
             var evolveDelegate = new UILogic.void_UICallbackDelegate(Evolve);
-            temp["EvolveDelegate"] = evolveDelegate;
+            uiData["EvolveDelegate"] = evolveDelegate;
 
             var unlockDelegate = new UILogic.void_UICallbackDelegate(HeroesManager.instance.BuyNextHero);
-            temp["UnlockDelegate"] = unlockDelegate;
+            uiData["UnlockDelegate"] = unlockDelegate;
 
             // Format %, [up]
             var lastCritRateBonus = mCharacterInfo.CritChange * 100;
@@ -101,10 +101,10 @@ namespace TormeRix.Gameplay
             var currCritRateBonus = GetCritRate() * 100;
             var critRateDiff = Utility.NormalizeFloat(currCritRateBonus - lastCritRateBonus, 1);
             if(critRateDiff > 0)
-                temp["CritRateInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
+                uiData["CritRateInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
                     Utility.NormalizeFloat(lastCritRateBonus, 1),
                     critRateDiff);
-            else temp["CritRateInfoText"] = string.Format("{0}%",
+            else uiData["CritRateInfoText"] = string.Format("{0}%",
                 Utility.NormalizeFloat(lastCritRateBonus, 1));
 
             // Format %, [up]
@@ -112,10 +112,10 @@ namespace TormeRix.Gameplay
             var currCritDMGBonus = GetCritDMGRate() * 100;
             var critDMGDiff = Utility.NormalizeFloat(currCritDMGBonus - lastCritDMGBonus, 1);
             if(critDMGDiff > 0)
-                temp["CritDMGInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
+                uiData["CritDMGInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
                     Utility.NormalizeFloat(lastCritDMGBonus, 1),
                     critDMGDiff);
-            else temp["CritDMGInfoText"] = string.Format("{0}%", 
+            else uiData["CritDMGInfoText"] = string.Format("{0}%", 
                 Utility.NormalizeFloat(lastCritDMGBonus, 1));
 
             // Attack speed is a time per attack in seconds, so a smaller value is better. The
@@ -125,10 +125,10 @@ namespace TormeRix.Gameplay
             var currAtkSpd = GetNormalAttackSpeed(mCharacterStat.AttackSpeed);
             var atkSpdDiff = Utility.NormalizeFloat(lastAtkSpd - currAtkSpd, 2);
             if(atkSpdDiff > 0)
-                temp["AtkSpdInfoText"] = string.Format("{0}s <color=#00FF00>- {1}s</color>", 
+                uiData["AtkSpdInfoText"] = string.Format("{0}s <color=#00FF00>- {1}s</color>", 
                     Utility.NormalizeFloat(lastAtkSpd, 2),
                     atkSpdDiff);
-            else temp["AtkSpdInfoText"] = string.Format("{0}s", 
+            else uiData["AtkSpdInfoText"] = string.Format("{0}s", 
                 Utility.NormalizeFloat(lastAtkSpd, 2));
 
             // Damage is compared as BigInteger; the bonus text appears only when GetNormalDamage
@@ -137,60 +137,60 @@ namespace TormeRix.Gameplay
             var currDamage = GetNormalDamage(mCurrentDamage, false).GetValue();
             var damageDiff = currDamage - lastDamage;
             if(damageDiff > (BigInteger)0)
-                temp["DamageInfoText"] = string.Format("{0} <color=#00FF00>+ {1}</color>",
+                uiData["DamageInfoText"] = string.Format("{0} <color=#00FF00>+ {1}</color>",
                     lastDamage.ToDisplayString(),
                     damageDiff.ToDisplayString());
-            else temp["DamageInfoText"] = string.Format("{0}", 
+            else uiData["DamageInfoText"] = string.Format("{0}", 
                 lastDamage.ToDisplayString());
             
             BigInteger curDPS = GetDPS(mCurrentDamage);
             // The next-level DPS scales current DPS by the ratio of next-level to current damage,
             // multiplied before dividing so that 150/100 gives 1.5 times.
             BigInteger nextLvDPS = curDPS * ((HeroStat)mCharacterStat).NextLevelDamage / mCharacterStat.Damage;
-            temp["CurrentDPSDisplay"] =  curDPS.ToDisplayString();
-            temp["NextLevelBonusDPSDisplay"] =  (nextLvDPS - curDPS).ToDisplayString();
+            uiData["CurrentDPSDisplay"] =  curDPS.ToDisplayString();
+            uiData["NextLevelBonusDPSDisplay"] =  (nextLvDPS - curDPS).ToDisplayString();
     
             var maxHP = GetMaxHp(mCharacterStat.Hp);
-            temp["MaxHPDisplay"] = maxHP.ToDisplayString();
+            uiData["MaxHPDisplay"] = maxHP.ToDisplayString();
             // The HP bonus shown is the max-HP modifier applied to the raw HP gained at the next
             // level, not the gap between the two max values.
-            temp["NextLevelBonusMaxHPDisplay"] = GetMaxHp(((HeroStat)mCharacterStat).NextLevelHp - mCharacterStat.Hp).ToDisplayString();
-            temp["CurrentHPPercent"] = mCurrentHP.ToFloat() / maxHP.ToFloat();
+            uiData["NextLevelBonusMaxHPDisplay"] = GetMaxHp(((HeroStat)mCharacterStat).NextLevelHp - mCharacterStat.Hp).ToDisplayString();
+            uiData["CurrentHPPercent"] = mCurrentHP.ToFloat() / maxHP.ToFloat();
 
-            temp["IsDead"] = mOnDead ? "true" : "false";
-            temp["DeadCooldown"] = HERO_DEAD_TIME;
-            temp["DeadRemainCooldown"] = mDeadTimer;
+            uiData["IsDead"] = mOnDead ? "true" : "false";
+            uiData["DeadCooldown"] = HERO_DEAD_TIME;
+            uiData["DeadRemainCooldown"] = mDeadTimer;
             // The slot button uses the dead art both while the hero is dead and while it is still
             // locked; this reads "HeroUnlocked", which GetUIData must have set.
-            temp["HeroButtonBg"] = mOnDead || temp["HeroUnlocked"].ToString() == "false" ? Resources.Load<Sprite>("Image/Buttons/Char-slot-icon-dead") : Resources.Load<Sprite>("Image/Buttons/Char-slot-icon");
+            uiData["HeroButtonBg"] = mOnDead || uiData["HeroUnlocked"].ToString() == "false" ? Resources.Load<Sprite>("Image/Buttons/Char-slot-icon-dead") : Resources.Load<Sprite>("Image/Buttons/Char-slot-icon");
 
-            temp["ActiveSkillRemainCooldown"] = mActiveSkill != null ? mActiveSkill.CooldownTimer : -1;
+            uiData["ActiveSkillRemainCooldown"] = mActiveSkill != null ? mActiveSkill.CooldownTimer : -1;
             // -1 tells the UI that a locked hero has no evolution level.
-            temp["EvolutionLevel"] = temp["HeroUnlocked"].ToString() == "true" ? mCharacterStat.EvolutionLevel : -1;
-            temp["MaxEvolutionLevel"] = sMaxEvolutionLevel;
-            temp["IsMaxEvolveLevel"] = mCharacterStat.EvolutionLevel >= sMaxEvolutionLevel;
-            temp["NextEvoleCost"] = EvolveCost;
+            uiData["EvolutionLevel"] = uiData["HeroUnlocked"].ToString() == "true" ? mCharacterStat.EvolutionLevel : -1;
+            uiData["MaxEvolutionLevel"] = sMaxEvolutionLevel;
+            uiData["IsMaxEvolveLevel"] = mCharacterStat.EvolutionLevel >= sMaxEvolutionLevel;
+            uiData["NextEvoleCost"] = EvolveCost;
 
-            temp["AnimationData"] = mCharacterGraphic != null ? mCharacterGraphic.SkeletonAnimation : null;
-            temp["AnimationIdleName"] = mCharacterGraphic != null ? mCharacterGraphic.mIdleAniName : string.Empty;
-            temp["AnimationIdleLoop"] = true;
+            uiData["AnimationData"] = mCharacterGraphic != null ? mCharacterGraphic.SkeletonAnimation : null;
+            uiData["AnimationIdleName"] = mCharacterGraphic != null ? mCharacterGraphic.mIdleAniName : string.Empty;
+            uiData["AnimationIdleLoop"] = true;
 
-            temp["HeroEquipments"] = InventoryManager.instance.GetEquipmentUIData(mCharacterInfo.id);
+            uiData["HeroEquipments"] = InventoryManager.instance.GetEquipmentUIData(mCharacterInfo.id);
 
-            temp[EVOL_NOTICE] = HasNewNotice(EVOL_NOTICE) ? "true" : "false";
-            temp[UPGRADE_NOTICE] = HasNewNotice(UPGRADE_NOTICE) ? "true" : "false";
-            temp[UPGRADESKILL_NOTICE] = HasNewNotice(UPGRADESKILL_NOTICE) ? "true" : "false";
-            temp["ItemNotice"] = InventoryManager.instance.IsHeroHasNewItem(mCharacterInfo.id) ? "true" : "false";
-            temp["NewNotice"] = HasNewNotice(UNLOCK_NOTICE) ? "true" : "false";
+            uiData[EVOL_NOTICE] = HasNewNotice(EVOL_NOTICE) ? "true" : "false";
+            uiData[UPGRADE_NOTICE] = HasNewNotice(UPGRADE_NOTICE) ? "true" : "false";
+            uiData[UPGRADESKILL_NOTICE] = HasNewNotice(UPGRADESKILL_NOTICE) ? "true" : "false";
+            uiData["ItemNotice"] = InventoryManager.instance.IsHeroHasNewItem(mCharacterInfo.id) ? "true" : "false";
+            uiData["NewNotice"] = HasNewNotice(UNLOCK_NOTICE) ? "true" : "false";
             // Summary flag: true if any evolve, upgrade or skill notice, or any new item, is
             // pending. The unlock notice is not counted here.
-            temp["HasUpgradeNotices"] = (HasNewNotice(EVOL_NOTICE) || HasNewNotice(UPGRADE_NOTICE) || HasNewNotice(UPGRADESKILL_NOTICE) || InventoryManager.instance.IsHeroHasNewItem(mCharacterInfo.id)) ? "true" : "false";
+            uiData["HasUpgradeNotices"] = (HasNewNotice(EVOL_NOTICE) || HasNewNotice(UPGRADE_NOTICE) || HasNewNotice(UPGRADESKILL_NOTICE) || InventoryManager.instance.IsHeroHasNewItem(mCharacterInfo.id)) ? "true" : "false";
 
             var viewNotice = new UILogic.void_UICallbackDelegate(ViewNotice);
-            temp["NoticeCallback"] = viewNotice;
+            uiData["NoticeCallback"] = viewNotice;
             
 
-            return temp;
+            return uiData;
         }
 
         /// <summary>
