@@ -76,23 +76,17 @@ namespace TormeRix.Gameplay
 
             uiData["HeroUISlot"] = HeroUISlot;
 
-            var setLeader = new UILogic.void_UICallbackDelegate(HeroesManager.instance.SetLeaderHero);
-            uiData["SetLeaderDelagate"] = setLeader;
+            uiData["SetLeaderDelagate"] = new UILogic.void_UICallbackDelegate(HeroesManager.instance.SetLeaderHero);
 
-            var upgradeDelegate = new UILogic.void_UICallbackDelegate(LevelUp);
-            uiData["UpgradeDelegate"] = upgradeDelegate;
+            uiData["UpgradeDelegate"] = new UILogic.void_UICallbackDelegate(LevelUp);
 
-            var upgradeSkillDelegate = new UILogic.void_UICallbackDelegate(SkillUp);
-            uiData["UpgradeSkillDelegate"] = upgradeSkillDelegate;
+            uiData["UpgradeSkillDelegate"] = new UILogic.void_UICallbackDelegate(SkillUp);
 
-            var playSkillDelegate = new UILogic.void_UICallbackDelegate(PlaySKill);
-            uiData["PlaySkillDelegate"] = playSkillDelegate;
+            uiData["PlaySkillDelegate"] = new UILogic.void_UICallbackDelegate(PlaySKill);
 
-            var evolveDelegate = new UILogic.void_UICallbackDelegate(Evolve);
-            uiData["EvolveDelegate"] = evolveDelegate;
+            uiData["EvolveDelegate"] = new UILogic.void_UICallbackDelegate(Evolve);
 
-            var unlockDelegate = new UILogic.void_UICallbackDelegate(HeroesManager.instance.BuyNextHero);
-            uiData["UnlockDelegate"] = unlockDelegate;
+            uiData["UnlockDelegate"] = new UILogic.void_UICallbackDelegate(HeroesManager.instance.BuyNextHero);
 
             // Format %, [up]
             var lastCritRateBonus = mCharacterInfo.CritChange * 100;
@@ -186,8 +180,7 @@ namespace TormeRix.Gameplay
             // pending. The unlock notice is not counted here.
             uiData["HasUpgradeNotices"] = (HasNewNotice(EVOL_NOTICE) || HasNewNotice(UPGRADE_NOTICE) || HasNewNotice(UPGRADESKILL_NOTICE) || InventoryManager.instance.IsHeroHasNewItem(mCharacterInfo.id)) ? "true" : "false";
 
-            var viewNotice = new UILogic.void_UICallbackDelegate(ViewNotice);
-            uiData["NoticeCallback"] = viewNotice;
+            uiData["NoticeCallback"] = new UILogic.void_UICallbackDelegate(ViewNotice);
             
 
             return uiData;
