@@ -270,16 +270,16 @@ namespace TormeRix.Gameplay
                                                    mCharacterInfo.EvolutionLevelInfos[mCharacterStat.EvolutionLevel].BulletSpawnPosEx[2]);
                     }
 
-                    GameObject obj = Instantiate(mBulletPrefab);
-                    obj.transform.position = this.transform.position + t_SpawnPosEx;
-                    obj.GetComponent<Bullet>().Init(t_Damage, t_Target);
+                    GameObject t_Bullet = Instantiate(mBulletPrefab);
+                    t_Bullet.transform.position = this.transform.position + t_SpawnPosEx;
+                    t_Bullet.GetComponent<Bullet>().Init(t_Damage, t_Target);
                     if (mMultiBullet > 1)
                     {
                         for (int i = 0; i < mMultiBullet - 1; i++)
                         {
-                            obj = Instantiate(mBulletPrefab);
-                            obj.transform.position = this.transform.position + t_SpawnPosEx;
-                            obj.GetComponent<Bullet>().Init(t_Damage, t_Target);
+                            t_Bullet = Instantiate(mBulletPrefab);
+                            t_Bullet.transform.position = this.transform.position + t_SpawnPosEx;
+                            t_Bullet.GetComponent<Bullet>().Init(t_Damage, t_Target);
                         }
                     }
                 }
