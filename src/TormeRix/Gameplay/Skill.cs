@@ -110,7 +110,7 @@ namespace TormeRix.Gameplay
                 foreach (KeyValuePair<int, HeroLogic> hero in HeroesManager.instance.Heroes)
                 {
                     HeroLogic kind = hero.Value;
-                    targets.Add((CharacterLogic)kind);
+                    targets.Add(kind);
                 }
             }
             if ((mStat.TargetSide & eTargetSide.ETS_ENEMY) != 0 && mStat.NumTarget != -2)
@@ -119,7 +119,7 @@ namespace TormeRix.Gameplay
                 {
                     foreach (EnemyLogic enemy in WavesManager.instance.mEnemies)
                     {
-                        targets.Add((CharacterLogic)enemy);
+                        targets.Add(enemy);
                     }
                 }
                 else if (mStat.NumTarget == 1 && mOwner.AttackTarget != null)
@@ -189,7 +189,7 @@ namespace TormeRix.Gameplay
                 foreach (KeyValuePair<int, HeroLogic> hero in HeroesManager.instance.Heroes)
                 {
                     HeroLogic kind = hero.Value;
-                    allyTargets.Add((CharacterLogic)kind);
+                    allyTargets.Add(kind);
                 }
 
                 Damage.eDamageType eDamageType = Damage.eDamageType.EDT_Normal;
