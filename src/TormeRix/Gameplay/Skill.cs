@@ -109,8 +109,7 @@ namespace TormeRix.Gameplay
             {
                 foreach (KeyValuePair<int, HeroLogic> hero in HeroesManager.instance.Heroes)
                 {
-                    HeroLogic kind = hero.Value;
-                    targets.Add(kind);
+                    targets.Add(hero.Value);
                 }
             }
             if ((mStat.TargetSide & eTargetSide.ETS_ENEMY) != 0 && mStat.NumTarget != -2)
@@ -188,8 +187,7 @@ namespace TormeRix.Gameplay
 
                 foreach (KeyValuePair<int, HeroLogic> hero in HeroesManager.instance.Heroes)
                 {
-                    HeroLogic kind = hero.Value;
-                    allyTargets.Add(kind);
+                    allyTargets.Add(hero.Value);
                 }
 
                 Damage.eDamageType eDamageType = Damage.eDamageType.EDT_Normal;
