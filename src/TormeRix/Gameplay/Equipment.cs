@@ -27,10 +27,10 @@ namespace TormeRix.Gameplay
                 CharacterLogic _owner = HeroesManager.instance.GetHero(character.HeroID);
 
                 // Effect names must match a class name in TormeRix.Gameplay.SkillEffect.
-                ISkillEffect mEffect = _owner.gameObject.AddComponent(System.Type.GetType("TormeRix.Gameplay.SkillEffect." + stat.ClassName)) as ISkillEffect;
-                mEffect.Init(_owner, stat);
+                ISkillEffect t_SkillEffect = _owner.gameObject.AddComponent(System.Type.GetType("TormeRix.Gameplay.SkillEffect." + stat.ClassName)) as ISkillEffect;
+                t_SkillEffect.Init(_owner, stat);
 
-                mEffects.Add(mEffect);
+                mEffects.Add(t_SkillEffect);
             }
             itemId = id;
         }

@@ -37,10 +37,10 @@ namespace TormeRix.Gameplay
             mIsActive = true;
             foreach (var effect in this.mStat.SkillEffects)
             {
-                ISkillEffect mEffect = mOwner.gameObject.AddComponent(System.Type.GetType("TormeRix.Gameplay.SkillEffect." + effect.ClassName)) as ISkillEffect;
-                mEffect.Init(mOwner, effect);
+                ISkillEffect t_SkillEffect = mOwner.gameObject.AddComponent(System.Type.GetType("TormeRix.Gameplay.SkillEffect." + effect.ClassName)) as ISkillEffect;
+                t_SkillEffect.Init(mOwner, effect);
 
-                mEffects.Add(mEffect);
+                mEffects.Add(t_SkillEffect);
             }
         }
 
