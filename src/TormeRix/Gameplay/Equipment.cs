@@ -24,11 +24,11 @@ namespace TormeRix.Gameplay
                 stat.ClassName = effect.Name;
                 stat.Damage = effect.Percentage;
 
-                CharacterLogic _owner = HeroesManager.instance.GetHero(character.HeroID);
+                CharacterLogic t_Owner = HeroesManager.instance.GetHero(character.HeroID);
 
                 // Effect names must match a class name in TormeRix.Gameplay.SkillEffect.
-                ISkillEffect t_SkillEffect = _owner.gameObject.AddComponent(System.Type.GetType("TormeRix.Gameplay.SkillEffect." + stat.ClassName)) as ISkillEffect;
-                t_SkillEffect.Init(_owner, stat);
+                ISkillEffect t_SkillEffect = t_Owner.gameObject.AddComponent(System.Type.GetType("TormeRix.Gameplay.SkillEffect." + stat.ClassName)) as ISkillEffect;
+                t_SkillEffect.Init(t_Owner, stat);
 
                 mEffects.Add(t_SkillEffect);
             }
