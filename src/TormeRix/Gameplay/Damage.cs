@@ -46,7 +46,7 @@ namespace TormeRix.Gameplay
             BigInteger damage = mDamageValue * mDamagePercent;
             if (mIsCrit == true)
             {
-                damage = (BigInteger)(damage * mCritDamPercent);
+                damage = damage * mCritDamPercent;
             }
             return damage;
         }

@@ -46,7 +46,7 @@ namespace TormeRix.Gameplay
             // The depth has to be set before ScreenToWorldPoint, because it decides how far from
             // the camera the point is placed.
             touchPos.z = -30;
-            touchPos = (Vector3) Camera.main.ScreenToWorldPoint(touchPos)
+            touchPos = Camera.main.ScreenToWorldPoint(touchPos)
                        + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f), 0);
             // The pooled prefab must carry a TapEffect component; otherwise the cast gives null
             // and the next line throws.

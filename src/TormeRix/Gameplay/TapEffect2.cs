@@ -57,7 +57,7 @@ namespace TormeRix.Gameplay
         public static void CreateTapEffect(Vector3 touchPos)
         {
             touchPos.z = -30;
-            touchPos = (Vector3) Camera.main.ScreenToWorldPoint(touchPos)
+            touchPos = Camera.main.ScreenToWorldPoint(touchPos)
                        + new Vector3(UnityEngine.Random.Range(-0.1f, 0.1f), UnityEngine.Random.Range(-0.1f, 0.1f), 0);
             var tapEffect = ObjectPool.GetPool(Resources.Load<PooledObject>("Prefabs/Effects/Tap2/CFXM3_LightBall_A"))
                 .GetObject() as TapEffect2;
