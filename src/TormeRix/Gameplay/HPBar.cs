@@ -8,10 +8,10 @@ namespace TormeRix.Gameplay
 	public class HPBar : MonoBehaviour {
 
         public SpriteRenderer mHPBar;
-		bool mAwayShow = false;
+		bool mAlwaysShow = false;
         Color mColor = Color.red;
         float mTimer = 3.0f;
-		public bool AwayShow{set{mAwayShow = value;}}
+		public bool AlwaysShow{set{mAlwaysShow = value;}}
         public void SetColor(Color mycolor)
         {
             mColor = mycolor;
@@ -26,7 +26,7 @@ namespace TormeRix.Gameplay
 			mHPBar.transform.localScale = InScale;
             mHPBar.color = mColor;
 			// At or below 20% the bar stays visible after the timer runs out.
-			mAwayShow = hp <= 0.2f;
+			mAlwaysShow = hp <= 0.2f;
         }
         private void Update()
         {
@@ -37,7 +37,7 @@ namespace TormeRix.Gameplay
             // Counts down only once per OnHit; after reaching zero nothing changes until the next
             // hit.
             mTimer -= Time.deltaTime;
-            if(mTimer <= 0 && !mAwayShow)
+            if(mTimer <= 0 && !mAlwaysShow)
             {
                 gameObject.SetActive(false);
             }
