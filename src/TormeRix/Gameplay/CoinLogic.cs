@@ -77,7 +77,7 @@ namespace TormeRix.Gameplay
 
         }
 
-        static Dictionary<string, CoinLogic> mCoinObject = new Dictionary<string, CoinLogic>();
+        static Dictionary<string, CoinLogic> sCoinPrefabs = new Dictionary<string, CoinLogic>();
         /// <summary>
         /// The fly position and flag are stored on the coin but not read in this class.
         /// </summary>
@@ -94,12 +94,12 @@ namespace TormeRix.Gameplay
             // Every reward shares one pooled prefab; only the sprite and scale change per reward.
             string path = "Prefabs/Item/Gold";
 
-            if (!mCoinObject.ContainsKey(path))
+            if (!sCoinPrefabs.ContainsKey(path))
             {
-                mCoinObject[path] = Resources.Load<CoinLogic>(path);
+                sCoinPrefabs[path] = Resources.Load<CoinLogic>(path);
             }
 
-            CoinLogic t_Coin = ObjectPool.GetPool(mCoinObject[path]).GetObject() as CoinLogic;
+            CoinLogic t_Coin = ObjectPool.GetPool(sCoinPrefabs[path]).GetObject() as CoinLogic;
 
             Sprite t_Sprite = Resources.Load<Sprite>(reward_name);
             Vector3 t_Scale = t_Coin.transform.localScale;
