@@ -51,7 +51,7 @@ namespace TormeRix.Gameplay
                 // their time runs out.
                 if (mRewardName == "Image/Item/Coin")
                 {
-                    FloatingText t_Text = FloatingText.CreateFloatingText(this.transform.position, "CarterOne", mValue.ToDisplayString(), Color.yellow, FloatingText.TextEffect.Float);
+                    FloatingText.CreateFloatingText(this.transform.position, "CarterOne", mValue.ToDisplayString(), Color.yellow, FloatingText.TextEffect.Float);
                     SingletonMono<GameDataManager>.instance.AddGold(mValue);
                     // DateTime ticks are 100 ns, so 50 ticks is 5 µs. The gate only blocks collect
                     // sounds played within the same instant.
@@ -63,7 +63,7 @@ namespace TormeRix.Gameplay
                 }
                 else if (mRewardName == "Image/Item/diamon")
                 {
-                    FloatingText t_Text = FloatingText.CreateFloatingText(this.transform.position, "CarterOne", mValue.ToDisplayString(), Color.blue, FloatingText.TextEffect.Float);
+                    FloatingText.CreateFloatingText(this.transform.position, "CarterOne", mValue.ToDisplayString(), Color.blue, FloatingText.TextEffect.Float);
                     SingletonMono<GameDataManager>.instance.AddGem(mValue);
                     if (DateTime.Now.Ticks - sLastCoinSFXTime > 50)
                     {
