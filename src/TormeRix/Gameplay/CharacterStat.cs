@@ -290,7 +290,6 @@ namespace TormeRix.Gameplay
             if(!inventory.ContainsKey(id))
                 return;
                 
-            var type = inventory[id].ItemType;
             var equipment = new Equipment(id,inventory[id],this);
             this.mEquipment.Add(equipment);
             this.EquipedItems.Add(id);
