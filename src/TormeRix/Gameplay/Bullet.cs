@@ -104,9 +104,9 @@ namespace TormeRix.Gameplay
 	    {
             // Damage lands DelayTime seconds after arrival; the hit objects hide immediately.
             StartCoroutine(CRApplyDamage(DelayTime));
-			foreach (var obj in mDisableOnHitObjects)
+			foreach (var disableObject in mDisableOnHitObjects)
 			{
-				obj.SetActive(false);
+				disableObject.SetActive(false);
 			}
 
             // spine bullet
