@@ -123,9 +123,9 @@ namespace TormeRix.Gameplay
                 SkillStat InStat = new SkillStat();
                 InStat.SkillEffects = new List<SkillEffectStat>();
                 InStat.SkillEffects.Add(skillInfo);
-                PassiveSkill Skill = new PassiveSkill();
-                Skill.Init(InStat, HeroesManager.instance.GetLeaderHero());
-                Skill.ActiveSkill();
+                PassiveSkill passiveSkill = new PassiveSkill();
+                passiveSkill.Init(InStat, HeroesManager.instance.GetLeaderHero());
+                passiveSkill.ActiveSkill();
             }
             else if (percent < 85)
             {
@@ -138,9 +138,9 @@ namespace TormeRix.Gameplay
                 SkillStat InStat = new SkillStat();
                 InStat.SkillEffects = new List<SkillEffectStat>();
                 InStat.SkillEffects.Add(skillInfo);
-                PassiveSkill Skill = new PassiveSkill();
-                Skill.Init(InStat, HeroesManager.instance.GetLeaderHero());
-                Skill.ActiveSkill();
+                PassiveSkill passiveSkill = new PassiveSkill();
+                passiveSkill.Init(InStat, HeroesManager.instance.GetLeaderHero());
+                passiveSkill.ActiveSkill();
             }
             else
             {
@@ -153,9 +153,9 @@ namespace TormeRix.Gameplay
                 SkillStat InStat = new SkillStat();
                 InStat.SkillEffects = new List<SkillEffectStat>();
                 InStat.SkillEffects.Add(skillInfo);
-                PassiveSkill Skill = new PassiveSkill();
-                Skill.Init(InStat, HeroesManager.instance.GetLeaderHero());
-                Skill.ActiveSkill();
+                PassiveSkill passiveSkill = new PassiveSkill();
+                passiveSkill.Init(InStat, HeroesManager.instance.GetLeaderHero());
+                passiveSkill.ActiveSkill();
             }
 
             // Both objects are removed only after the reward is granted.
