@@ -114,15 +114,15 @@ namespace TormeRix
             posBtn.x -= UIManager.instance.GetUIScreenSize().x / 2;
             posBtn.y -= UIManager.instance.GetUIScreenSize().y / 2;
 
-            int num = Random.Range(5, 10);
+            int coinCount = Random.Range(5, 10);
             BigInteger rewardGold = OfflineGoldValue;
             
             // Same even split as the enemy coin drops, with 5 to 9 coins all flying toward a fixed
             // point.
-            while (num > 0 && rewardGold > 0)
+            while (coinCount > 0 && rewardGold > 0)
             {
-                BigInteger value = rewardGold / num;
-                num--;
+                BigInteger value = rewardGold / coinCount;
+                coinCount--;
                 if (value < 1)
                 {
                     value = 1;
