@@ -45,7 +45,7 @@ namespace TormeRix
 
                     // Gold is offline seconds times total hero levels over 10, in integer maths:
                     // 895 s with level total 20 pays 1790.
-                    OfflineGoldValue = (BigInteger)(time_diff * HeroesManager.instance.AllHeroesLevel() / 10);
+                    OfflineGoldValue = time_diff * HeroesManager.instance.AllHeroesLevel() / 10;
 
                     UpdateUIData("OfflineGold");
                 }

@@ -240,8 +240,8 @@ namespace TormeRix.GameState
 			SingletonMono<QuestManager>.instance.Init();
             SingletonMono<CasinoManager>.instance.Init();
 
-            SingletonMono<GameDataManager>.instance.AddGold((BigInteger)0);
-			SingletonMono<GameDataManager>.instance.AddGem((BigInteger)0);
+            SingletonMono<GameDataManager>.instance.AddGold(0);
+			SingletonMono<GameDataManager>.instance.AddGem(0);
 
 		    
 			StagesManager.GameModeInfo gameModeInfo = new StagesManager.GameModeInfo();
