@@ -49,7 +49,7 @@ namespace TormeRix.Manager
             // Slots are 1-based indexes into mPosList: normal waves use 1 to 5, a boss always uses
             // slot 6.
             List<int> poslist = isBossWave ? new List<int> { 6 } : new List<int> { 1, 2, 3, 4, 5 };
-            int num = StagesManager.instance.EnemyNum;
+            int spawnCount = StagesManager.instance.EnemyNum;
             // Each SpawnEnemy call lowers mEnemyRemain, so with EnemyNum 8 it reads 3 after the
             // first five spawns.
             mEnemyRemain = StagesManager.instance.EnemyNum;
@@ -61,15 +61,15 @@ namespace TormeRix.Manager
 
             mEnemyList = isBossWave ? StagesManager.instance.GetCurrentLevelBossList() : StagesManager.instance.GetCurrentLevelEnemyList();
             
-            if (num > MaxEnemy)
+            if (spawnCount > MaxEnemy)
             {
-                num = MaxEnemy;
+                spawnCount = MaxEnemy;
             }
 
             // The slot list shrinks with each spawn, so no two enemies share a slot, and the Count
             // check ends the loop when slots run out. A boss wave has one slot, so only one boss
             // spawns whatever EnemyNum is.
-            for (int i = 0; poslist.Count > 0 && i < num; ++i)
+            for (int i = 0; poslist.Count > 0 && i < spawnCount; ++i)
             {
                 int slot_id = UnityEngine.Random.Range(0, poslist.Count);
                 SpawnEnemy(StagesManager.instance.mPosList[poslist[slot_id] - 1], hp, damage, speed);
@@ -205,11 +205,11 @@ namespace TormeRix.Manager
         /// </summary>
         public void SpawnEnemyReward(GameObject enemy, bool isBoss, float multiplier = 1f)
         {
-            int num;
+            int coinCount;
             BigInteger coin;
             if (isBoss)
             {
-                num = Random.Range(10, 17);
+                coinCount = Random.Range(10, 17);
 
                 float bossgoldrate = 1f;
                 if(CharacterLogic.OnBuffBossGoldEvent != null)
@@ -228,7 +228,7 @@ namespace TormeRix.Manager
             }
             else
             {
-                num = Random.Range(1, 4);
+                coinCount = Random.Range(1, 4);
                 coin = StagesManager.instance.EnemyGold;
             }
             coin *= multiplier;
@@ -236,10 +236,10 @@ namespace TormeRix.Manager
             // Splits coin evenly over the remaining drops, so 10 gold over 3 drops gives 3, 3, 4.
             // Each drop is at least 1, and the loop stops early when gold runs out, so 2 gold over
             // 3 drops gives only two coins.
-            while (num > 0 && coin > 0)
+            while (coinCount > 0 && coin > 0)
             {
-                BigInteger value = coin / num;
-                num--;
+                BigInteger value = coin / coinCount;
+                coinCount--;
                 if (value < 1)
                 {
                     value = 1;
