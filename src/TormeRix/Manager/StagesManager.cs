@@ -593,15 +593,15 @@ namespace TormeRix.Manager
                         data["PreviousLevel"] = mDifficultLevel - 1f;
                         data["CurrentLevel"] = (float)mDifficultLevel;
                         data["NextLevel"] = mDifficultLevel + 1f;
-                        List<ConfigMapNormalModeData> previousList = ConfigManager.instance.mConfigMapNormalMode.GetConfigList();
+                        List<ConfigMapNormalModeData> mapConfigList = ConfigManager.instance.mConfigMapNormalMode.GetConfigList();
                         int difficultLevel = StagesManager.instance.mDifficultLevel - 1;
-                        ConfigMapNormalModeData previousMapInfo = ConfigManager.instance.mConfigMapNormalMode.GetConfig((difficultLevel % previousList.Count) + 1);
+                        ConfigMapNormalModeData previousMapInfo = ConfigManager.instance.mConfigMapNormalMode.GetConfig((difficultLevel % mapConfigList.Count) + 1);
                         data["PreviousLevelIcon"] = previousMapInfo != null ? Resources.Load<Sprite>(mMapDataMapping[previousMapInfo.LAND][difficultLevel % mMapDataMapping[previousMapInfo.LAND].Length] + "_icon") : null;
                         difficultLevel = StagesManager.instance.mDifficultLevel;
-                        ConfigMapNormalModeData currentMapInfo = ConfigManager.instance.mConfigMapNormalMode.GetConfig((difficultLevel % previousList.Count) + 1);
+                        ConfigMapNormalModeData currentMapInfo = ConfigManager.instance.mConfigMapNormalMode.GetConfig((difficultLevel % mapConfigList.Count) + 1);
                         data["CurrentLevelIcon"] = currentMapInfo != null ? Resources.Load<Sprite>(mMapDataMapping[currentMapInfo.LAND][difficultLevel % mMapDataMapping[currentMapInfo.LAND].Length] + "_icon") : null;
                         difficultLevel = StagesManager.instance.mDifficultLevel + 1;
-                        ConfigMapNormalModeData nextMapInfo = ConfigManager.instance.mConfigMapNormalMode.GetConfig((difficultLevel % previousList.Count) + 1);
+                        ConfigMapNormalModeData nextMapInfo = ConfigManager.instance.mConfigMapNormalMode.GetConfig((difficultLevel % mapConfigList.Count) + 1);
                         data["NextLevelIcon"] = nextMapInfo != null ? Resources.Load<Sprite>(mMapDataMapping[nextMapInfo.LAND][difficultLevel % mMapDataMapping[nextMapInfo.LAND].Length] + "_icon") : null;
                         break;
                     }
