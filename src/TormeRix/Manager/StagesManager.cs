@@ -212,16 +212,16 @@ namespace TormeRix.Manager
             // prefab instances are destroyed right after.
             if (mPosList == null || mGoldArea == null)
             {
-                GameObject obj = GameFactory.CreateObject(Resources.Load<GameObject>("Prefabs/Map/forest_pos"));
-                int count = obj.transform.childCount;
+                GameObject posRoot = GameFactory.CreateObject(Resources.Load<GameObject>("Prefabs/Map/forest_pos"));
+                int count = posRoot.transform.childCount;
                 mPosList = new Vector3[count];
                 for (int i = 0; i < count; i++)
                 {
                     // Children must be named 1..N with no gaps; the name minus one is the array
                     // slot, so a non-numeric or out-of-range name throws here.
-                    mPosList[short.Parse(obj.transform.GetChild(i).name) - 1] = obj.transform.GetChild(i).transform.position;
+                    mPosList[short.Parse(posRoot.transform.GetChild(i).name) - 1] = posRoot.transform.GetChild(i).transform.position;
                 }
-                GameObject.DestroyObject(obj);
+                GameObject.DestroyObject(posRoot);
 
                 GameObject gold = GameFactory.CreateObject(Resources.Load<GameObject>("Prefabs/Map/forest_goldarea"));
                 mGoldArea = new Vector3[2];
