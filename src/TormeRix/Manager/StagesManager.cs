@@ -456,16 +456,16 @@ namespace TormeRix.Manager
             // A downloaded level table replaces the formulas below.
             if (ConfigManager.instance.FakeConfigAvailable)
             {
-                FakeLevelStat mData = ConfigManager.instance.mFakeConfigLevel.GetConfig(StagesManager.instance.mDifficultLevel);
-                mBossDamage = mData.BOSS_DMG;
-                mEnemyDamage = mData.EN_DMG;
-                mBossHp = mData.BOSS_HP;
-                mEnemyHp = mData.EN_HP;
-                mBossGold = mData.BOSS_REWARD;
-                mEnemyGold = mData.EN_REWARD;
-                mEnemyNum = mData.WAVE_EN;
-                mBossSpeed = mData.BOSS_SPD;
-                mEnemySpeed = mData.EN_SPD;
+                FakeLevelStat fakeStat = ConfigManager.instance.mFakeConfigLevel.GetConfig(StagesManager.instance.mDifficultLevel);
+                mBossDamage = fakeStat.BOSS_DMG;
+                mEnemyDamage = fakeStat.EN_DMG;
+                mBossHp = fakeStat.BOSS_HP;
+                mEnemyHp = fakeStat.EN_HP;
+                mBossGold = fakeStat.BOSS_REWARD;
+                mEnemyGold = fakeStat.EN_REWARD;
+                mEnemyNum = fakeStat.WAVE_EN;
+                mBossSpeed = fakeStat.BOSS_SPD;
+                mEnemySpeed = fakeStat.EN_SPD;
                 return;
             }
 
