@@ -555,13 +555,13 @@ namespace TormeRix.Manager
             BackgoundManager.instance.ChangeBG(Resources.Load<Texture2D>(mMapDataMapping[mLastMapName][mDifficultLevel % mMapDataMapping[mLastMapName].Length]));
         }
         /// <summary>
-        /// Jumps straight to stage num at wave 0; requires a current mode, otherwise mCurrentMode
+        /// Jumps straight to the given stage at wave 0; requires a current mode, otherwise mCurrentMode
         /// is null here.
         /// </summary>
-        public void ChangeStage(int num)
+        public void ChangeStage(int stage)
         {
             mForceEndWave = true;
-            mDifficultLevel = num;
+            mDifficultLevel = stage;
             mCurrentMode.Data.Level = mDifficultLevel;
             mCurrentMode.Data.Wave = 0;
             mNextLevelInfo = GetLevelInfo(mCurrentMode.Type, mDifficultLevel);
