@@ -195,10 +195,10 @@ namespace TormeRix.Manager
         /// set hero leader. current only can exists one leader hero manners
         /// </summary>
         /// <param name="heroID"></param>
-        public void SetLeaderHero(object[] agrs)
+        public void SetLeaderHero(object[] args)
         {
             // The hero id is the second argument passed by the UI callback.
-            int heroID = (int)agrs[1];
+            int heroID = (int)args[1];
             // if doesnt have target hero
             if (heroID < 0 || !mHeroes.ContainsKey(heroID)) return;
 
@@ -221,14 +221,14 @@ namespace TormeRix.Manager
         /// level is used. The loop keeps unlocking the next hero, in order, while its price fits
         /// in that level. It never deducts gold itself.
         /// </summary>
-        public void BuyNextHero(object[] agrs)
+        public void BuyNextHero(object[] args)
         {
             bool cont = false;
 
             do
             {
                 cont = false;
-                if (mNextHero2Unlock != null && mNextHero2Unlock.Count > 0 && mNextHero2Unlock[0].CharacterInfo.UnlockPrice <= (agrs[0] is int ? (int)agrs[0] : StagesManager.instance.mDifficultLevel))
+                if (mNextHero2Unlock != null && mNextHero2Unlock.Count > 0 && mNextHero2Unlock[0].CharacterInfo.UnlockPrice <= (args[0] is int ? (int)args[0] : StagesManager.instance.mDifficultLevel))
                 {
                     var obj = mNextHero2Unlock[0];
                     mHeroes[obj.CharacterInfo.id] = obj;
