@@ -118,9 +118,9 @@ namespace TormeRix.Manager
                 // Makes sure hero 0 is always owned, including in a new save.
                 if (mData.HeroDataList.Find(x => x.HeroID == heroId) == null)
                 {
-                    HeroStat o = new HeroStat();
-                    o.HeroID = heroId;
-                    mData.HeroDataList.Add(o);
+                    HeroStat stat = new HeroStat();
+                    stat.HeroID = heroId;
+                    mData.HeroDataList.Add(stat);
                 }
             }
 
@@ -133,13 +133,13 @@ namespace TormeRix.Manager
 
             // set heroes
             int slot = 0;
-            foreach (var obj in mData.HeroDataList)
+            foreach (var heroStat in mData.HeroDataList)
             {
-                CharacterInfo ch_info = Singleton<ConfigManager>.instance.mConfigHeroes.GetConfigHero(obj.HeroID);
+                CharacterInfo ch_info = Singleton<ConfigManager>.instance.mConfigHeroes.GetConfigHero(heroStat.HeroID);
 
                 var hero = GameFactory.CreateObject(Resources.Load<GameObject>(ch_info.PrefabPath)).GetComponent<HeroLogic>();
 
-                if (obj.IsLeader)
+                if (heroStat.IsLeader)
                 {
                     mCurrentLeaderHeroID = ch_info.id;
                 }
@@ -148,7 +148,7 @@ namespace TormeRix.Manager
                 hero.HeroUISlot = slot++;
                 mHeroes[ch_info.id] = hero;
 
-                obj.InitEquipedItems();
+                heroStat.InitEquipedItems();
 
                 hero.mHeroNotice = SettingManager.instance.GetHeroNoticeInfo(ch_info.id);
 
@@ -156,7 +156,7 @@ namespace TormeRix.Manager
                 // holds for the first hero.
                 UpdateUIData("HeroBasicInfo");
 
-                hero.Init(ch_info, obj);
+                hero.Init(ch_info, heroStat);
             }
 
             // Only creates buyable heroes while some are still locked.
