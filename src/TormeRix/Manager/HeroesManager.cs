@@ -230,29 +230,29 @@ namespace TormeRix.Manager
                 cont = false;
                 if (mNextHero2Unlock != null && mNextHero2Unlock.Count > 0 && mNextHero2Unlock[0].CharacterInfo.UnlockPrice <= (args[0] is int ? (int)args[0] : StagesManager.instance.mDifficultLevel))
                 {
-                    var obj = mNextHero2Unlock[0];
-                    mHeroes[obj.CharacterInfo.id] = obj;
+                    var hero = mNextHero2Unlock[0];
+                    mHeroes[hero.CharacterInfo.id] = hero;
 
                     // set as owned
-                    mData.HeroDataList.Add(obj.CharacterStat as HeroStat);
+                    mData.HeroDataList.Add(hero.CharacterStat as HeroStat);
 
                     // turn it on
-                    obj.gameObject.SetActive(true);
+                    hero.gameObject.SetActive(true);
                     // The intro moves the hero from (0, -1) to its own current position.
-                    CutSceneManager.instance.StartIntro(obj.gameObject, new Vector3(0, -1), obj.transform.position);
+                    CutSceneManager.instance.StartIntro(hero.gameObject, new Vector3(0, -1), hero.transform.position);
 
                     var fx = GameFactory.CreateObject(Resources.Load<GameObject>("TmpPrefab/FX_Evolution"));
-                    fx.transform.SetParent(obj.transform, false);
+                    fx.transform.SetParent(hero.transform, false);
                     fx.transform.localPosition = new Vector3(0, 0, -.1f);
 
                     // Removing the hero makes the next one in line become index 0 for the
                     // following pass.
-                    mNextHero2Unlock.Remove(obj);
+                    mNextHero2Unlock.Remove(hero);
 
-                    obj.mHeroNotice = SettingManager.instance.GetHeroNoticeInfo(obj.CharacterInfo.id);
+                    hero.mHeroNotice = SettingManager.instance.GetHeroNoticeInfo(hero.CharacterInfo.id);
 
-                    obj.NewNotice("UnlockNotice");
-                    obj.UpdateUIHeroInfo();
+                    hero.NewNotice("UnlockNotice");
+                    hero.UpdateUIHeroInfo();
 
                     UpdateUIData("HeroBasicInfo");
 
@@ -282,8 +282,8 @@ namespace TormeRix.Manager
             mNextHero2Unlock = new List<HeroLogic>();
 
             int start = mHeroes.Count;
-            var c = Singleton<ConfigManager>.instance.mConfigHeroes.GetConfigHeroes();
-            foreach (CharacterInfo ch_info in c)
+            var configHeroes = Singleton<ConfigManager>.instance.mConfigHeroes.GetConfigHeroes();
+            foreach (CharacterInfo ch_info in configHeroes)
             {
                 if (mHeroes.ContainsKey(ch_info.id)) continue;
 
