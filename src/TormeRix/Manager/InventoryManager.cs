@@ -227,7 +227,7 @@ namespace TormeRix.Manager
         /// </summary>
         public EquipmentData GenerateEquipment(int forceHeroId = -1)
         {
-            List<EquipmentTemplate> templatceList = ConfigManager.instance.mConfigEquipmentTemplate.GetConfigList();
+            List<EquipmentTemplate> templateList = ConfigManager.instance.mConfigEquipmentTemplate.GetConfigList();
             var heroList = new List<HeroLogic>(HeroesManager.instance.Heroes.Values);
             int heroId = (heroList[UnityEngine.Random.Range(0, heroList.Count)].CharacterStat as HeroStat).HeroID;
             if (forceHeroId >= 0)
@@ -236,21 +236,21 @@ namespace TormeRix.Manager
             }
            
             List<EquipmentTemplate> sameHeroTemplateList = new List<EquipmentTemplate>();
-            foreach (var template in templatceList)
+            foreach (var template in templateList)
             {
                 if (template.HeroRequire == heroId)
                 {
                     sameHeroTemplateList.Add(template);
                 }
             }
-            EquipmentTemplate samTemplate = sameHeroTemplateList[UnityEngine.Random.Range(0, sameHeroTemplateList.Count)];
+            EquipmentTemplate chosenTemplate = sameHeroTemplateList[UnityEngine.Random.Range(0, sameHeroTemplateList.Count)];
             
             EquipmentData item = new EquipmentData();
             item.Effects = new List<ItemEffectData>();
-            item.TemplateId = samTemplate.id;
+            item.TemplateId = chosenTemplate.id;
             item.CharacterRequirement = new int[1] { heroId };
             List<EquipmentEffectTemplate> effectTemplateList = new List<EquipmentEffectTemplate>();
-            foreach (var effect in samTemplate.Effects)
+            foreach (var effect in chosenTemplate.Effects)
             {
                 effectTemplateList.Add(effect);
             }
