@@ -125,8 +125,8 @@ namespace TormeRix.Manager {
         public void AddRandomDailyQuest()
         {
             List<QuestType> questTypeRandomList = new List<QuestType>();
-            for (QuestType num = QuestType.DAILY_QUEST_SKILL_TYPE; num < QuestType.NUM; ++num)
-                questTypeRandomList.Add(num);
+            for (QuestType type = QuestType.DAILY_QUEST_SKILL_TYPE; type < QuestType.NUM; ++type)
+                questTypeRandomList.Add(type);
             foreach (Quest quest in mData.mDailyQuests.Values)
                 questTypeRandomList.Remove(RalraLia.Singleton<ConfigManager>.instance.mConfigQuests.GetConfig(quest.mId).type);
             int rand = UnityEngine.Random.Range(0, 10);
@@ -138,8 +138,8 @@ namespace TormeRix.Manager {
             List<int> randomQuestid = new List<int>();
             foreach (QuestType questType in questTypeRandomList)
             {
-                List<QuestInfo> connfiglist = RalraLia.Singleton<ConfigManager>.instance.mConfigQuests.GetConfig(questType);
-                foreach (QuestInfo questInfo in connfiglist)
+                List<QuestInfo> configList = RalraLia.Singleton<ConfigManager>.instance.mConfigQuests.GetConfig(questType);
+                foreach (QuestInfo questInfo in configList)
                 {
                     if (questInfo.difficulty == (int)difficult)
                         randomQuestid.Add(questInfo.id);
