@@ -133,18 +133,18 @@ namespace TormeRix.Manager
             {
                 case 0:
                     // reward item
-                    int id = UnityEngine.Random.Range(0, HeroesManager.instance.Heroes.Values.Count);
-                    int p = 0;
+                    int heroIndex = UnityEngine.Random.Range(0, HeroesManager.instance.Heroes.Values.Count);
+                    int index = 0;
 
                     foreach (var item in HeroesManager.instance.Heroes.Values)
                     {
-                        if (id == p)
+                        if (heroIndex == index)
                         {
                             var eq = InventoryManager.instance.GenerateEquipment(item.CharacterInfo.id);
                             InventoryManager.instance.AddEquipment(eq);
                             break;
                         }
-                        p++;
+                        index++;
                     }
                     break;
                 case 1:
@@ -157,17 +157,17 @@ namespace TormeRix.Manager
                     break;
                 case 3:
                     // reward relic
-                    id = UnityEngine.Random.Range(0, HeroesManager.instance.Heroes.Values.Count);
-                    p = 0;
+                    heroIndex = UnityEngine.Random.Range(0, HeroesManager.instance.Heroes.Values.Count);
+                    index = 0;
 
                     foreach (var item in HeroesManager.instance.Heroes.Values)
                     {
-                        if (id == p)
+                        if (heroIndex == index)
                         {
                             item.GainRelic(1);
                             break;
                         }
-                        p++;
+                        index++;
                     }
                     break;
                 case 4:
