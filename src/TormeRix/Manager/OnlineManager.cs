@@ -40,11 +40,11 @@ namespace TormeRix.Manager {
         private void Awake() {
             mProfileId = "and:";
             mProfileId +=  System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Utility.GetUDID()));
-            int val = 0;
+            int charSum = 0;
             for (int i = 0, cnt=mProfileId.Length; i < cnt; i ++) {
-                val += mProfileId[i];
+                charSum += mProfileId[i];
             }
-            mPwd = val.ToString();
+            mPwd = charSum.ToString();
             if(File.Exists(Utility.GetSavePath()+CLOUD_HASH_FILE)) {
                 try {
                     mCloudHash = File.ReadAllText(Utility.GetSavePath()+CLOUD_HASH_FILE);
