@@ -172,9 +172,9 @@ namespace TormeRix.Manager
 
         public HeroLogic GetLeaderHero()
         {
-            foreach (var o in mHeroes)
+            foreach (var item in mHeroes)
             {
-                if (o.Value != null && o.Value.IsLeader()) return o.Value;
+                if (item.Value != null && item.Value.IsLeader()) return item.Value;
             }
 
             return null;
