@@ -77,31 +77,31 @@ namespace TormeRix.Config
 
             foreach (var hero in mConfigHeroes.GetConfigHeroes())
             {
-                string fileName2 = dstPath + "/";
+                string heroFileName = dstPath + "/";
                 // Some file names differ from the hero name, e.g. Prince reads
                 // Config_HeroBeast.json and Cat reads Config_HeroPussy.json.
                 switch (hero.Name)
                 {
                     case "Jack":
-                        fileName2 += "Config_HeroJack.json";
+                        heroFileName += "Config_HeroJack.json";
                         break;
                     case "Prince":
-                        fileName2 += "Config_HeroBeast.json";
+                        heroFileName += "Config_HeroBeast.json";
                         break;
                     case "Mermaid":
-                        fileName2 += "Config_HeroMermaid.json";
+                        heroFileName += "Config_HeroMermaid.json";
                         break;
                     case "Aladin":
-                        fileName2 += "Config_HeroAladdin.json";
+                        heroFileName += "Config_HeroAladdin.json";
                         break;
                     case "Cat":
-                        fileName2 += "Config_HeroPussy.json";
+                        heroFileName += "Config_HeroPussy.json";
                         break;
                 }
 
                 //Load file content
                 mFakeConfigHeroLevel[hero.id] = null;
-                ConfigLoader.LoadDataConfigFromString(ref mFakeConfigHeroLevel[hero.id], File.ReadAllText(fileName2));
+                ConfigLoader.LoadDataConfigFromString(ref mFakeConfigHeroLevel[hero.id], File.ReadAllText(heroFileName));
             }
 
             return true;
