@@ -15,16 +15,16 @@ public class CutSceneManager : RalraLia.SingletonMono<CutSceneManager>
     /// <summary>
     /// Returns a handle for ForceStopCoroutine. The background fades in while the object is hidden.
     /// </summary>
-    public int StartIntro(GameObject obj, Vector3 startPos, Vector3 endPos)
+    public int StartIntro(GameObject character, Vector3 startPos, Vector3 endPos)
     {
         OnCutScene = true;
         FadeBG.gameObject.SetActive(true);
         FadeBG.DOFade(1, 0.5f);
-        obj.SetActive(false);
+        character.SetActive(false);
 
         int hash = 0;
         // A finished intro takes itself out of the cache, so it no longer counts as running.
-        var coroutine = CRIntro(obj, startPos, endPos, () => mIntroCache.Remove(hash));
+        var coroutine = CRIntro(character, startPos, endPos, () => mIntroCache.Remove(hash));
         hash = coroutine.GetHashCode();
         // Stores the enumerator so that StopCoroutine can later stop this exact intro.
         mIntroCache[hash] = coroutine;
@@ -34,29 +34,29 @@ public class CutSceneManager : RalraLia.SingletonMono<CutSceneManager>
         return hash;
     }
 
-    private IEnumerator CRIntro(GameObject obj, Vector3 startPos, Vector3 endPos, System.Action onDone)
+    private IEnumerator CRIntro(GameObject character, Vector3 startPos, Vector3 endPos, System.Action onDone)
     {
         yield return new WaitForSeconds(.5f);
         // The object may have been destroyed during the waits, so it is checked before each use.
-        if (obj != null)
+        if (character != null)
         {
-            obj.SetActive(true);
+            character.SetActive(true);
             // Setting z to -999 draws the hero in front of the fade background during the intro.
-            obj.transform.position = new Vector3(startPos.x, startPos.y, -999);
+            character.transform.position = new Vector3(startPos.x, startPos.y, -999);
         }
         yield return new WaitForSeconds(2f);
         // The background is disabled only after it has finished fading out.
         FadeBG.DOFade(0, .5f).OnComplete(() => { FadeBG.gameObject.SetActive(false); });
         yield return new WaitForSeconds(.5f);
-        if (obj != null)
-            obj.transform.DOMove(endPos, .5f);
+        if (character != null)
+            character.transform.DOMove(endPos, .5f);
         yield return new WaitForSeconds(.5f);
         OnCutScene = false;
         onDone();
 
-        if (obj != null && obj.GetComponent<CharacterLogic>() != null)
+        if (character != null && character.GetComponent<CharacterLogic>() != null)
         {
-            obj.GetComponent<CharacterLogic>().DoneInitCharacter();
+            character.GetComponent<CharacterLogic>().DoneInitCharacter();
         }
     }
 
