@@ -204,7 +204,7 @@ namespace TormeRix.UI
             {
                 var nama = "Hero " + equipments[itemId].CharacterRequirement[0] + " - " + equipments[itemId].Effects[0].Name + " " + equipments[itemId].Effects[0].Percentage + "%";
                 int heroNumber = equipments[itemId].CharacterRequirement[0];
-                var heroStat = IsHeroExist(heroNumber);
+                var heroStat = FindHeroStat(heroNumber);
                 if (heroStat == null)
                     continue;
                 if (heroStat.IsEquiped(itemId))
@@ -216,7 +216,7 @@ namespace TormeRix.UI
             }
         }
 
-        HeroStat IsHeroExist(int id)
+        HeroStat FindHeroStat(int id)
         {
             for (int i = 0; i < Singleton<HeroesManager>.instance.Heroes.Count; i++)
             {
