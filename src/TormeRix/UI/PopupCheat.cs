@@ -202,14 +202,14 @@ namespace TormeRix.UI
             var equipments = InventoryManager.instance.GetEquipmentList();
             foreach (int itemId in equipments.Keys)
             {
-                var nama = "Hero " + equipments[itemId].CharacterRequirement[0] + " - " + equipments[itemId].Effects[0].Name + " " + equipments[itemId].Effects[0].Percentage + "%";
+                var label = "Hero " + equipments[itemId].CharacterRequirement[0] + " - " + equipments[itemId].Effects[0].Name + " " + equipments[itemId].Effects[0].Percentage + "%";
                 int heroNumber = equipments[itemId].CharacterRequirement[0];
                 var heroStat = FindHeroStat(heroNumber);
                 if (heroStat == null)
                     continue;
                 if (heroStat.IsEquiped(itemId))
-                    nama = "<color=red>" + nama + "</color>";
-                AddCheat(nama, (GameObject button) => {
+                    label = "<color=red>" + label + "</color>";
+                AddCheat(label, (GameObject button) => {
                     heroStat.Equip(itemId);
                     TestEquipItem();
                 });
