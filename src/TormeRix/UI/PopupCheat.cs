@@ -140,13 +140,13 @@ namespace TormeRix.UI
                 InputObject.SetActive(true);
                 InputButton.onClick.RemoveAllListeners();
                 InputButton.onClick.AddListener(() => {
-                    GameDataManager.instance.EarnReward("gold_multiplier", (BigInteger)int.Parse(InputText.text));
+                    GameDataManager.instance.EarnReward("gold_multiplier", int.Parse(InputText.text));
                     InputObject.SetActive(false);
                 });
             });
 
             AddCheat("Add Gem: 1000", (GameObject button) => {
-                GameDataManager.instance.EarnReward("gem", (BigInteger)1000);
+                GameDataManager.instance.EarnReward("gem", 1000);
             });
 
             AddCheat("Reset Save", (GameObject button) => {
