@@ -62,8 +62,8 @@ namespace TormeRix.UI
                 {
                     mQuestItems[i].Description.text = mQuestItems[i].Description.text.Replace("%" + objective + "%", questInfo.quest[objective].ToString());
 
-                    BigInteger max = (BigInteger)questInfo.quest[objective]; 
-                    mQuestItems[i].Progress.text = (max - (BigInteger)(quest.mObjectives.ContainsKey(objective) ? quest.mObjectives[objective] : 0L)).ToDisplayString() + "/" + max.ToDisplayString(); 
+                    BigInteger max = questInfo.quest[objective]; 
+                    mQuestItems[i].Progress.text = (max - (quest.mObjectives.ContainsKey(objective) ? quest.mObjectives[objective] : 0L)).ToDisplayString() + "/" + max.ToDisplayString(); 
 
                     // attach icon
                     foreach(var reward in questInfo.reward.Keys)
