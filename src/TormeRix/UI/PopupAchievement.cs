@@ -41,7 +41,6 @@ namespace TormeRix.UI
             else
             {
                 int index = 0;
-                int beginIndex = 0;
 
                 // Update claimable button active
                 foreach (int achievmentId in mAchievemtId)
