@@ -113,7 +113,6 @@ public class ConfigServer : SingletonMono<ConfigServer> {
 		}
 
 		// Reads the active value, which is the default 1 unless a fetch was activated.
-		long fake_jack_level = FirebaseRemoteConfig.GetValue("config_hero_num").LongValue;
-		Debug.LogWarning(fake_jack_level);
+		Debug.LogWarning(FirebaseRemoteConfig.GetValue("config_hero_num").LongValue);
 	}
 }
