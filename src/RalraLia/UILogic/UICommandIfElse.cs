@@ -22,7 +22,7 @@ namespace RalraLia.UILogic
         /// </summary>
         override public void Execute(UINode target, List<UICommand> debugStack = null)
         {
-            Debug.LogError("Use CommandCompare for " + ((MonoBehaviour)target).name);
+            Debug.LogError("Use CommandCompare for " + target.name);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace RalraLia.UILogic
         override public void Execute(UINode target, List<UICommand> debugStack = null)
         {
             // Only logs; it does not refresh anything.
-            Debug.LogError("UICommandRefreshNode should be delete for " + ((MonoBehaviour)target).name);
+            Debug.LogError("UICommandRefreshNode should be delete for " + target.name);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace RalraLia.UILogic
                 // Get paramaters
                 void_UICallbackDelegate uiCallback = delegateObj as void_UICallbackDelegate;
                 object[] paramaters = new object[ParametersString.Length + ParamatersKey.Length + 1];
-                paramaters[0] = ((MonoBehaviour)target).gameObject;
+                paramaters[0] = target.gameObject;
 
                 int index = 1;
                 for (int strIndex = 0; strIndex < ParametersString.Length; ++strIndex, ++index)

@@ -12,7 +12,7 @@ namespace RalraLia.UILogic
         {
             // Logs on every run but still sets the sprite, reading DataKey as a single flat key,
             // with no dotted path.
-            Debug.LogError("UICommandSetImageSprite should be change to CommandImage for " + ((MonoBehaviour)target).name);
+            Debug.LogError("UICommandSetImageSprite should be change to CommandImage for " + target.name);
 
             if (target.GetData() != null && target.GetData().ContainsKey(DataKey))
             {
