@@ -16,7 +16,7 @@ namespace RalraLia.UILogic
             GameObject mPrefab = Resources.Load<GameObject>(GameObjectPrefabPath);
 			
 			GameObject mObj;
-			mObj = (GameObject)Instantiate (mPrefab);
+			mObj = Instantiate (mPrefab);
             if (mObj != null)
             {
                 // With false for worldPositionStays the local position and scale below are taken
