@@ -13,17 +13,17 @@ namespace RalraLia.UILogic
 		{
             // A bad path makes Resources.Load return null and Instantiate throw, so the null check
             // below is never reached with a null.
-            GameObject mPrefab = Resources.Load<GameObject>(GameObjectPrefabPath);
+            GameObject prefab = Resources.Load<GameObject>(GameObjectPrefabPath);
 			
-			GameObject mObj;
-			mObj = Instantiate (mPrefab);
-            if (mObj != null)
+			GameObject child;
+			child = Instantiate (prefab);
+            if (child != null)
             {
                 // With false for worldPositionStays the local position and scale below are taken
                 // in the target's space.
-                mObj.transform.SetParent(target.transform, false);
-                mObj.transform.localPosition = LocalPosition;
-                mObj.transform.localScale = LocalScale;
+                child.transform.SetParent(target.transform, false);
+                child.transform.localPosition = LocalPosition;
+                child.transform.localScale = LocalScale;
             }
 		}
 	}
