@@ -18,37 +18,37 @@ namespace RalraLia.UILogic
         override public void Execute(UINode target, List<UICommand> debugStack = null)
         {
             Dictionary<string, object> data = target.GetData();
-            object obj;
+            object value;
 
             if (SpriteKey.Length > 0)
             {
-                obj = GetDataByKeys(data, SpriteKey.Split(new char[] { '.' }));
-                target.GetComponent<Image>().sprite = (obj != null) ? obj as Sprite : null;
+                value = GetDataByKeys(data, SpriteKey.Split(new char[] { '.' }));
+                target.GetComponent<Image>().sprite = (value != null) ? value as Sprite : null;
             }
 
             if (ColorKey.Length > 0)
             {
-                obj = GetDataByKeys(data, ColorKey.Split(new char[] { '.' }));
-                if (obj != null)
+                value = GetDataByKeys(data, ColorKey.Split(new char[] { '.' }));
+                if (value != null)
                 {
-                    target.GetComponent<Image>().color = (Color)obj;
+                    target.GetComponent<Image>().color = (Color)value;
                 }
             }
 
             if (FillAmountKey.Length > 0)
             {
-                obj = GetDataByKeys(data, FillAmountKey.Split(new char[] { '.' }));
-                if (obj != null)
+                value = GetDataByKeys(data, FillAmountKey.Split(new char[] { '.' }));
+                if (value != null)
                 {
                     // The unboxing needs an actual float; a boxed int or double throws.
-                    target.GetComponent<Image>().fillAmount = (float)obj;
+                    target.GetComponent<Image>().fillAmount = (float)value;
                 }
             }
 
             if (MaterialKey.Length > 0)
             {
-                obj = GetDataByKeys(data, MaterialKey.Split(new char[] { '.' }));
-                target.GetComponent<Image>().material = (obj != null) ? obj as Material : null;
+                value = GetDataByKeys(data, MaterialKey.Split(new char[] { '.' }));
+                target.GetComponent<Image>().material = (value != null) ? value as Material : null;
             }
         }
     }

@@ -24,8 +24,8 @@ namespace RalraLia.UILogic
                     string[] listData = new string[ListDataKey.Count];
                     for (int i = 0; i < ListDataKey.Count; ++i)
                     {
-                        object obj = GetDataByKeys(data, ListDataKey[i].Split(new char[] { '.' }));
-                        listData[i] = (obj != null) ? obj.ToString() : string.Empty;
+                        object value = GetDataByKeys(data, ListDataKey[i].Split(new char[] { '.' }));
+                        listData[i] = (value != null) ? value.ToString() : string.Empty;
                     }
                     // FormatString must not use placeholders beyond the number of keys, or
                     // string.Format throws.
