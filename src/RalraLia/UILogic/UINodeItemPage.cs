@@ -124,9 +124,9 @@ namespace RalraLia.UILogic
 				Dictionary<string, object> filter_data = data.ContainsKey (UINode.FilterDataKey) ? data [UINode.FilterDataKey] as Dictionary<string, object> : new Dictionary<string, object>();
 				Dictionary<string, object> targetData = UICommand.GetDataByKeys(data, FilterDataName.Split('.')) as Dictionary<string, object>;
 				if (targetData != null) {
-					Dictionary<string, object> globalData = mDataPrivate.GetData();
+					Dictionary<string, object> privateData = mDataPrivate.GetData();
 					// Needs the current-page entry, which _onAwake sets to 1.
-					int currentPage = int.Parse(UICommand.GetDataByKeys(globalData, mCurrentPageKey.Split('.')).ToString());
+					int currentPage = int.Parse(UICommand.GetDataByKeys(privateData, mCurrentPageKey.Split('.')).ToString());
 					foreach (KeyValuePair<string, object> kvp in targetData) {
 						// Data keys must be integer strings. With 6 per page on page 2, key "7"
 						// goes to slot 1.
@@ -147,8 +147,8 @@ namespace RalraLia.UILogic
         {
 			UpdateFilterDataName ();
 
-			Dictionary<string, object> globalData = mDataPrivate.GetData ();
-			object  temp= UICommand.GetDataByKeys (globalData, mCurrentPageKey.Split ('.'));
+			Dictionary<string, object> privateData = mDataPrivate.GetData ();
+			object  temp= UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
 			int currentPage = temp != null ? int.Parse (temp.ToString ()) : 1;
 
 			Dictionary<string, object> targetData = UICommand.GetDataByKeys (GetData (), FilterDataName.Split ('.')) as Dictionary<string,object>;
@@ -187,8 +187,8 @@ namespace RalraLia.UILogic
 
 		public void PreviousPage()
 		{
-			Dictionary<string, object> globalData = mDataPrivate.GetData ();
-			object  temp = UICommand.GetDataByKeys (globalData, mCurrentPageKey.Split ('.'));
+			Dictionary<string, object> privateData = mDataPrivate.GetData ();
+			object  temp = UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
 			int currentPage = temp != null ? int.Parse (temp.ToString ()) : 1;
 
 			if (currentPage <= 1)
@@ -198,8 +198,8 @@ namespace RalraLia.UILogic
 
 		public void NextPage()
 		{
-			Dictionary<string, object> globalData = mDataPrivate.GetData ();
-			object  temp = UICommand.GetDataByKeys (globalData, mCurrentPageKey.Split ('.'));
+			Dictionary<string, object> privateData = mDataPrivate.GetData ();
+			object  temp = UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
 			int currentPage = temp != null ? int.Parse (temp.ToString ()) : 1;
 
 			// No upper bound here; OnUpdateData clamps the page to maxPage.
