@@ -148,8 +148,8 @@ namespace RalraLia.UILogic
 			UpdateFilterDataName ();
 
 			Dictionary<string, object> privateData = mDataPrivate.GetData ();
-			object  temp= UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
-			int currentPage = temp != null ? int.Parse (temp.ToString ()) : 1;
+			object  storedPage= UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
+			int currentPage = storedPage != null ? int.Parse (storedPage.ToString ()) : 1;
 
 			Dictionary<string, object> targetData = UICommand.GetDataByKeys (GetData (), FilterDataName.Split ('.')) as Dictionary<string,object>;
 			if (targetData == null)
@@ -188,8 +188,8 @@ namespace RalraLia.UILogic
 		public void PreviousPage()
 		{
 			Dictionary<string, object> privateData = mDataPrivate.GetData ();
-			object  temp = UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
-			int currentPage = temp != null ? int.Parse (temp.ToString ()) : 1;
+			object  storedPage = UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
+			int currentPage = storedPage != null ? int.Parse (storedPage.ToString ()) : 1;
 
 			if (currentPage <= 1)
 				return;
@@ -199,8 +199,8 @@ namespace RalraLia.UILogic
 		public void NextPage()
 		{
 			Dictionary<string, object> privateData = mDataPrivate.GetData ();
-			object  temp = UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
-			int currentPage = temp != null ? int.Parse (temp.ToString ()) : 1;
+			object  storedPage = UICommand.GetDataByKeys (privateData, mCurrentPageKey.Split ('.'));
+			int currentPage = storedPage != null ? int.Parse (storedPage.ToString ()) : 1;
 
 			// No upper bound here; OnUpdateData clamps the page to maxPage.
 			if (currentPage < 1)
