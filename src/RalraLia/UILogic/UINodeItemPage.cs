@@ -107,12 +107,12 @@ namespace RalraLia.UILogic
             if (DataArray != null && DataArray.Length > 0)
             {
                 Dictionary<string, object> private_data = data.ContainsKey(UINode.PrivateDataKey) ? data[UINode.PrivateDataKey] as Dictionary<string, object> : new Dictionary<string, object>();
-                foreach (UIData temp in DataArray)
+                foreach (UIData uiData in DataArray)
                 {
-                    Dictionary<string, object> _pd = temp.GetData();
-                    if (_pd == null)
+                    Dictionary<string, object> nodeData = uiData.GetData();
+                    if (nodeData == null)
                         continue;
-                    foreach(KeyValuePair<string, object> kvp in _pd) {
+                    foreach(KeyValuePair<string, object> kvp in nodeData) {
                         private_data[kvp.Key] = kvp.Value;
                     }
                 }
