@@ -48,8 +48,8 @@ namespace RalraLia.UILogic
                     {
                         // Dotted keys like "a.b" walk nested data; a missing value becomes an
                         // empty string so the format still runs.
-                        object textObjAsset = GetDataByKeys(data, TextKeys[i].Split(new char[] { '.' }));
-                        textObjs[i] = textObjAsset != null ? textObjAsset.ToString() : String.Empty;
+                        object textValue = GetDataByKeys(data, TextKeys[i].Split(new char[] { '.' }));
+                        textObjs[i] = textValue != null ? textValue.ToString() : String.Empty;
                     }
 
                     // FormatString needs one {n} slot per key, or string.Format throws.

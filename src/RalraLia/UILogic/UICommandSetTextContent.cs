@@ -23,8 +23,8 @@ namespace RalraLia.UILogic
                 object[] textObjs = new object[TextKeys.Count];
                 for (int i = 0; i < TextKeys.Count; ++i)
                 {
-                    object textObjAsset = GetDataByKeys(data, TextKeys[i].Split(new char[] { '.' }));
-                    textObjs[i] = textObjAsset != null ? textObjAsset.ToString() : String.Empty;
+                    object textValue = GetDataByKeys(data, TextKeys[i].Split(new char[] { '.' }));
+                    textObjs[i] = textValue != null ? textValue.ToString() : String.Empty;
                 }
 
                 target.GetComponent<UnityEngine.UI.Text>().text = string.Format(FormatString, textObjs);
