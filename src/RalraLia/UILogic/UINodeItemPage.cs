@@ -54,20 +54,20 @@ namespace RalraLia.UILogic
 			float scalePercentage = 1f;
 			// Width per item after removing the gaps. With 3 columns, 0.1 spacing and a 300 px
 			// parent: (1 - 0.2) / 3 × 300 = 80. Three items plus two 30 px gaps fill 300.
-			float totalItemWidth = (1f - SpacePercentage * (ItemXNum - 1)) / ItemXNum * parentTransRect.rect.width;
-			float totalItemHeight = (1f - SpacePercentage * (ItemYNum - 1)) / ItemYNum * parentTransRect.rect.height;
+			float cellWidth = (1f - SpacePercentage * (ItemXNum - 1)) / ItemXNum * parentTransRect.rect.width;
+			float cellHeight = (1f - SpacePercentage * (ItemYNum - 1)) / ItemYNum * parentTransRect.rect.height;
 
-			float scalePercentageW = totalItemWidth / itemTransRect.rect.width;
+			float scalePercentageW = cellWidth / itemTransRect.rect.width;
 			scalePercentage = scalePercentageW;
-			float scalePercentageH = totalItemHeight / itemTransRect.rect.height;
+			float scalePercentageH = cellHeight / itemTransRect.rect.height;
 			// The smaller ratio keeps the prefab's aspect ratio and lets it fit both the cell
 			// width and height.
 			if (scalePercentageH < scalePercentage)
 				scalePercentage = scalePercentageH;
 			
-			float offsetX = parentTransRect.rect.position.x + totalItemWidth / 2f;
+			float offsetX = parentTransRect.rect.position.x + cellWidth / 2f;
 			// Negated because rows are laid out downward from the top edge.
-			float offsetY = -parentTransRect.rect.position.y - totalItemHeight / 2f;
+			float offsetY = -parentTransRect.rect.position.y - cellHeight / 2f;
 			float interval_width = parentTransRect.rect.width * SpacePercentage;
 			float interval_height = parentTransRect.rect.height * SpacePercentage;
 
@@ -79,8 +79,8 @@ namespace RalraLia.UILogic
 					items [index].name = "Item" + index;
 					RectTransform targetRectTrans = items [index].GetComponent<RectTransform> ();
 					Vector2 pos = targetRectTrans.anchoredPosition;
-					pos.x = offsetX + (interval_width + totalItemWidth) * i;
-					pos.y = offsetY - (interval_height + totalItemHeight) * j;
+					pos.x = offsetX + (interval_width + cellWidth) * i;
+					pos.y = offsetY - (interval_height + cellHeight) * j;
 					targetRectTrans.anchoredPosition = pos;
 
 					Vector3 scale = itemTransRect.localScale;
