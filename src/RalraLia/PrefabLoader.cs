@@ -11,7 +11,7 @@ namespace RalraLia
         /// Counts the running load coroutines. Overlapping Load calls each add one, so IsLoading
         /// stays true until all of them finish.
         /// </summary>
-        int mIsLoading;
+        int mLoadingCount;
         private Dictionary<string, Object> mLoadedPrefab = new Dictionary<string, Object>();
 
         public PrefabLoader()
@@ -21,7 +21,7 @@ namespace RalraLia
 
         public bool IsLoading
         {
-            get { return mIsLoading > 0; }
+            get { return mLoadingCount > 0; }
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace RalraLia
             if (prefabPaths == null || prefabPaths.Count <= 0)
                 return;
 
-            ++mIsLoading;
+            ++mLoadingCount;
             StartCoroutine(CRLoad(prefabPaths));
         }
 
@@ -74,7 +74,7 @@ namespace RalraLia
 
             // Runs only after the whole list is walked. Stopping this coroutine early would leave
             // IsLoading stuck at true.
-            --mIsLoading;
+            --mLoadingCount;
         }
 
         public bool IsDataLoaded(string path)
