@@ -61,13 +61,13 @@ namespace RalraLia
             {
                 if (!mLoadedPrefab.ContainsKey(prefabPaths[i]))
                 {
-                    Object gj = Resources.Load(prefabPaths[i]);
-                    if (gj==null)
+                    Object prefab = Resources.Load(prefabPaths[i]);
+                    if (prefab==null)
                     {
                         Debug.LogError("PrefabLoader: Resource not fould: " + prefabPaths[i]);
                         continue;
                     }
-                    mLoadedPrefab.Add(prefabPaths[i], gj);
+                    mLoadedPrefab.Add(prefabPaths[i], prefab);
                 }
                 yield return null;
             }
