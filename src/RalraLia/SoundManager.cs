@@ -34,9 +34,9 @@ namespace RalraLia
             mMusicHandler.clip = Music[(int)SOUND_MUSIC.NORMAL];
             mMusicHandler.loop = true;
 
-            GameObject mSoundHandle = new GameObject();
-            mSoundHandle.transform.parent = transform;
-            mSFXHandler = mSoundHandle.AddComponent<AudioSource>();
+            GameObject sfxObject = new GameObject();
+            sfxObject.transform.parent = transform;
+            mSFXHandler = sfxObject.AddComponent<AudioSource>();
             mSFXHandler.loop = false;
             mSFXHandler.volume = 0.5f;
         }
