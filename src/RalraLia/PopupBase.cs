@@ -39,11 +39,11 @@ namespace RalraLia
             // full-screen button both shades the screen and catches taps outside.
             if (HaveGrayBG || mCanCloseWhenTouchOutside)
             {
-                GameObject m_background = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Popup/btn_background"));
-                if (m_background != null)
+                GameObject background = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Popup/btn_background"));
+                if (background != null)
                 {
-                    m_background.transform.SetParent(gameObject.transform, false);
-                    mButtonClose = m_background.GetComponent<Button>();
+                    background.transform.SetParent(gameObject.transform, false);
+                    mButtonClose = background.GetComponent<Button>();
                     mButtonClose.onClick.AddListener(() => { OnButtonClose(); });
                     // With a gray background but no close-outside, the button stays visible and
                     // only stops reacting to taps.
