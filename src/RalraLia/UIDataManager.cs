@@ -17,14 +17,14 @@ namespace RalraLia
         /// </summary>
         public void RegisterAsProvider(IUIDataProvider provider)
         {
-            foreach (string provider_name in provider.EventSupportList)
+            foreach (string eventName in provider.EventSupportList)
             {
-                if (!mDataProvider.ContainsKey(provider_name))
+                if (!mDataProvider.ContainsKey(eventName))
                 {
-                    mDataProvider[provider_name] = new List<IUIDataProvider>();
+                    mDataProvider[eventName] = new List<IUIDataProvider>();
                 }
 
-                mDataProvider[provider_name].Add(provider);
+                mDataProvider[eventName].Add(provider);
             }
         }
 
@@ -34,14 +34,14 @@ namespace RalraLia
         /// </summary>
         public void UnRegisterProvider(IUIDataProvider provider)
         {
-            foreach (string provider_name in provider.EventSupportList)
+            foreach (string eventName in provider.EventSupportList)
             {
-                if (!mDataProvider.ContainsKey(provider_name))
+                if (!mDataProvider.ContainsKey(eventName))
                 {
                     continue;
                 }
 
-                mDataProvider[provider_name].Remove(provider);
+                mDataProvider[eventName].Remove(provider);
             }
         }
 
