@@ -86,7 +86,7 @@ namespace RalraLia
         /// <summary>
         /// Ids at or below this are rejected, so a finished step never shows again.
         /// </summary>
-        int LastTutorialIndex = -1;
+        int mLastTutorialId = -1;
 
         public bool OnTutorial
         {
@@ -164,7 +164,7 @@ namespace RalraLia
                 return;
             }
 
-            if (id <= LastTutorialIndex)
+            if (id <= mLastTutorialId)
             {
                 Debug.LogWarning(string.Format("Tutorial: recall tutorial id {0}", id));
                 return;
@@ -282,7 +282,7 @@ namespace RalraLia
             int id = mCurrentTutorial.id + 1;
             float delay = mCurrentTutorial.delay;
 
-            LastTutorialIndex = mCurrentTutorial.id;
+            mLastTutorialId = mCurrentTutorial.id;
 
             mCurrentTutorial = null;
 
