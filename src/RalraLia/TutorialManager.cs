@@ -122,9 +122,9 @@ namespace RalraLia
             }
         }
 
-        public void Init(string configName)
+        public void Init(string configPath)
 		{
-            ConfigLoader.LoadDataConfig(ref mTutorialConfigs, configName);
+            ConfigLoader.LoadDataConfig(ref mTutorialConfigs, configPath);
 
             if(mFadePrefab == null)
             {
