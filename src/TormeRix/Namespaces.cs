@@ -1,5 +1,5 @@
-// Namespaces the first commit imports with "using" but takes nothing from. They are declared
-// empty so those using lines compile.
+// Namespaces that files import with "using" but take nothing from. They are declared empty so
+// those using lines compile.
 
 namespace TormeRix.Utility { }
 namespace TormeRix.Util { }
