@@ -89,53 +89,53 @@ namespace TormeRix.Gameplay
             uiData["UnlockDelegate"] = new UILogic.void_UICallbackDelegate(HeroesManager.instance.BuyNextHero);
 
             // Format %, [up]
-            var lastCritRateBonus = mCharacterInfo.CritChange * 100;
+            var baseCritRateBonus = mCharacterInfo.CritChange * 100;
             // The shown value is the base rate from info; the green "+" part is the bonus that
             // GetCritRate adds on top, as percentages rounded to one decimal.
             var currCritRateBonus = GetCritRate() * 100;
-            var critRateDiff = Utility.NormalizeFloat(currCritRateBonus - lastCritRateBonus, 1);
+            var critRateDiff = Utility.NormalizeFloat(currCritRateBonus - baseCritRateBonus, 1);
             if(critRateDiff > 0)
                 uiData["CritRateInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
-                    Utility.NormalizeFloat(lastCritRateBonus, 1),
+                    Utility.NormalizeFloat(baseCritRateBonus, 1),
                     critRateDiff);
             else uiData["CritRateInfoText"] = string.Format("{0}%",
-                Utility.NormalizeFloat(lastCritRateBonus, 1));
+                Utility.NormalizeFloat(baseCritRateBonus, 1));
 
             // Format %, [up]
-            var lastCritDMGBonus = mCharacterInfo.CritDamage * 100;
+            var baseCritDMGBonus = mCharacterInfo.CritDamage * 100;
             var currCritDMGBonus = GetCritDMGRate() * 100;
-            var critDMGDiff = Utility.NormalizeFloat(currCritDMGBonus - lastCritDMGBonus, 1);
+            var critDMGDiff = Utility.NormalizeFloat(currCritDMGBonus - baseCritDMGBonus, 1);
             if(critDMGDiff > 0)
                 uiData["CritDMGInfoText"] = string.Format("{0}% <color=#00FF00>+ {1}%</color>", 
-                    Utility.NormalizeFloat(lastCritDMGBonus, 1),
+                    Utility.NormalizeFloat(baseCritDMGBonus, 1),
                     critDMGDiff);
             else uiData["CritDMGInfoText"] = string.Format("{0}%", 
-                Utility.NormalizeFloat(lastCritDMGBonus, 1));
+                Utility.NormalizeFloat(baseCritDMGBonus, 1));
 
             // Attack speed is a time per attack in seconds, so a smaller value is better. The
             // difference is base minus current, and it is shown as "- Ns" only when the time has
             // dropped.
-            var lastAtkSpd = mCharacterStat.AttackSpeed;
+            var baseAtkSpd = mCharacterStat.AttackSpeed;
             var currAtkSpd = GetNormalAttackSpeed(mCharacterStat.AttackSpeed);
-            var atkSpdDiff = Utility.NormalizeFloat(lastAtkSpd - currAtkSpd, 2);
+            var atkSpdDiff = Utility.NormalizeFloat(baseAtkSpd - currAtkSpd, 2);
             if(atkSpdDiff > 0)
                 uiData["AtkSpdInfoText"] = string.Format("{0}s <color=#00FF00>- {1}s</color>", 
-                    Utility.NormalizeFloat(lastAtkSpd, 2),
+                    Utility.NormalizeFloat(baseAtkSpd, 2),
                     atkSpdDiff);
             else uiData["AtkSpdInfoText"] = string.Format("{0}s", 
-                Utility.NormalizeFloat(lastAtkSpd, 2));
+                Utility.NormalizeFloat(baseAtkSpd, 2));
 
             // Damage is compared as BigInteger; the bonus text appears only when GetNormalDamage
             // goes above the stored damage.
-            var lastDamage = mCurrentDamage;
+            var baseDamage = mCurrentDamage;
             var currDamage = GetNormalDamage(mCurrentDamage, false).GetValue();
-            var damageDiff = currDamage - lastDamage;
+            var damageDiff = currDamage - baseDamage;
             if(damageDiff > (BigInteger)0)
                 uiData["DamageInfoText"] = string.Format("{0} <color=#00FF00>+ {1}</color>",
-                    lastDamage.ToDisplayString(),
+                    baseDamage.ToDisplayString(),
                     damageDiff.ToDisplayString());
             else uiData["DamageInfoText"] = string.Format("{0}", 
-                lastDamage.ToDisplayString());
+                baseDamage.ToDisplayString());
             
             BigInteger curDPS = GetDPS(mCurrentDamage);
             // The next-level DPS scales current DPS by the ratio of next-level to current damage,
