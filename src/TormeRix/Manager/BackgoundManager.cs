@@ -32,13 +32,13 @@ namespace TormeRix.Manager
         /// <summary>
         /// Loops forever, switching background every 10 seconds.
         /// </summary>
-        IEnumerator TextChangeBG(string next)
+        IEnumerator TestChangeBG(string next)
         {
             yield return new WaitForSeconds(10f);
 
             ChangeBG(Resources.Load<Texture2D>(next));
 
-            StartCoroutine(TextChangeBG("BG/Sea/2"));
+            StartCoroutine(TestChangeBG("BG/Sea/2"));
         }
 
         void Update()
