@@ -20,7 +20,7 @@ namespace RalraLia.UILogic
 		public static string UINODE_ITEMPAGE_CURRENTPAGE_KEY = "NodeItemPage_CurrentPage";
 		public static string UINODE_ITEMPAGE_MAXPAGE_KEY = "NodeItemPage_MaxPage";
 		public static string UINODE_ITEMPAGE_NEXTPAGE_KEY = "NodeItemPage_NextPage";
-		public static string UINODE_ITEMPAGE_PrevAGE_KEY = "NodeItemPage_PrevPage";
+		public static string UINODE_ITEMPAGE_PREVPAGE_KEY = "NodeItemPage_PrevPage";
 
 		private string mCurrentPageKey;
 		private string mMaxPageKey;
