@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using TormeRix.Manager;
 using UnityEngine;
-using DG.Tweening;
 using RalraLia;
 using Path = DG.Tweening.Plugins.Core.PathCore.Path;
 
